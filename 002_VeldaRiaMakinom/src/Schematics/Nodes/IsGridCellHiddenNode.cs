@@ -1,0 +1,100 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+namespace VeldaRia.Makinom.Schematics.Nodes
+{
+	[NodeInfo("Game Object/Grid", "Check/Grid")]
+	[EditorHelp("Is Grid Cell Hidden", "Checks if a grid cell is hidden.\nIf the cell is hidden, 'Hidden' will be executed, otherwise 'Not Hidden'.", "")]
+	public class IsGridCellHiddenNode : BaseSchematicCheckNode
+	{
+		#region -----  Member Variables  -----
+
+		[EditorHelp("Needed", "Either all or only one of the grid cells must be hidden.", "")]
+		public Needed needed = Needed.One;
+
+		public GridIndex<SchematicObjectSelection> gridIndex = new GridIndex<SchematicObjectSelection>();
+		#endregion
+
+
+
+
+		#region -----  Implementation  -----
+
+		public override void Execute(Schematic schematic)
+		{
+			if (DoCheck(gridIndex.GetCells(schematic)))
+			{
+				schematic.NodeFinished(next);
+			}
+			else
+			{
+				schematic.NodeFinished(nextFail);
+			}
+		}
+
+
+		/// <summary>
+		/// All needs every cell hidden; One needs any one hidden. An empty list is always false.
+		/// Entries must not be null.
+		/// </summary>
+		public bool DoCheck(List<GridCell> list)
+		{
+			if (0 < list.Count)
+			{
+				for (int i = 0; i < list.Count; i++)
+				{
+					if (list[i].Hidden)
+					{
+						if (Needed.One == needed)
+						{
+							return true;
+						}
+					}
+					else if (Needed.All == needed)
+					{
+						return false;
+					}
+				}
+
+				if (Needed.All == needed)
+				{
+					return true;
+				}
+			}
+
+			return false;
+		}
+
+
+		public override string GetNodeDetails()
+		{
+			return gridIndex.ToString();
+		}
+
+		/// <summary>
+		/// Output 0 is next (hidden) and output 1 is nextFail.
+		/// </summary>
+		public override string GetNextName(int index)
+		{
+			if (0 == index)
+			{
+				return "Hidden";
+			}
+			else if (1 == index)
+			{
+				return "Not Hidden";
+			}
+			return "";
+		}
+
+
+		public override Color EditorColor
+		{
+			get
+			{
+				return Maki.EditorSettings.gameObjectNodeColor;
+			}
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,48 @@
+using System;
+using UnityEngine;
+using UnityEngine.Events;
+using VeldaRia.Makinom.UI;
+
+namespace VeldaRia.Makinom.UI
+{
+    /// <summary>
+    /// The base HUD control settings.
+    /// </summary>
+    public class BaseUIControlHUDSettings : BaseTypeData
+    {
+        #region Methods
+        /// <summary>
+        /// Create an instance based on this definition.
+        /// </summary>
+        /// <returns>The instance.</returns>
+        /// <param name="settings">Settings.</param>
+        /// <param name="typeSettings">Type settings.</param>
+        public virtual HUDInstance CreateInstance(HUDSetting settings, ControlHUDSetting typeSettings)
+        {
+            // The base settings always create a ControlHUDInstance; UI system specific settings
+            // can override this.
+            return new ControlHUDInstance(settings, typeSettings);
+        }
+        /// <summary>
+        /// Create a UI based on this definition.
+        /// </summary>
+        /// <returns>The UI.</returns>
+        /// <param name="settings">Settings.</param>
+        public virtual IHUD CreateHUD(HUDSetting settings)
+        {
+            // The base settings create no UI; callers of CreateHUD must allow for null.
+            return null;
+        }
+        /// <summary>
+        /// Create a HUD based on this definition.
+        /// </summary>
+        /// <returns>The HUD.</returns>
+        /// <param name="parent">Parent.</param>
+        public virtual object CreateHUD(object parent)
+        {
+            // No HUD is created under the parent in the base settings, so null is returned.
+            return null;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+using VeldaRia.ObjectModel;
+using VeldaRia.Makinom.Schematics;
+
+namespace VeldaRia.Makinom.UI
+{
+	/// <summary>
+	/// Portrait content interface.
+	/// </summary>
+	public interface IPortraitContent
+	{
+		/// <summary>
+		/// Gets the portrait descriptor.
+		/// </summary>
+		/// <returns>The portrait descriptor.</returns>
+		/// <param name="portraitType">Portrait type.</param>
+		Portrait GetPortrait(PortraitTypeAsset portraitType);
+	}
+}

@@ -1,0 +1,7 @@
+namespace VeldaRia.Makinom.UI
+{
+	public interface IUIBoxExtension
+	{
+		void Init( IUIBox box );
+	}
+}

@@ -1,0 +1,13 @@
+namespace VeldaRia.Makinom.UI
+{
+	public enum MultiBoxLayoutType
+	{
+		/// <summary>
+		/// None is declared last, so it is not the default value.
+		/// </summary>
+		Offset = 0,
+		RelativeOffset,
+		UILayout,
+		None
+	}
+}
