@@ -51,7 +51,7 @@ namespace VeldaRia.Makinom
         /// </summary>
         /// <param name="list">A list of type T.</param>
         /// <returns>The list with all null removed.</returns>
-        public static List<T> RemoveAllNull<T>(List<T> list)
+        public static List<T> RemoveAllNull<T>(this List<T> list)
         {
             // A null list is returned as null, not as a new empty list.
             if (list != null && list.Count > 0)

@@ -3,7 +3,6 @@ using System.Xml.Serialization;
 
 using UnityEngine;
 
-using VeldaRia.ObjectSelection;
 
 namespace VeldaRia.Makinom
 {

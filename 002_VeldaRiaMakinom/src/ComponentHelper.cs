@@ -5,6 +5,7 @@ namespace VeldaRia.Makinom {
     using UnityEngine;
     using UnityEngine.SceneManagement;
     using UnityEngine.VFX;
+    using VeldaRia.Makinom.UI;
 
     public static class ComponentHelper {
 		
@@ -30,7 +31,7 @@ namespace VeldaRia.Makinom {
         /// Works for any value: Unity objects are judged by Unity's null rules, everything else by
         /// plain reference null.
         /// </summary>
-        public static bool IsAlive( object obj ) {
+        public static bool IsAlive( this object obj ) {
             if ( obj is UnityEngine.Object ) {
                 // Both sides are cast to UnityEngine.Object so Unity's overloaded equality is
                 // used. That makes a destroyed object count as not alive even though the C#
@@ -60,7 +61,7 @@ namespace VeldaRia.Makinom {
         /// of them matched, so an extension cannot override how a GameObject, Component, Transform
         /// or NavigationBarPoint is converted.
         /// </summary>
-        public static GameObject ToGameObject( object value ) {
+        public static GameObject ToGameObject( this object value ) {
             if ( value is GameObject ) {
                 return ( GameObject )value;
             }
@@ -118,7 +119,7 @@ namespace VeldaRia.Makinom {
         /// checked before the generic Component case, so that component's own handler wins over a
         /// child search.
         /// </summary>
-        public static VariableHandler ToVariableHandler( object value ) {
+        public static VariableHandler ToVariableHandler( this object value ) {
             if ( value is VariableHandler ) {
                 return ( VariableHandler )value;
             }
@@ -249,7 +250,7 @@ namespace VeldaRia.Makinom {
         /// Returns null for a null object. A scope value outside the four handled cases also
         /// returns null.
         /// </summary>
-        public static T Get<T>( GameObject gameObject, ComponentScopeSingle scope ) where T : class {
+        public static T Get<T>( this GameObject gameObject, ComponentScopeSingle scope ) where T : class {
             if ( gameObject != null ) {
                 if ( scope == ComponentScopeSingle.InObject ) {
                     return gameObject.GetComponent<T>();
@@ -273,7 +274,7 @@ namespace VeldaRia.Makinom {
         /// Only the first non-null entry is examined. Its lookup result is returned even when null,
         /// so later entries are never tried. The name-based overload below keeps looking instead.
         /// </summary>
-        public static T Get<T>( List<GameObject> list, ComponentScopeSingle scope ) where T : class {
+        public static T Get<T>( this List<GameObject> list, ComponentScopeSingle scope ) where T : class {
             if ( list != null ) {
 				for ( int i = 0; i < list.Count; i ++ ) {
 					if ( list[i] != null ) {
@@ -357,7 +358,7 @@ namespace VeldaRia.Makinom {
         /// True for the scopes that return at most one component; the All variants count as multi
         /// scopes.
         /// </summary>
-        public static bool IsSingleScope( ComponentScope scope ) {
+        public static bool IsSingleScope( this ComponentScope scope ) {
 			return ComponentScope.Single == scope || ComponentScope.InChildren == scope || ComponentScope.InParent == scope || ComponentScope.FromRoot == scope;
         }
 
@@ -382,7 +383,7 @@ namespace VeldaRia.Makinom {
             return ComponentScopeSingle.InObject;
         }
 
-        public static ComponentScope FromSingleScope( ComponentScopeSingle scope ) {
+        public static ComponentScope FromSingleScope( this ComponentScopeSingle scope ) {
             if ( scope == ComponentScopeSingle.InObject ) {
                 return ComponentScope.Single;
             }
@@ -403,7 +404,7 @@ namespace VeldaRia.Makinom {
         /// Only the four single scopes are handled. Passing an All scope returns null rather than a
         /// first match.
         /// </summary>
-        public static T GetSingle<T>( GameObject gameObject, ComponentScope scope ) where T : class {
+        public static T GetSingle<T>( this GameObject gameObject, ComponentScope scope ) where T : class {
             if ( gameObject != null ) {
                 switch ( scope ) {
                     case ComponentScope.Single:
@@ -447,7 +448,7 @@ namespace VeldaRia.Makinom {
         /// Only the All scopes are handled. Passing a single scope returns null, which callers
         /// treat as no matches.
         /// </summary>
-        public static T[] GetAll<T>( GameObject gameObject, ComponentScope scope ) where T : class {
+        public static T[] GetAll<T>( this GameObject gameObject, ComponentScope scope ) where T : class {
             if ( gameObject != null ) {
                 switch ( scope ) {
                     case ComponentScope.All:
@@ -466,7 +467,7 @@ namespace VeldaRia.Makinom {
             return null;
         }
 
-        public static Component GetSingle( GameObject gameObject, ComponentScope scope, string componentName ) {
+        public static Component GetSingle( this GameObject gameObject, ComponentScope scope, string componentName ) {
             if ( gameObject != null ) {
                 Type componentType = Maki.ReflectionHandler.GetTypeOrInterface( componentName, typeof( Component ) );
                 if ( componentType != null ) {
@@ -488,7 +489,7 @@ namespace VeldaRia.Makinom {
             return null;
         }
 
-        public static Component[] GetAll( GameObject gameObject, ComponentScope scope, string componentName ) {
+        public static Component[] GetAll( this GameObject gameObject, ComponentScope scope, string componentName ) {
             if ( gameObject != null ) {
                 Type componentType = Maki.ReflectionHandler.GetTypeOrInterface( componentName, typeof( Component ) );
                 if ( componentType != null ) {
@@ -514,7 +515,7 @@ namespace VeldaRia.Makinom {
         /// Single scopes add at most one component per object, while All scopes add every match.
         /// Null entries are skipped and a null list gives an empty list.
         /// </summary>
-        public static List<T> Get<T>( List<GameObject> gameObject, ComponentScope scope ) where T : class {
+        public static List<T> Get<T>( this List<GameObject> gameObject, ComponentScope scope ) where T : class {
             List<T> result = new List<T>();
             if ( gameObject != null ) {
 				for ( int i = 0; i < gameObject.Count; i ++ ) {
@@ -567,7 +568,7 @@ namespace VeldaRia.Makinom {
         /// <summary>
         /// Returns an empty list, never null, for a null list, an unknown type name or no matches.
         /// </summary>
-        public static List<Component> Get( List<GameObject> gameObject, ComponentScope scope, string componentName ) {
+        public static List<Component> Get( this List<GameObject> gameObject, ComponentScope scope, string componentName ) {
             List<Component> result = new List<Component>();
             if ( gameObject != null ) {
                 Type componentType = Maki.ReflectionHandler.GetTypeOrInterface( componentName, typeof( Component ) );
@@ -620,7 +621,7 @@ namespace VeldaRia.Makinom {
         /// <summary>
         /// Never returns null for a live object: a missing component is added to the object itself.
         /// </summary>
-        public static T Get<T>( GameObject gameObject ) where T : UnityEngine.Component {
+        public static T Get<T>( this GameObject gameObject ) where T : UnityEngine.Component {
             if ( gameObject != null ) {
                 T result = gameObject.GetComponent<T>();
                 if ( result == null ) {
@@ -794,7 +795,7 @@ namespace VeldaRia.Makinom {
         /// Non-GameObject, non-content values go only to the extension converters. A Component is
         /// not resolved to its object here.
         /// </summary>
-        public static IContent ToContent( object value ) {
+        public static IContent ToContent( this object value ) {
             if ( value != null ) {
 				if ( value is IContent ) {
                     return ( IContent )value;
@@ -837,7 +838,7 @@ namespace VeldaRia.Makinom {
             return null;
         }
 
-        public static IContent GetFirstContent( List<GameObject> list, ComponentScopeSingle scope ) {
+        public static IContent GetFirstContent( this List<GameObject> list, ComponentScopeSingle scope ) {
             // The list itself must not be null. Null entries are fine because GetContent returns
             // null for them.
             for ( int i = 0; i < list.Count; i ++ ) {
@@ -964,7 +965,7 @@ namespace VeldaRia.Makinom {
         /// Mirrors ToContent: GameObjects search their children, and other values go only to the
         /// extensions.
         /// </summary>
-        public static ICustomTextCodes ToTextCodes( object value ) {
+        public static ICustomTextCodes ToTextCodes( this object value ) {
             if ( value != null ) {
 				if ( value is ICustomTextCodes ) {
                     return ( ICustomTextCodes )value;
@@ -986,7 +987,7 @@ namespace VeldaRia.Makinom {
         /// Mirrors GetContent: the first active scene object component wins, and otherwise the
         /// extensions are asked.
         /// </summary>
-        public static ICustomTextCodes GetTextCodes( GameObject gameObject, ComponentScopeSingle scope ) {
+        public static ICustomTextCodes GetTextCodes( this GameObject gameObject, ComponentScopeSingle scope ) {
             if ( gameObject != null ) {
                 VeldaRia.Makinom.Components.SceneObjectComponent[] sceneObjectComponents = ComponentHelper.GetAll<VeldaRia.Makinom.Components.SceneObjectComponent>( gameObject, scope );
                 if ( sceneObjectComponents != null ) {

@@ -1,6 +1,6 @@
 using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.UI;
-using Maki;
+using static VeldaRia.Makinom.Maki;
 
 namespace VeldaRia.Makinom
 {

@@ -28,7 +28,7 @@ namespace VeldaRia.Makinom
 		public override float GetValue(IDataCall call)
 		{
 			// Narrowed from double; the result is about 3.1415927.
-			return (float)Math.PI;
+			return (float)System.Math.PI;
 		}
 
 		/// <summary>

@@ -28,7 +28,7 @@ namespace VeldaRia.Makinom
 		public override float GetValue(IDataCall call)
 		{
 			// Computed in double and then narrowed, for about 57.29578.
-			return (float)(180.0 / Math.PI);
+			return (float)(180.0 / System.Math.PI);
 		}
 
 		/// <summary>

@@ -1,13 +1,6 @@
 using System;
 using UnityEngine;
-using VeldaRia.ObjectModel;
-using VeldaRia.Makinom.Collections;
 using VeldaRia.Makinom.Components;
-using VeldaRia.Makinom.Data;
-using VeldaRia.Makinom.Data.Linking;
-using VeldaRia.Makinom.Handler;
-using VeldaRia.Makinom.Persistance;
-using VeldaRia.Makinom.Nodes;
 using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.UI;
 

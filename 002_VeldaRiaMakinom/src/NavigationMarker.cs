@@ -1,6 +1,5 @@
 using System.Collections.Generic;
-using Maki;
-using Maki.Pooling;
+using static VeldaRia.Makinom.Maki;
 using UnityEngine;
 
 namespace VeldaRia.Makinom
@@ -44,7 +43,7 @@ namespace VeldaRia.Makinom
 		public NavigationMarker(string markerType, GameObject gameObject)
 		{
 			this.markerType = markerType;
-			foundObjects = GameObjectLists.Get();
+			foundObjects = Maki.Pooling.GameObjectLists.Get();
 			foundObjects.Add(gameObject);
 			noCalculation = true;
 			canSave = false;
@@ -61,7 +60,7 @@ namespace VeldaRia.Makinom
 				{
 					// The previous list goes back to the pool before it is replaced, and the
 					// reference is cleared.
-					GameObjectLists.Add(foundObjects);
+					Maki.Pooling.GameObjectLists.Add(foundObjects);
 					foundObjects = null;
 				}
 				foundPositions.Clear();

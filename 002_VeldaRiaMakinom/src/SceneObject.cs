@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using VeldaRia.Makinom.UI;
 
 namespace VeldaRia.Makinom {
 	/// <summary>

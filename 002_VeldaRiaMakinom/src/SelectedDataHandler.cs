@@ -1,5 +1,4 @@
-using Maki;
-using Maki.Pooling;
+using static VeldaRia.Makinom.Maki;
 using UnityEngine;
 using System.Collections.Generic;
 
@@ -88,7 +87,7 @@ namespace VeldaRia.Makinom
             {
                 // The lists go back to the pool, so callers must not keep references returned by
                 // Get after a Clear.
-                foreach(List<object> list in selectedData.Values) ObjectLists.Add(list);
+                foreach(List<object> list in selectedData.Values) Maki.Pooling.ObjectLists.Add(list);
                 selectedData.Clear();
 
                 FireChanged();
@@ -111,7 +110,7 @@ namespace VeldaRia.Makinom
 		            {		            	
 		            	// A fresh pooled list per key keeps the source handler's lists unshared,
 		            	// so clearing one handler never empties the other.
-		            	data = ObjectLists.Get();
+		            	data = Maki.Pooling.ObjectLists.Get();
 		                selectedData.Add(pair.Key, data);
 		            }		            
 		            data.AddRange(pair.Value);
@@ -152,7 +151,7 @@ namespace VeldaRia.Makinom
                 {
                 	// Returned to the pool before the key is dropped, so nothing else may still
                 	// hold this list.
-                	ObjectLists.Add(changeData);
+                	Maki.Pooling.ObjectLists.Add(changeData);
                 	
                     selectedData.Remove(key);
                     FireChanged();
@@ -168,7 +167,7 @@ namespace VeldaRia.Makinom
                 if(selectedData.TryGetValue(key, out changeData)) changeData.Clear();
                 else
                 {
-                	changeData = ObjectLists.Get();
+                	changeData = Maki.Pooling.ObjectLists.Get();
                 	selectedData.Add(key, changeData);
                 }                
                 // A list argument is flattened into its elements, so setting [a, b] stores two
@@ -189,7 +188,7 @@ namespace VeldaRia.Makinom
                 List<object> setData;
                 if(!selectedData.TryGetValue(key, out setData))
                 {
-                	setData = ObjectLists.Get();
+                	setData = Maki.Pooling.ObjectLists.Get();
                 	selectedData.Add(key, setData);
                 }                
                 // Same flattening as Set, but appended to what is already stored; duplicates are
@@ -221,7 +220,7 @@ namespace VeldaRia.Makinom
                 	// object is removed.
                 	if(removeData.Count == 0)
                 	{
-                		ObjectLists.Add(removeData);
+                		Maki.Pooling.ObjectLists.Add(removeData);
                 		selectedData.Remove(key);
                 	}
 
@@ -243,7 +242,7 @@ namespace VeldaRia.Makinom
         public List<VariableHandler> GetVariableHandlers(string key, ComponentScope scope)
         {
             // The returned list comes from a pool; the caller can hand it back when done.
-            List<VariableHandler> variables = VariableHandlerLists.Get();
+            List<VariableHandler> variables = Maki.Pooling.VariableHandlerLists.Get();
             GetVariableHandlers(key, ref variables, scope);            
             return variables;
         }
@@ -258,7 +257,7 @@ namespace VeldaRia.Makinom
         ///<summary>Gets variables handlers for a key, does not create new instances if no variable handler could be found.</summary>
         public List<VariableHandler> GetOnlyVariableHandlers(string key)
         {
-            List<VariableHandler> variables = VariableHandlerLists.Get();
+            List<VariableHandler> variables = Maki.Pooling.VariableHandlerLists.Get();
             GetOnlyVariableHandlers(key, ref variables);
             return variables;
         }
@@ -290,7 +289,7 @@ namespace VeldaRia.Makinom
         public List<GameObject> GetGameObjects(string key)
         {
             // Pooled list like GetVariableHandlers; empty when the key is missing, never null.
-            List<GameObject> gameObjects = GameObjectLists.Get();
+            List<GameObject> gameObjects = Maki.Pooling.GameObjectLists.Get();
             GetGameObjects(key, ref gameObjects);
             return gameObjects;
         }
@@ -305,7 +304,7 @@ namespace VeldaRia.Makinom
         ///<summary>Gets game objects for a key, does not create new instances if no game object can be found.</summary>
         public List<GameObject> GetOnlyGameObjects(string key)
         {
-            List<GameObject> gameObjects = GameObjectLists.Get();
+            List<GameObject> gameObjects = Maki.Pooling.GameObjectLists.Get();
             GetOnlyGameObjects(key, ref gameObjects);
             return gameObjects;
         }

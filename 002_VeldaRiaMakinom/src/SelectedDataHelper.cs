@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System;
-using Maki;
+using static VeldaRia.Makinom.Maki;
 using UnityEngine;
 using VeldaRia.Makinom.Components;
 

@@ -1,5 +1,4 @@
-using Maki;
-using Maki.Pooling;
+using static VeldaRia.Makinom.Maki;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -125,9 +124,9 @@ namespace VeldaRia.Makinom
 		///<summary>Gets SelectedDataHandler handlers as definied by origin.</summary>
 		public List<SelectedDataHandler> GetHandlers(IDataCall call)
 		{
-			// Pooled list; every caller below returns it with SelectedDataHandlerLists.Add after
+			// Pooled list; every caller below returns it with Maki.Pooling.SelectedDataHandlerLists.Add after
 			// use.
-			List<SelectedDataHandler> handlers = SelectedDataHandlerLists.Get();
+			List<SelectedDataHandler> handlers = Maki.Pooling.SelectedDataHandlerLists.Get();
 			GetHandlers(call, ref handlers);
 			return handlers;
 		}
@@ -155,7 +154,7 @@ namespace VeldaRia.Makinom
         		// Object origins can yield null handlers, so each one is checked.
         		if(clearHandlers[i] != null) clearHandlers[i].Clear();
         	}
-        	SelectedDataHandlerLists.Add(clearHandlers);
+        	Maki.Pooling.SelectedDataHandlerLists.Add(clearHandlers);
         }
         
         ///<summary>Clear a list of selected data of the defined handlers.</summary>
@@ -166,7 +165,7 @@ namespace VeldaRia.Makinom
         	{
         		if(clearHandlers[i] != null) clearHandlers[i].Change(selectedKey, null, ListChangeType.Clear);
         	}
-        	SelectedDataHandlerLists.Add(clearHandlers);
+        	Maki.Pooling.SelectedDataHandlerLists.Add(clearHandlers);
         }
 
         ///<summary>Gets the amount of selected data of the defined handlers.</summary>
@@ -180,7 +179,7 @@ namespace VeldaRia.Makinom
         		// key give 5.
         		if(countHandlers[i] != null) count += countHandlers[i].GetCount(selectedKey);
         	}
-        	SelectedDataHandlerLists.Add(countHandlers);
+        	Maki.Pooling.SelectedDataHandlerLists.Add(countHandlers);
         	return count;
 		}
 
@@ -199,7 +198,7 @@ namespace VeldaRia.Makinom
 					if(data != null) allData.AddRange(data);
         		}
             }
-        	SelectedDataHandlerLists.Add(getHandlers);
+        	Maki.Pooling.SelectedDataHandlerLists.Add(getHandlers);
             
 			return allData;
 		}
@@ -216,12 +215,12 @@ namespace VeldaRia.Makinom
 		            if(data != null && data.Count > 0)
 		            {
         				// The pooled list must be returned before the early exit as well.
-        				SelectedDataHandlerLists.Add(getHandlers);
+        				Maki.Pooling.SelectedDataHandlerLists.Add(getHandlers);
     	        		return data[0];
 	        		}
 	        	}
             }
-        	SelectedDataHandlerLists.Add(getHandlers);
+        	Maki.Pooling.SelectedDataHandlerLists.Add(getHandlers);
 			return null;
 		}
 
@@ -239,7 +238,7 @@ namespace VeldaRia.Makinom
 		            if(data != null) break;
             	}
             }
-        	SelectedDataHandlerLists.Add(getHandlers);
+        	Maki.Pooling.SelectedDataHandlerLists.Add(getHandlers);
 			return data;
 		}
 
@@ -255,7 +254,7 @@ namespace VeldaRia.Makinom
         		// across handlers.
         		if(getHandlers[i] != null) getFunction(getHandlers[i].Get(selectedKey), ref allData);
         	}
-        	SelectedDataHandlerLists.Add(getHandlers);
+        	Maki.Pooling.SelectedDataHandlerLists.Add(getHandlers);
             
 			return allData;
         } 
@@ -268,7 +267,7 @@ namespace VeldaRia.Makinom
         	{
         		if(getHandlers[i] != null) getFunction(getHandlers[i].Get(selectedKey), ref list);
         	}
-        	SelectedDataHandlerLists.Add(getHandlers);
+        	Maki.Pooling.SelectedDataHandlerLists.Add(getHandlers);
         }
 
 		///<summary>Changes a list entry by key.</summary>        
@@ -281,7 +280,7 @@ namespace VeldaRia.Makinom
         		// copy of the objects.
         		if(changeHandlers[i] != null) changeHandlers[i].Change(selectedKey, data, changeType);
         	}
-        	SelectedDataHandlerLists.Add(changeHandlers);
+        	Maki.Pooling.SelectedDataHandlerLists.Add(changeHandlers);
         }
 
 		///<summary>String definition.</summary>

@@ -1,5 +1,5 @@
 using UnityEngine;
-using VeldaRia.Maki;
+using static VeldaRia.Makinom.Maki;
 
 namespace VeldaRia.Makinom
 {
@@ -19,7 +19,7 @@ namespace VeldaRia.Makinom
         /// Only the type name is set here, so EditorAutoSetup must build the matching settings; an
         /// unknown name falls back to a defined value.
         /// </summary>
-        public StringValue(System.Type settingsType) { type = VeldaRia.Maki.ReflectionTypeHandler.GetGenericTypeName(settingsType); EditorAutoSetup("settings"); }
+        public StringValue(System.Type settingsType) { type = ReflectionTypeHandler.GetGenericTypeName(settingsType); EditorAutoSetup("settings"); }
 
         public virtual bool NeedsCall { get { return settings.NeedsCall; } }
         public string GetValue(IDataCall call)

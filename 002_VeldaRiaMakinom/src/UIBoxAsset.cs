@@ -1,3 +1,4 @@
+using UnityEngine;
 using VeldaRia.Makinom.UI;
 
 namespace VeldaRia.Makinom

@@ -1,4 +1,4 @@
-using VeldaRia.Maki;
+using static VeldaRia.Makinom.Maki;
 
 namespace VeldaRia.Makinom
 {
@@ -22,7 +22,7 @@ namespace VeldaRia.Makinom
         /// Only the type name is set here; EditorAutoSetup builds the settings, falling back to a
         /// defined value.
         /// </summary>
-        public Vector3Value(System.Type settingsType) { type = VeldaRia.Maki.ReflectionTypeHandler.GetGenericTypeName(settingsType); EditorAutoSetup("settings"); }
+        public Vector3Value(System.Type settingsType) { type = ReflectionTypeHandler.GetGenericTypeName(settingsType); EditorAutoSetup("settings"); }
 
         public virtual bool NeedsCall { get { return settings.NeedsCall; } }
         public UnityEngine.Vector3 GetValue(IDataCall call)

@@ -1,5 +1,5 @@
 using UnityEngine;
-using VeldaRia.Maki;
+using static VeldaRia.Makinom.Maki;
 
 namespace VeldaRia.Makinom
 {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using VeldaRia.Maki;
+using static VeldaRia.Makinom.Maki;
 
 namespace VeldaRia.Makinom
 {
@@ -27,7 +27,7 @@ namespace VeldaRia.Makinom
         public override Vector3 GetValue(IDataCall call) 
         {
             // The layer mask is read as a float and cast to int, so any fraction is dropped.
-            if(useRaycast) { return VectorHelper.ScreenToScenePosition(VectorHelper.GetMousePosition(Vector3.zero), distance.GetValue(call), GameSettings.raycastType, (int)layerMask.GetValue(call), null); }
+            if(useRaycast) { return VectorHelper.ScreenToScenePosition(VectorHelper.GetMousePosition(Vector3.zero), distance.GetValue(call), Maki.GameSettings.raycastType, (int)layerMask.GetValue(call), null); }
             else if(Game.Camera != null) { return Game.Camera.ScreenToWorldPoint(VectorHelper.GetMousePosition(Vector3.zero)); }
             else { return Vector3.zero; }
         }

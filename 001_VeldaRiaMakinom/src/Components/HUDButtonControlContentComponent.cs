@@ -1,6 +1,4 @@
 using UnityEngine;
-using VeldaRia.Makinom.Unity;
-using VeldaRia.Makinom.Extension;
 using UnityEngine.EventSystems;
 
 

@@ -174,7 +174,7 @@ namespace VeldaRia.Makinom.Components
             {
                 HUDComponent hudCompont = (HUDComponent)hud;
                 // Returns false only when the root HUD is hidden and is this game object.
-                return hudCompont.State != UIBoxState.Hidden || hudCompont.gameObject != gameObject;
+                return hudCompont.State != UIBoxState.Closed || hudCompont.gameObject != gameObject;
             }
             return true;
         }

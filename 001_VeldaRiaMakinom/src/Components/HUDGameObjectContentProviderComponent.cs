@@ -1,4 +1,5 @@
 using UnityEngine;
+using VeldaRia.Makinom.UI;
 
 namespace VeldaRia.Makinom.Components
 {

@@ -133,7 +133,7 @@ namespace VeldaRia.Makinom.Components
 		{
 			if(settings.inputField != null && !settings.inputField.isFocused && box != null)
 			{
-				Play(UIBoxAudioType.SelectOption);
+				Play(UIBoxAudioType.Accept);
 
 				settings.inputField.ActivateInputField();
 				wasChanged = true;
@@ -192,7 +192,7 @@ namespace VeldaRia.Makinom.Components
 					}
 					else
 					{
-						Play(UIBoxAudioType.SelectOption);
+						Play(UIBoxAudioType.Accept);
 					}
 
 					if(content != null)

@@ -73,7 +73,7 @@ namespace VeldaRia.Makinom.Components
 		///<summary>If 'true', color changers won't be updated.</summary>
 		protected bool blockColorChangers = false;
 		///<summary>The last state the box just opened/closed.</summary>
-		protected UIBoxState state = UIBoxState.CLOSED;
+		protected UIBoxState state = UIBoxState.Closed;
 		///<summary>The box's closing info if it received some when closing.</summary>
 		protected string closingInfo = "";
 		///<summary>If 'true', the box gets inactive.</summary>
@@ -357,7 +357,7 @@ namespace VeldaRia.Makinom.Components
 				if (isHidden != value)
 				{
 					isHidden = value;
-					if (state != UIBoxState.CLOSED)
+					if (state != UIBoxState.Closed)
 					{
 						gameObject.SetActive(!isHidden);
 					}
@@ -377,7 +377,7 @@ namespace VeldaRia.Makinom.Components
 				if (isControlable != value)
 				{
 					isControlable = value;
-					if (state != UIBoxState.CLOSED)
+					if (state != UIBoxState.Closed)
 					{
 						UpdateButtonStates();
 					}
@@ -465,7 +465,7 @@ namespace VeldaRia.Makinom.Components
 		{
 			get
 			{
-				return state == UIBoxState.OPEN;
+				return state == UIBoxState.Open;
 			}
 		}		/// <summary>
 		/// If 'true', this box is in the 'open' or 'opening' state.
@@ -474,7 +474,7 @@ namespace VeldaRia.Makinom.Components
 		{
 			get
 			{
-				return state == UIBoxState.OPENING || state == UIBoxState.OPEN;
+				return state == UIBoxState.Opening || state == UIBoxState.Open;
 			}
 		}		/// <summary>
 		/// If 'true', this box is in the 'close' or 'closing' state.
@@ -483,7 +483,7 @@ namespace VeldaRia.Makinom.Components
 		{
 			get
 			{
-				return state == UIBoxState.CLOSING || state == UIBoxState.CLOSED;
+				return state == UIBoxState.Closing || state == UIBoxState.Closed;
 			}
 		}		/// <summary>
 		/// Reference to the notification handler of this UI box.
@@ -658,7 +658,7 @@ namespace VeldaRia.Makinom.Components
 				inputList[selectedIndex].FireSelectionChanged();
 				// IN_FOCUS scrolls on every call. FIRST_ON_SELECTION scrolls only when the index
 				// actually moved.
-				if (BoxSettings.AutoScrollType == UIBoxAutoScrollType.IN_FOCUS || (UIBoxAutoScrollType.FIRST_ON_SELECTION == BoxSettings.AutoScrollType && diff != 0))
+				if (BoxSettings.AutoScrollType == UIBoxAutoScrollType.Enable || (UIBoxAutoScrollType.OnIndexChange == BoxSettings.AutoScrollType && diff != 0))
 				{
 					Maki.StartCoroutine(DelayedScrollToInput());
 				}
@@ -1108,12 +1108,12 @@ namespace VeldaRia.Makinom.Components
 				openDelayed = null;
 			}
 			// Calling Open while the box is already opening or open does nothing.
-			if (UIBoxState.OPEN != state && UIBoxState.OPENING != state)
+			if (UIBoxState.Open != state && UIBoxState.Opening != state)
 			{
 				// The base position and scale are only captured from a fully closed box. While the
 				// box is closing, animation may have moved or scaled it, so the stored values are
 				// restored instead.
-				if (UIBoxState.CLOSED == state)
+				if (UIBoxState.Closed == state)
 				{
 					originalPosition = transform.localPosition;
 					lastPlacementPosition = originalPosition;
@@ -1136,7 +1136,7 @@ namespace VeldaRia.Makinom.Components
 				}
 				// The state must be OPENING before the layout and placement calls below. Those
 				// calls check IsOpeningOrOpen, and the Layout setter checks for not CLOSED.
-				state = UIBoxState.OPENING;
+				state = UIBoxState.Opening;
 				if (animationWrapper != null)
 				{
 					animationWrapper.Reset();
@@ -1264,7 +1264,7 @@ namespace VeldaRia.Makinom.Components
 			// registration and only replays the open animation.
 			if (IsHidden)
 			{
-				state = UIBoxState.OPENING;
+				state = UIBoxState.Opening;
 				IsHidden = false;
 				firstTick = true;
 				UpdateButtonStates();
@@ -1342,7 +1342,7 @@ namespace VeldaRia.Makinom.Components
 		{
 			// No one-frame wait and no control notification here: the control already saw this box
 			// open before it was hidden.
-			state = UIBoxState.OPEN;
+			state = UIBoxState.Open;
 		}		/// <summary>
 		/// Waits one frame before firing the 'BoxOpened' event.
 		/// </summary>
@@ -1356,7 +1356,7 @@ namespace VeldaRia.Makinom.Components
 			UpdateTabCursor(false);
 			// The state becomes OPEN only after the one-frame wait. Input handling, which requires
 			// IsOpen, is therefore off for that frame.
-			state = UIBoxState.OPEN;
+			state = UIBoxState.Open;
 			if (control != null)
 			{
 				//Notify the box control that the box became fully opened
@@ -1390,7 +1390,7 @@ namespace VeldaRia.Makinom.Components
 			}
 			// The state is set before the schematics run, so they and the close animation see
 			// CLOSING.
-			state = UIBoxState.CLOSING;
+			state = UIBoxState.Closing;
 			if (Schematics.WaitBeforeClose)
 			{
 				if (!Schematics.BeforeClose(this, DoClose))
@@ -1446,7 +1446,7 @@ namespace VeldaRia.Makinom.Components
 			}
 			// The box is deactivated before it leaves its layout and gets cleared, so the reset
 			// below is never visible.
-			state = UIBoxState.CLOSED;
+			state = UIBoxState.Closed;
 			gameObject.SetActive(false);
 			if (layout != null)
 			{
@@ -1482,7 +1482,7 @@ namespace VeldaRia.Makinom.Components
 		public virtual void CloseToHide ()
 		{
 			// Unlike Close, a pending open notification is not stopped here.
-			state = UIBoxState.CLOSING;
+			state = UIBoxState.Closing;
 			if (Schematics.WaitBeforeClose)
 			{
 				if (!Schematics.BeforeClose(this, DoCloseToHide))
@@ -1526,7 +1526,7 @@ namespace VeldaRia.Makinom.Components
 			// Setting IsHidden while the state is still CLOSING deactivates the game object. The
 			// setter only toggles activity when the state isn't CLOSED.
 			IsHidden = true;
-			state = UIBoxState.CLOSED;
+			state = UIBoxState.Closed;
 		}		/// <summary>
 		/// Immediately closes this UI box without any extra action.
 		/// </summary>
@@ -1534,7 +1534,7 @@ namespace VeldaRia.Makinom.Components
 		{
 			// This skips the before-close schematics and the close animation. The after-close step
 			// still runs.
-			state = UIBoxState.CLOSING;
+			state = UIBoxState.Closing;
 			Closed();
 		}
 		#endregion
@@ -1928,7 +1928,7 @@ namespace VeldaRia.Makinom.Components
 				{
 					if (selectedIndex >= 0 && selectedIndex < inputList.Count)
 					{
-						inputList[selectedIndex].Play(UIBoxAudioType.FAIL);
+						inputList[selectedIndex].Play(UIBoxAudioType.Fail);
 					}
 					else
 					{
@@ -2310,7 +2310,7 @@ namespace VeldaRia.Makinom.Components
 				if (selectedIndex != index)
 				{
 					//Play audio to indicate the selection change
-					inputList[index].Play(UIBoxAudioType.SELECTION_CHANGE);
+					inputList[index].Play(UIBoxAudioType.Cursor);
 				}
 				SelectedIndex = index;
 			}
@@ -2325,7 +2325,7 @@ namespace VeldaRia.Makinom.Components
 			if (control is IUIBoxInput && IsOpen && IsControlable && !IsTyping && index >= 0 && index < inputList.Count)
 			{
 				// The input's own schematics take priority over the box-wide input schematics.
-				inputList[index].Play(UIBoxAudioType.ACCEPT);
+				inputList[index].Play(UIBoxAudioType.Accept);
 				if (inputList[index] != null && inputList[index].InputSchematics != null)
 				{
 					inputList[index].InputSchematics.InputAccepted(this);
@@ -2848,7 +2848,7 @@ namespace VeldaRia.Makinom.Components
 									}
 									if (inputList != null && selectedIndex >= 0 && selectedIndex < inputList.Count)
 									{
-										inputList[selectedIndex].Play(UIBoxAudioType.CANCEL);
+										inputList[selectedIndex].Play(UIBoxAudioType.Cancel);
 									}
 									EndTypewriter();
 								}
@@ -2889,7 +2889,7 @@ namespace VeldaRia.Makinom.Components
 										// The key state is reset, so a held tab key switches only
 										// one tab per press.
 										boxSettings.Controls.nextTabKey.StoredAsset.Settings.Reset();
-										tabButtonList[selectedTabIndex].Play(UIBoxAudioType.INPUT_CHANGE);
+										tabButtonList[selectedTabIndex].Play(UIBoxAudioType.TabChange);
 										int i = SelectedTab;
 										SelectedTab = i + 1;
 										return;
@@ -2897,7 +2897,7 @@ namespace VeldaRia.Makinom.Components
 									else if (InputKey.GetButton(boxSettings.Controls.previousTabKey.StoredAsset, control.InputID))
 									{
 										boxSettings.Controls.previousTabKey.StoredAsset.Settings.Reset();
-										tabButtonList[selectedTabIndex].Play(UIBoxAudioType.INPUT_CHANGE);
+										tabButtonList[selectedTabIndex].Play(UIBoxAudioType.TabChange);
 										int i = SelectedTab;
 										SelectedTab = i - 1;
 										return;
@@ -2958,7 +2958,7 @@ namespace VeldaRia.Makinom.Components
 												if (inputAxis.x < -0.3f || inputAxis.x > 0.3f || inputAxis.y < -0.3f || inputAxis.y > 0.3f)
 												{
 													SelectedIndex = 0;
-													inputList[selectedIndex].Play(UIBoxAudioType.SELECTION_CHANGE);
+													inputList[selectedIndex].Play(UIBoxAudioType.Cursor);
 													SetSelectionTimeout();
 													return;
 												}
@@ -2976,7 +2976,7 @@ namespace VeldaRia.Makinom.Components
 													{
 														SelectedIndex += settings.inputSettings.horizontalInputChange;
 													}
-													inputList[selectedIndex].Play(UIBoxAudioType.SELECTION_CHANGE);
+													inputList[selectedIndex].Play(UIBoxAudioType.Cursor);
 													SetSelectionTimeout();
 													return;
 												}
@@ -2992,7 +2992,7 @@ namespace VeldaRia.Makinom.Components
 													{
 														SelectedIndex -= settings.inputSettings.verticalInputChange;
 													}
-													inputList[selectedIndex].Play(UIBoxAudioType.SELECTION_CHANGE);
+													inputList[selectedIndex].Play(UIBoxAudioType.Cursor);
 													SetSelectionTimeout();
 													return;
 												}
@@ -3009,7 +3009,7 @@ namespace VeldaRia.Makinom.Components
 													{
 														SelectedIndex--;
 													}
-													inputList[selectedIndex].Play(UIBoxAudioType.SELECTION_CHANGE);
+													inputList[selectedIndex].Play(UIBoxAudioType.Cursor);
 													SetSelectionTimeout();
 													return;
 												}
@@ -3024,7 +3024,7 @@ namespace VeldaRia.Makinom.Components
 												if (next >= 0)
 												{
 													SelectedIndex = next;
-													inputList[selectedIndex].Play(UIBoxAudioType.SELECTION_CHANGE);
+													inputList[selectedIndex].Play(UIBoxAudioType.Cursor);
 												}
 												SetSelectionTimeout();
 												return;
@@ -3052,7 +3052,7 @@ namespace VeldaRia.Makinom.Components
 													SetSelectionTimeout();
 													if (boxSettings.Controls.inputScroll.useAxis)
 													{
-														inputList[selectedIndex].Play(UIBoxAudioType.SELECTION_CHANGE);
+														inputList[selectedIndex].Play(UIBoxAudioType.Cursor);
 													}
 													//Scroll to the element
 													UIExtensions.ScrollToUp(settings.inputSettings.scrollRect, inputList[selectedIndex].RectTransform);
@@ -3075,7 +3075,7 @@ namespace VeldaRia.Makinom.Components
 													SetSelectionTimeout();
 													if (boxSettings.Controls.inputScroll.useAxis)
 													{
-														inputList[selectedIndex].Play(UIBoxAudioType.SELECTION_CHANGE);
+														inputList[selectedIndex].Play(UIBoxAudioType.Cursor);
 													}
 													//Scroll to the element
 													UIExtensions.ScrollToDown(settings.inputSettings.scrollRect, inputList[selectedIndex].RectTransform);
@@ -3509,7 +3509,7 @@ namespace VeldaRia.Makinom.Components
 			{
 				PlaceAtOtherUI();
 			}
-			else if (settings.position.atCursor && settings.position.followCursor && (UIBoxState.CLOSING != state || settings.position.followAtClose))
+			else if (settings.position.atCursor && settings.position.followCursor && (UIBoxState.Closing != state || settings.position.followAtClose))
 			{
 				PlaceAtCursorPosition();
 			}
@@ -3535,7 +3535,7 @@ namespace VeldaRia.Makinom.Components
 				{
 					// While the box is open, it leaves the old layout and joins the new one. While
 					// closed, Open adds it later.
-					if (UIBoxState.CLOSED != state && layout != null)
+					if (UIBoxState.Closed != state && layout != null)
 					{
 						layout.Remove(this);
 					}
@@ -3543,7 +3543,7 @@ namespace VeldaRia.Makinom.Components
 					// Both flags make the next layout placement snap instead of animate.
 					forceLayoutPosition = true;
 					layoutFirstPlacement = true;
-					if (UIBoxState.CLOSED != state && layout != null)
+					if (UIBoxState.Closed != state && layout != null)
 					{
 						layout.Add(this);
 					}
@@ -3599,7 +3599,7 @@ namespace VeldaRia.Makinom.Components
 				lastLayoutPosition.Set(x, y);
 				UnityEngine.Vector2 calculatedPosition = CalculateLayoutPosition(x, y);
 				//Use movement to change positions
-				if (!layoutFirstPlacement && layout != null && layout.UseMove && UIBoxState.OPEN == state)
+				if (!layoutFirstPlacement && layout != null && layout.UseMove && UIBoxState.Open == state)
 				{
 					layoutFirstPlacement = false;
 					layoutMove = layout.MoveInterpolation.CreateVector2(rectTransform.position, canvas.transform.TransformPoint(calculatedPosition), layout.MoveTime);

@@ -194,7 +194,7 @@ namespace VeldaRia.Makinom.Components
 				    }
 				    else
 				    {
-					    filterInputs[selectedIndex].settings.input.Play(UIBoxAudioType.Deselect);
+					    filterInputs[selectedIndex].settings.input.Play(UIBoxAudioType.Fail);
 				    }
 			    }
 		    }
@@ -345,7 +345,7 @@ namespace VeldaRia.Makinom.Components
 		    if (settings.box != null && settings.box.IsOpen && settings.box.IsControlable && settings.box.IsTyping == false && index >= 0 && index < filterInputs.Count)
 		    {
 			    SelectInput(index);
-			    filterInputs[index].settings.input.Play(UIBoxAudioType.Select);
+			    filterInputs[index].settings.input.Play(UIBoxAudioType.Cursor);
 		    }
 	    }
 

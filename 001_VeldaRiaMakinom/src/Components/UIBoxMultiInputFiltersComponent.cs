@@ -145,7 +145,7 @@ namespace VeldaRia.Makinom.Components
 				    }
 				    else
 				    {
-					    filterInputs[selectedIndex].settings.input.Play(UIBoxAudioType.Deselect);
+					    filterInputs[selectedIndex].settings.input.Play(UIBoxAudioType.Fail);
 				    }
 			    }
 		    }

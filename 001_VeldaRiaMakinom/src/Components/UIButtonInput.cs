@@ -200,7 +200,7 @@ namespace VeldaRia.Makinom.Components
                                     // typewriter instead of accepting the input.
                                     if (box.IsTyping)
                                     {
-                                        Play(UIBoxAudioType.accept);
+                                        Play(UIBoxAudioType.Accept);
                                         box.EndTypewriter();
                                     }
                                     else if (IsActive)
@@ -215,7 +215,7 @@ namespace VeldaRia.Makinom.Components
                                     {
                                         // An inactive input plays the dismiss sound and gets
                                         // selected, but it is not accepted.
-                                        Play(UIBoxAudioType.dismiss);
+                                        Play(UIBoxAudioType.Cancel);
                                         inputSource.SelectInput(index);
                                     }
                                 }

@@ -434,7 +434,7 @@ namespace VeldaRia.Makinom.Components
 				{
 					// The change sound plays only when the value actually changed, not on every
 					// press at a bound.
-					Play(UI.UIBoxAudioType.ChangeValue);
+					Play(UI.UIBoxAudioType.ValueInput);
 				}
 			}
 		}

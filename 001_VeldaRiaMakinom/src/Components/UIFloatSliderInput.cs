@@ -294,7 +294,7 @@ namespace VeldaRia.Makinom.Components
 
 				if (change)
 				{
-					Play(UI.UIBoxAudioType.ChangeValue);
+					Play(UI.UIBoxAudioType.ValueInput);
 				}
 			}
 		}

@@ -71,7 +71,7 @@ namespace VeldaRia.Makinom.Components
                 // The content's own setting wins unless it is Default. In that case the box's
                 // setting applies, and without a box hold-accept is off.
                 if (Content != null && Content.UseHoldAccept != ToggleSettingOverride.Default)
-                    return ToggleSettingOverride.Enable == Content.UseHoldAccept;
+                    return ToggleSettingOverride.Yes == Content.UseHoldAccept;
 
                 return box != null ? box.BoxSettings.useHoldAccept : false;
             }

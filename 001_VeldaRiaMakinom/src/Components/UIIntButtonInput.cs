@@ -452,7 +452,7 @@ namespace VeldaRia.Makinom.Components
 				// play after updating selection because UpdateDisplayValue resets the timeout
 				if (playClick)
 				{
-					Play(UIBoxAudioType.ButtonClick);
+					Play(UIBoxAudioType.ValueInput);
 				}
 			}
 		}

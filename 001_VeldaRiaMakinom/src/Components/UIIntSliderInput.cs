@@ -301,7 +301,7 @@ namespace VeldaRia.Makinom.Components
 				// play after updating selection because UpdateDisplayValue might reset the timeout
 				if (playClick)
 				{
-					Play(UIBoxAudioType.ButtonClick);
+					Play(UIBoxAudioType.ValueInput);
 				}
 			}
 		}

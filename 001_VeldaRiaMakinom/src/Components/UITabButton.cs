@@ -46,7 +46,7 @@ namespace VeldaRia.Makinom.Components
             {
                 // box is used without a null check here, so content must only be set while the tab
                 // belongs to a box.
-                if (box.BoxSettings.Controls.tabInactiveHandling == (MenuControlInactiveInputHandling.Hide))
+                if (box.BoxSettings.Controls.tabInactiveHandling == (MenuControlInactiveInputHandling.HIDE))
                 {
                     gameObject.SetActive(Content.IsActive);
                 }
@@ -99,12 +99,12 @@ namespace VeldaRia.Makinom.Components
                             box.RequestFocus();
                             if (IsActive)
                             {
-                                Play(UIBoxAudioType.accept);
+                                Play(UIBoxAudioType.Accept);
                                 box.SelectedTab = index;
                             }
                             else
                             {
-                                Play(UIBoxAudioType.dismiss);
+                                Play(UIBoxAudioType.Cancel);
                             }
                         }
                         else

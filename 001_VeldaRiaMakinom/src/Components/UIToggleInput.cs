@@ -167,7 +167,7 @@ namespace VeldaRia.Makinom.Components
 			{
 				// The click is played here and flipping isOn calls ValueChanged through the
 				// listener, which plays it again when the value changes.
-				Play(UIBoxAudioType.ButtonClick);
+				Play(UIBoxAudioType.ValueInput);
 				settings.toggle.isOn = !settings.toggle.isOn;
 				return true;
 			}
@@ -187,7 +187,7 @@ namespace VeldaRia.Makinom.Components
 				// notified in every case.
 				if (content != null && content.Value != value)
 				{
-					Play(UIBoxAudioType.ButtonClick);
+					Play(UIBoxAudioType.ValueInput);
 					content.Value = value;
 
 					if (!inputSource.IsSelectedInput(index))

@@ -235,7 +235,7 @@ namespace VeldaRia.Makinom.UI
 
 		protected virtual void CheckEventSystem()
 		{
-			if( eventSystem == null && systemSettings.eventSystemType != UnityUIEventSystemType.NoEventSystem )
+			if( eventSystem == null && systemSettings.eventSystemType != UnityUIEventSystemType.None )
 			{
 				// An event system already in the scene is reused instead of adding a second one.
 				eventSystem = UnityEngine.Object.FindObjectOfType<EventSystem>();

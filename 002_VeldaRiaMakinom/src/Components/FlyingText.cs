@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using VeldaRia.ObjectModel;
 using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.UI;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using VeldaRia.ObjectModel;
 
 namespace VeldaRia.Makinom.Components
 {

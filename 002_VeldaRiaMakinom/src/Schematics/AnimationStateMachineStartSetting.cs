@@ -1,5 +1,4 @@
 using UnityEngine;
-using VeldaRia.Makinom.Attributes;
 using VeldaRia.Makinom.Components;
 
 namespace VeldaRia.Makinom.Schematics {

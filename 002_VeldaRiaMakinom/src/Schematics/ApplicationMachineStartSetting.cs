@@ -1,4 +1,3 @@
-using VeldaRia.Makinom.Attributes;
 using VeldaRia.Makinom.Components;
 using UnityEngine;
 

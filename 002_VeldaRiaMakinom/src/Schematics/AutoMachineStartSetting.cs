@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using VeldaRia.Makinom.Components;
-using VeldaRia.Makinom.Attributes;
 
 namespace VeldaRia.Makinom.Schematics {
 	/// <summary>

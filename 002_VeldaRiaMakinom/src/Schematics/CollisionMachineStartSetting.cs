@@ -1,5 +1,4 @@
 using VeldaRia.Makinom;
-using VeldaRia.Makinom.Attributes;
 using VeldaRia.Makinom.Components;
 using UnityEngine;
 

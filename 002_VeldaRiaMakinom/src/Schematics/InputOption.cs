@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using VeldaRia.ObjectModel;
-using VeldaRia.Makinom.Nodes;
 using VeldaRia.Makinom.UI;
 
 

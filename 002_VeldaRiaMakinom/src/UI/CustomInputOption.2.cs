@@ -1,6 +1,5 @@
 using VeldaRia.Makinom.Schematics;
-using Maki;
-using Maki.Pooling;
+using static VeldaRia.Makinom.Maki;
 using System;
 using System.Collections.Generic;
 
@@ -252,7 +251,7 @@ namespace VeldaRia.Makinom.UI
                 }
                 // The handler list is passed to VariableHandlerLists once all writes are done and
                 // is not used afterwards.
-                VariableHandlerLists.Add(handlers);
+                Maki.Pooling.VariableHandlerLists.Add(handlers);
             }
         }
 
@@ -314,7 +313,7 @@ namespace VeldaRia.Makinom.UI
                 }
                 // The handler list is passed to VariableHandlerLists once all writes are done and
                 // is not used afterwards.
-                VariableHandlerLists.Add(handlers);
+                Maki.Pooling.VariableHandlerLists.Add(handlers);
             }
         }
     }

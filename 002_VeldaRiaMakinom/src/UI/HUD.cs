@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using VeldaRia.Makinom.Serialization;
 using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.UI;
 

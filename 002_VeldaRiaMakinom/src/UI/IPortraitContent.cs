@@ -1,5 +1,4 @@
 using UnityEngine;
-using VeldaRia.ObjectModel;
 using VeldaRia.Makinom.Schematics;
 
 namespace VeldaRia.Makinom.UI

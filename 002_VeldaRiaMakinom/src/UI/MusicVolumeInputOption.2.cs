@@ -1,5 +1,4 @@
 using VeldaRia.Makinom.Schematics;
-using VeldaRia.Makinom.Utils;
 using UnityEngine;
 
 namespace VeldaRia.Makinom.UI

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using VeldaRia.ObjectModel;
 
 
 namespace VeldaRia.Makinom.UI

@@ -1,5 +1,4 @@
 using VeldaRia.Makinom.Schematics;
-using VeldaRia.Makinom.Utils;
 
 namespace VeldaRia.Makinom.UI
 {

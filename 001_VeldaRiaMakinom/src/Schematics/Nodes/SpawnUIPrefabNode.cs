@@ -52,7 +52,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 						if(UsedObjectChange.SelectedData == useObjectChange) {
 							dataChange.Change(child, schematic, true);
 						}
-						else if(UsedObjectChange.SelectObject == useObjectChange) {
+						else if(UsedObjectChange.SelectedObject == useObjectChange) {
 							// If the spawned object has no SelectableObject component, the
 							// selection is set to null.
 							Maki.Game.Interactions.Selected = child.GetComponent<Components.SelectableObject>();

@@ -4,7 +4,7 @@ using UnityEngine;
 namespace VeldaRia.Makinom.Schematics.Nodes
 {
   [EditorHelp("Store UI Size Delta", "Stores the size delta of a 'Rect Transform' component into a Vector3 variable.", "")]
-	[NodeInfo(directory:"UI/UI Components")]
+	[NodeInfo("UI/UI Components")]
 	public class StoreUISizeDeltaNode : BaseSchematicNode
 	{
 		[EditorTitleLabel("Variable Settings")]

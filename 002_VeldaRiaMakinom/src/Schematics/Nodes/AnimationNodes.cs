@@ -1,6 +1,4 @@
-using VeldaRia.Makinom.Bundles;
 using VeldaRia.Makinom.Components;
-using VeldaRia.Makinom.Nodes;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using VeldaRia.Makinom.Schematics.Runtime;
 
 namespace VeldaRia.Makinom.Schematics.Nodes
 {

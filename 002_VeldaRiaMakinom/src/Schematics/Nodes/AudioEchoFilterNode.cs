@@ -5,7 +5,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 {
     [EditorHelp("Audio Echo Filter", "Changes settings of an audio echo filter component on a game object.\n" +
                                        "If the component isn't added, a new component will be added (requires an audio source or audio listener attached to the game object).")]
-    [BaseSchematicNode.NodeInfo("Audio/Audio Filter")]
+    [NodeInfo("Audio/Audio Filter")]
     public class AudioEchoFilterNode : BaseSchematicNode
     {
         [EditorTitleLabel("Audio Object")] public SchematicObjectSelection usedObject = new SchematicObjectSelection();

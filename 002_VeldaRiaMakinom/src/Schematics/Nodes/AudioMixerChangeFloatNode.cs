@@ -2,7 +2,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 {
     [EditorHelp("Audio Mixer Change Float", "Sets or resets the value of an exposed float parameter of an audio mixer.\n" +
                                        "If the parameter was set, 'Success' will be executed, otherwise 'Failed'.")]
-    [BaseSchematicNode.NodeInfo("Audio/Audio Mixer")]
+    [NodeInfo("Audio/Audio Mixer")]
     public class AudioMixerChangeFloatNode : BaseSchematicCheckNode
     {
         [EditorHelp("Audio Mixer", "Select the audio mixer that will be used.")] public SchematicAudioMixerSelection audioMixer = new SchematicAudioMixerSelection();

@@ -1,5 +1,5 @@
 using VeldaRia.Makinom.Components;
-using Maki;
+using static VeldaRia.Makinom.Maki;
 using UnityEngine;
 
 namespace VeldaRia.Makinom.Schematics.Nodes
@@ -48,7 +48,7 @@ The gravity influences all game objects with a '" + nameof(UnityEngine.Rigidbody
         {
             get
             {
-                return EditorSettings.movementNodeColor;
+                return Maki.EditorSettings.movementNodeColor;
             }
         }
     }

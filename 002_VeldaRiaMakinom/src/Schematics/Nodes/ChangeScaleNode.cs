@@ -1,5 +1,5 @@
 using VeldaRia.Makinom.Components;
-using Maki;
+using static VeldaRia.Makinom.Maki;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -87,7 +87,7 @@ If disabled, the object's scale is set to the new scale immediately.", "")]
         {
             get
             {
-                return EditorSettings.movementNodeColor;
+                return Maki.EditorSettings.movementNodeColor;
             }
         }
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Maki;
-using VeldaRia.Makinom.Widgets;
+using static VeldaRia.Makinom.Maki;
 
 namespace VeldaRia.Makinom.Schematics.Nodes
 {
@@ -139,7 +138,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 
 		public override Color EditorColor {
 			get {
-				return EditorSettings.movementNodeColor;
+				return Maki.EditorSettings.movementNodeColor;
 			}
 		}
 

@@ -1,5 +1,4 @@
-using VeldaRia.Makinom.Enums;
-using Maki;
+using static VeldaRia.Makinom.Maki;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -120,7 +119,7 @@ Approximately checks if the distance is similar to the defined value.", "")]
         {
             get
             {
-                return EditorSettings.movementNodeColor;
+                return Maki.EditorSettings.movementNodeColor;
             }
         }
     }

@@ -1,5 +1,4 @@
-using VeldaRia.Makinom.Enums;
-using Maki;
+using static VeldaRia.Makinom.Maki;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -108,7 +107,7 @@ If the check is valid, 'Success' is executed, otherwise 'Failed'.", "")]
         {
             get
             {
-                return EditorSettings.movementNodeColor;
+                return Maki.EditorSettings.movementNodeColor;
             }
         }
     }

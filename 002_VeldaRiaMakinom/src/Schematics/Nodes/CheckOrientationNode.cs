@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using VeldaRia.Makinom.Widgets;
-using Maki;
+using static VeldaRia.Makinom.Maki;
 
 namespace VeldaRia.Makinom.Schematics.Nodes
 {
@@ -109,7 +108,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 
 		public override Color EditorColor {
 			get {
-				return EditorSettings.movementNodeColor;
+				return Maki.EditorSettings.movementNodeColor;
 			}
 		}
 		
@@ -220,7 +219,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 
 		public override Color EditorColor {
 			get {
-				return EditorSettings.movementNodeColor;
+				return Maki.EditorSettings.movementNodeColor;
 			}
 		}
 		

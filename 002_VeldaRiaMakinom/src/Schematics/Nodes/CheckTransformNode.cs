@@ -1,5 +1,4 @@
-using VeldaRia.Makinom.Enums;
-using Maki;
+using static VeldaRia.Makinom.Maki;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -160,7 +159,7 @@ Approximately checks if the value is similar to the defined value.", "")]
         {
             get
             {
-                return EditorSettings.movementNodeColor;
+                return Maki.EditorSettings.movementNodeColor;
             }
         }
     }

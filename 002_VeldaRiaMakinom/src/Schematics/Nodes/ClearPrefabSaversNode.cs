@@ -1,7 +1,4 @@
-using Maki;
-using Maki.Schematics;
-using Maki.Game;
-using Maki.Pooling;
+using static VeldaRia.Makinom.Maki;
 using VeldaRia.Makinom.Components;
 using UnityEngine;
 
@@ -24,9 +21,9 @@ namespace VeldaRia.Makinom.Schematics.Nodes {
       // The all-scenes case passes an empty scene name instead of a configured one; both calls use
       // the same two flags, so only the scene name differs.
       if (this.all) {
-        Scene.ClearScene("", false, true);
+        Maki.Game.Scene.ClearScene("", false, true);
       } else {
-        Scene.ClearScene(this.name.GetValue(schematic), false, true);
+        Maki.Game.Scene.ClearScene(this.name.GetValue(schematic), false, true);
       }
       schematic.NodeFinished(this.next);
     }
@@ -37,7 +34,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes {
 
     public override Color EditorColor {
       get {
-        return EditorSettings.gameNodeColor;
+        return Maki.EditorSettings.gameNodeColor;
       }
     }
 

@@ -1,7 +1,4 @@
-using Maki;
-using Maki.Schematics;
-using Maki.Game;
-using Maki.Pooling;
+using static VeldaRia.Makinom.Maki;
 using VeldaRia.Makinom.Components;
 using UnityEngine;
 
@@ -33,7 +30,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes {
 
     public override Color EditorColor {
       get {
-        return EditorSettings.gameObjectNodeColor;
+        return Maki.EditorSettings.gameObjectNodeColor;
       }
     }
 

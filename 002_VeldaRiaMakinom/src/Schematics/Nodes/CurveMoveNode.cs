@@ -1,6 +1,5 @@
 using VeldaRia.Makinom.Components;
-using VeldaRia.Makinom.Enums;
-using Maki;
+using static VeldaRia.Makinom.Maki;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using UnityEngine;
@@ -148,7 +147,7 @@ Use 1 to use the curve's original value.", "")]
         {
             get
             {
-                return EditorSettings.movementNodeColor;
+                return Maki.EditorSettings.movementNodeColor;
             }
         }
 

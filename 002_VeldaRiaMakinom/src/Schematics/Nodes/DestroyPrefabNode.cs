@@ -1,7 +1,5 @@
 using UnityEngine;
-using Maki;
-using Maki.Schematics;
-using Maki.Game;
+using static VeldaRia.Makinom.Maki;
 using VeldaRia.Makinom.Components;
 
 namespace VeldaRia.Makinom.Schematics.Nodes {
@@ -56,7 +54,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes {
 
     public override Color EditorColor {
       get {
-        return EditorSettings.gameObjectNodeColor;
+        return Maki.EditorSettings.gameObjectNodeColor;
       }
     }
 

@@ -1,8 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using VeldaRia.Makinom.Components;
-using VeldaRia.Makinom.Widgets;
-using Maki;
+using static VeldaRia.Makinom.Maki;
 
 namespace VeldaRia.Makinom.Schematics.Nodes
 {
@@ -295,7 +294,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 
 		public override Color EditorColor {
 			get {
-				return EditorSettings.movementNodeColor;
+				return Maki.EditorSettings.movementNodeColor;
 			}
 		}
 

@@ -1,12 +1,9 @@
 using System.Collections.Generic;
-using Maki;
-using Maki.Pooling;
+using static VeldaRia.Makinom.Maki;
 using UnityEngine;
 
 namespace VeldaRia.Makinom.Schematics.Nodes
 {
-    using Maki.EditorAttributes;
-
     [EditorHelp("Is In Terrain Space", "Checks if a position is within a terrain's space.\nThe position can be defined in world space, terrain space, alpha map and height map position.\nA position is within a terrain's space if all axes are between 0 and 1 (converted to terrain space).\nIf the check is valid, 'Success' will be executed next, otherwise 'Failed'.", "")]
     [NodeInfo("Game Object/Terrain", "Check/Game Object")]
     public class IsInTerrainSpaceNode : BaseSchematicCheckNode
@@ -30,12 +27,12 @@ namespace VeldaRia.Makinom.Schematics.Nodes
             var list = usedObject.GetObjects(schematic);
             if (Check(list, position.GetValue(schematic)))
             {
-                GameObjectLists.Add(list);
+                Maki.Pooling.GameObjectLists.Add(list);
                 schematic.NodeFinished(next);
             }
             else
             {
-                GameObjectLists.Add(list);
+                Maki.Pooling.GameObjectLists.Add(list);
                 schematic.NodeFinished(nextFail);
             }
         }
@@ -96,6 +93,6 @@ namespace VeldaRia.Makinom.Schematics.Nodes
             return usedObject.ToString() + ": " + position.ToString();
         }
 
-        public override Color EditorColor { get { return EditorSettings.gameObjectNodeColor; } }
+        public override Color EditorColor { get { return Maki.EditorSettings.gameObjectNodeColor; } }
     }
 }

@@ -1,10 +1,8 @@
-using Maki;
+using static VeldaRia.Makinom.Maki;
 using UnityEngine;
 
 namespace VeldaRia.Makinom.Schematics.Nodes
 {
-    using Maki.EditorAttributes;
-
     [EditorHelp("Is Selected Object", "Checks if a game object is the currently selected object or if any game object is currently selected.\nIf the check is valid, 'Success' will be executed, otherwise 'Failed'", "")]
     [NodeInfo("Game Object/Selected Object", "Check/Game Object")]
     public class IsSelectedObjectNode : BaseSchematicCheckNode
@@ -59,6 +57,6 @@ namespace VeldaRia.Makinom.Schematics.Nodes
             return any ? "Any Object" : usedObject.ToString();
         }
 
-        public override Color EditorColor { get { return EditorSettings.gameObjectNodeColor; } }
+        public override Color EditorColor { get { return Maki.EditorSettings.gameObjectNodeColor; } }
     }
 }

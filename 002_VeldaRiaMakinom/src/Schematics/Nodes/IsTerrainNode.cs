@@ -1,12 +1,9 @@
 using System.Collections.Generic;
-using Maki;
-using Maki.Pooling;
+using static VeldaRia.Makinom.Maki;
 using UnityEngine;
 
 namespace VeldaRia.Makinom.Schematics.Nodes
 {
-    using Maki.EditorAttributes;
-
     [EditorHelp("Is Terrain", "Checks if a game object is a terrain.\nIf the check is valid, 'Terrain' will be executed next, otherwise 'No Terrain'.", "")]
     [NodeInfo("Game Object/Terrain", "Check/Game Object")]
     public class IsTerrainNode : BaseSchematicCheckNode
@@ -24,12 +21,12 @@ namespace VeldaRia.Makinom.Schematics.Nodes
             var list = usedObject.GetObjects(schematic);
             if (Check(list))
             {
-                GameObjectLists.Add(list);
+                Maki.Pooling.GameObjectLists.Add(list);
                 schematic.NodeFinished(next);
             }
             else
             {
-                GameObjectLists.Add(list);
+                Maki.Pooling.GameObjectLists.Add(list);
                 schematic.NodeFinished(nextFail);
             }
         }
@@ -88,6 +85,6 @@ namespace VeldaRia.Makinom.Schematics.Nodes
             return "";
         }
 
-        public override Color EditorColor { get { return EditorSettings.gameObjectNodeColor; } }
+        public override Color EditorColor { get { return Maki.EditorSettings.gameObjectNodeColor; } }
     }
 }

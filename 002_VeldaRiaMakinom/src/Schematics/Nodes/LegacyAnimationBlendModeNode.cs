@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using VeldaRia.Makinom.Components;
-using VeldaRia.Makinom.Extensions;
 using UnityEngine;
 
 namespace VeldaRia.Makinom.Schematics.Nodes

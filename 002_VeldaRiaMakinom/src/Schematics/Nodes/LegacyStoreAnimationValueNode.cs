@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using VeldaRia.Makinom.Components;
 using UnityEngine;
-using VeldaRia.Makinom.Extensions;
 
 namespace VeldaRia.Makinom.Schematics.Nodes
 {

@@ -1,5 +1,4 @@
 using VeldaRia.Makinom.Components;
-using VeldaRia.Makinom.Modules;
 
 namespace VeldaRia.Makinom.Schematics.Nodes
 {
@@ -131,7 +130,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
                 {
                     UnityEngine.Vector3 vector = GetValue(animator);
 
-                    System.Collections.Generic.List<VeldaRia.Makinom.Components.VariableHandler> variables = variable.GetHandlers(schematic);
+                    System.Collections.Generic.List<VeldaRia.Makinom.VariableHandler> variables = variable.GetHandlers(schematic);
                     for (int i = 0; i < variables.Count; i++)
                     {
                         variable.ChangeVector3(schematic, variables[i], key, vector, vector3Operator, vector3Normalize);

@@ -1,6 +1,5 @@
 using VeldaRia.Makinom.Components;
-using VeldaRia.Makinom.Enums;
-using Maki;
+using static VeldaRia.Makinom.Maki;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using UnityEngine;
@@ -111,7 +110,7 @@ Use this setting e.g. to always move the game object forward, regardless its act
         {
             get
             {
-                return EditorSettings.movementNodeColor;
+                return Maki.EditorSettings.movementNodeColor;
             }
         }
         

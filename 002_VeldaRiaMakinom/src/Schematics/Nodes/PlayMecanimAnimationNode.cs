@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
 using VeldaRia.Makinom.Components;
-using VeldaRia.Makinom.Extensions;
 using UnityEngine;
 
 namespace VeldaRia.Makinom.Schematics.Nodes

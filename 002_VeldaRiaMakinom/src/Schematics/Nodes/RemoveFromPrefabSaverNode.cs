@@ -1,8 +1,5 @@
 using System.Collections.Generic;
-using Maki;
-using Maki.Schematics;
-using Maki.Game;
-using Maki.Pooling;
+using static VeldaRia.Makinom.Maki;
 using VeldaRia.Makinom.Components;
 using UnityEngine;
 
@@ -52,7 +49,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes {
         }
         // The object list is returned to GameObjectLists after use and must not be read
         // afterwards.
-        GameObjectLists.Add(objectsList);
+        Maki.Pooling.GameObjectLists.Add(objectsList);
       }
       schematic.NodeFinished(this.next);
     }
@@ -71,7 +68,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes {
 
     public override Color EditorColor {
       get {
-        return EditorSettings.gameObjectNodeColor;
+        return Maki.EditorSettings.gameObjectNodeColor;
       }
     }
 

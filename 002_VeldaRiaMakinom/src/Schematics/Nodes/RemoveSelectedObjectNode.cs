@@ -1,10 +1,8 @@
-using Maki;
+using static VeldaRia.Makinom.Maki;
 using UnityEngine;
 
 namespace VeldaRia.Makinom.Schematics.Nodes
 {
-    using Maki.EditorAttributes;
-
     [EditorHelp("Remove Selected Object", "Removes the currently selected object (i.e. unselects it).", "")]
     [NodeInfo("Game Object/Selected Object")]
     public class RemoveSelectedObjectNode : BaseSchematicNode
@@ -23,6 +21,6 @@ namespace VeldaRia.Makinom.Schematics.Nodes
             return "Unselects the selected object.";
         }
 
-        public override Color EditorColor { get { return EditorSettings.gameObjectNodeColor; } }
+        public override Color EditorColor { get { return Maki.EditorSettings.gameObjectNodeColor; } }
     }
 }

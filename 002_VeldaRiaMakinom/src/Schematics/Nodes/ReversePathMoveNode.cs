@@ -1,8 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Maki;
+using static VeldaRia.Makinom.Maki;
 using VeldaRia.Makinom.Components;
-using VeldaRia.Makinom.Widgets;
 
 namespace VeldaRia.Makinom.Schematics.Nodes
 {
@@ -122,7 +121,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 
 		public override Color EditorColor {
 			get {
-				return EditorSettings.movementNodeColor;
+				return Maki.EditorSettings.movementNodeColor;
 			}
 		}
 		

@@ -1,10 +1,8 @@
-using Maki;
+using static VeldaRia.Makinom.Maki;
 using UnityEngine;
 
 namespace VeldaRia.Makinom.Schematics.Nodes
 {
-    using Maki.EditorAttributes;
-
     [EditorHelp("Rigidbody2D Body Type", "Changes the physical behaviour type (body type) of a 'Rigidbody2D'.", "")]
     [NodeInfo("Game Object/Rigidbody")]
     public class Rigidbody2DBodyTypeNode : BaseSchematicNode
@@ -42,6 +40,6 @@ namespace VeldaRia.Makinom.Schematics.Nodes
             return usedObject.ToString() + ": " + type.ToString();
         }
 
-        public override Color EditorColor { get { return EditorSettings.gameObjectNodeColor; } }
+        public override Color EditorColor { get { return Maki.EditorSettings.gameObjectNodeColor; } }
     }
 }

@@ -1,12 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Maki;
-using Maki.Pooling;
+using static VeldaRia.Makinom.Maki;
 
 namespace VeldaRia.Makinom.Schematics.Nodes
 {
-    using Maki.EditorAttributes;
-
     [EditorHelp("Rigidbody Change Velocity", "Changes the velocity of a 'Rigidbody' (or 'Rigidbody2D').", "")]
     [NodeInfo("Game Object/Rigidbody")]
     public class RigidbodyChangeVelocityNode : BaseSchematicNode
@@ -38,7 +35,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
             }
             else
             {
-                GameObjectLists.Add(list);
+                Maki.Pooling.GameObjectLists.Add(list);
                 schematic.NodeFinished(next);
             }
         }
@@ -48,7 +45,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
             return usedObject.ToString() + ": " + velocity.ToString();
         }
 
-        public override Color EditorColor { get { return EditorSettings.gameObjectNodeColor; } }
+        public override Color EditorColor { get { return Maki.EditorSettings.gameObjectNodeColor; } }
 
         /// <summary>
         /// Applies the velocity one object per step, waiting timeBetween seconds between objects
@@ -105,7 +102,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
                 else
                 {
                     // Returning the list and clearing it ends this runtime's ownership.
-                    GameObjectLists.Add(list);
+                    Maki.Pooling.GameObjectLists.Add(list);
                     list = null;
                     // Finishes the node here only when Execute did not already do so.
                     if (settings.waitBetween) { schematic.NodeFinished(settings.next); }

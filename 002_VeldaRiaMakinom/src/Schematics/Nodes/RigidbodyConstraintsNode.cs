@@ -1,11 +1,8 @@
-using Maki;
-using Maki.Pooling;
+using static VeldaRia.Makinom.Maki;
 using UnityEngine;
 
 namespace VeldaRia.Makinom.Schematics.Nodes
 {
-    using Maki.EditorAttributes;
-
     [EditorHelp("Rigidbody Constraints", "Changes the contraints of a 'Rigidbody' (or 'Rigidbody2D').", "")]
     [NodeInfo("Game Object/Rigidbody")]
     public class RigidbodyConstraintsNode : BaseSchematicNode
@@ -95,7 +92,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
                 }
             }
 
-            GameObjectLists.Add(list);
+            Maki.Pooling.GameObjectLists.Add(list);
             schematic.NodeFinished(next);
         }
 
@@ -104,6 +101,6 @@ namespace VeldaRia.Makinom.Schematics.Nodes
             return usedObject.ToString();
         }
 
-        public override Color EditorColor { get { return EditorSettings.gameObjectNodeColor; } }
+        public override Color EditorColor { get { return Maki.EditorSettings.gameObjectNodeColor; } }
     }
 }

@@ -1,11 +1,8 @@
-using Maki;
-using Maki.Pooling;
+using static VeldaRia.Makinom.Maki;
 using UnityEngine;
 
 namespace VeldaRia.Makinom.Schematics.Nodes
 {
-    using Maki.EditorAttributes;
-
     [EditorHelp("Rigidbody Kinematic", "Enables or disables the 'Is Kinematic' setting of a 'Rigidbody' (or 'Rigidbody2D').", "")]
     [NodeInfo("Game Object/Rigidbody")]
     public class RigidbodyKinematicNode : BaseSchematicNode
@@ -47,7 +44,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
                 }
             }
             // The pooled list is returned before finishing, on every path.
-            GameObjectLists.Add(list);
+            Maki.Pooling.GameObjectLists.Add(list);
             schematic.NodeFinished(next);
         }
 
@@ -56,6 +53,6 @@ namespace VeldaRia.Makinom.Schematics.Nodes
             return usedObject.ToString() + ": " + kinematic.ToString();
         }
 
-        public override Color EditorColor { get { return EditorSettings.gameObjectNodeColor; } }
+        public override Color EditorColor { get { return Maki.EditorSettings.gameObjectNodeColor; } }
     }
 }

@@ -1,13 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Maki;
-using Maki.Pooling;
+using static VeldaRia.Makinom.Maki;
 using VeldaRia.Makinom.Components;
 
 namespace VeldaRia.Makinom.Schematics.Nodes
 {
-    using Maki.EditorAttributes;
-
     [EditorHelp("Rigidbody Stop", "Stops adding continued forces or torques to a rigidbody.", "")]
     [NodeInfo("Game Object/Rigidbody")]
     public class RigidbodyStopNode : BaseSchematicNode
@@ -43,7 +40,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
             {
                 // The list is handed back to the pool only here, since on the non-empty path the
                 // runtime owns it until it finishes.
-                GameObjectLists.Add(list);
+                Maki.Pooling.GameObjectLists.Add(list);
                 schematic.NodeFinished(next);
             }
         }
@@ -53,7 +50,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
             return usedObject.ToString() + ": " + (is2D ? "2D" : "");
         }
 
-        public override Color EditorColor { get { return EditorSettings.gameObjectNodeColor; } }
+        public override Color EditorColor { get { return Maki.EditorSettings.gameObjectNodeColor; } }
 
         /// <summary>
         /// Walks the object list one index per call, so a delay can sit between objects.
@@ -116,7 +113,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
                 {
                     // The list goes back to the pool and is cleared, so this runtime must not be
                     // continued again.
-                    GameObjectLists.Add(list);
+                    Maki.Pooling.GameObjectLists.Add(list);
                     list = null;
                     // When waitBetween is off, Execute has already finished the node, so finishing
                     // again here is skipped.

@@ -1,13 +1,9 @@
-using Maki;
-using Maki.Pooling;
-using Maki.Variables;
+using static VeldaRia.Makinom.Maki;
 using UnityEngine;
 using VeldaRia.Makinom.Components;
 
 namespace VeldaRia.Makinom.Schematics.Nodes
 {
-    using Maki.EditorAttributes;
-
     [EditorHelp("Rigidbody Store Velocity", "Stores the velocity of a 'Rigidbody' (or 'Rigidbody2D') into a Vector3 variable.\nIf no rigidbody is found, stores a zero Vector (0, 0, 0) into the variable.", "")]
     [NodeInfo("Game Object/Rigidbody")]
     public class RigidbodyStoreVelocityNode : BaseSchematicNode
@@ -53,7 +49,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
                         }
                     }
                 }
-                GameObjectLists.Add(list);
+                Maki.Pooling.GameObjectLists.Add(list);
             }
             else
             {
@@ -70,7 +66,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
                         variable.ChangeVector3(schematic, list[i], var, vec, vector3Operator, normalize);
                     }
                     // The handler list goes back to its pool after use.
-                    VariableHandlerLists.Add(list);
+                    Maki.Pooling.VariableHandlerLists.Add(list);
                 }
             }
 
@@ -82,6 +78,6 @@ namespace VeldaRia.Makinom.Schematics.Nodes
             return variable.ToString() + " " + vector3Operator.ToString() + " " + usedObject.ToString();
         }
 
-        public override Color EditorColor { get { return EditorSettings.gameObjectNodeColor; } }
+        public override Color EditorColor { get { return Maki.EditorSettings.gameObjectNodeColor; } }
     }
 }

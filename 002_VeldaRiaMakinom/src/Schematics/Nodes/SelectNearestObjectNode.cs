@@ -1,10 +1,8 @@
-using Maki;
+using static VeldaRia.Makinom.Maki;
 using UnityEngine;
 
 namespace VeldaRia.Makinom.Schematics.Nodes
 {
-    using Maki.EditorAttributes;
-
     [EditorHelp("Select Nearest Object", "Selects the nearest selectable game object.\nObjects with a 'Selectable Object' component attached are selectable.", "")]
     [NodeInfo("Game Object/Selected Object")]
     public class SelectNearestObjectNode : BaseSchematicNode
@@ -32,6 +30,6 @@ namespace VeldaRia.Makinom.Schematics.Nodes
             return usedObject.ToString();
         }
 
-        public override Color EditorColor { get { return EditorSettings.gameObjectNodeColor; } }
+        public override Color EditorColor { get { return Maki.EditorSettings.gameObjectNodeColor; } }
     }
 }

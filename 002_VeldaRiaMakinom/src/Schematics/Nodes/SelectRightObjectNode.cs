@@ -1,10 +1,8 @@
-using Maki;
+using static VeldaRia.Makinom.Maki;
 using UnityEngine;
 
 namespace VeldaRia.Makinom.Schematics.Nodes
 {
-    using Maki.EditorAttributes;
-
     [EditorHelp("Select Right Object", "Selects the next selectable game object to the right of another game object.\nObjects with a 'Selectable Object' component attached are selectable.", "")]
     [NodeInfo("Game Object/Selected Object")]
     public class SelectRightObjectNode : BaseSchematicNode
@@ -36,6 +34,6 @@ namespace VeldaRia.Makinom.Schematics.Nodes
             return usedObject.ToString() + ": " + usedObject2.ToString();
         }
 
-        public override Color EditorColor { get { return EditorSettings.gameObjectNodeColor; } }
+        public override Color EditorColor { get { return Maki.EditorSettings.gameObjectNodeColor; } }
     }
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 namespace VeldaRia.Makinom.Schematics.Nodes
 {
     [EditorHelp("Set Audio Source Output", "Set the output of an audio source to a defined audio mixer group.")]
-    [BaseSchematicNode.NodeInfo("Audio/Audio Mixer", "Audio/Audio")]
+    [NodeInfo("Audio/Audio Mixer", "Audio/Audio")]
     public class SetAudioSourceOutputNode : BaseSchematicNode
     {
         [EditorTitleLabel("Audio Source")] public SchematicObjectSelection usedObject = new SchematicObjectSelection();

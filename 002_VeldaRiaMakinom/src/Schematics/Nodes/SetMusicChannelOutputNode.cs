@@ -1,7 +1,7 @@
 namespace VeldaRia.Makinom.Schematics.Nodes
 {
     [EditorHelp("Set Music Channel Output", "Set the output of a music channel to a defined audio mixer group.")]
-    [BaseSchematicNode.NodeInfo("Audio/Audio Mixer", "Audio/Music")]
+    [NodeInfo("Audio/Audio Mixer", "Audio/Music")]
     public class SetMusicChannelOutputNode : BaseSchematicNode
     {
         [EditorHelp("Music Channel", "Define the music channel that will be used.\nThe default channel is 0.")]

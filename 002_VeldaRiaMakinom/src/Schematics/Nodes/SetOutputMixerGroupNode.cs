@@ -3,7 +3,7 @@ using UnityEngine.Audio;
 namespace VeldaRia.Makinom.Schematics.Nodes
 {
     [EditorHelp("Set Output Mixer Group", "Set the output audio mixer group of an audio mixer.")]
-    [BaseSchematicNode.NodeInfo("Audio/Audio Mixer")]
+    [NodeInfo("Audio/Audio Mixer")]
     public class SetOutputMixerGroupNode : BaseSchematicNode
     {
         [EditorHelp("Audio Mixer", "Select the audio mixer that will be used.")]  public SchematicAudioMixerSelection audioMixer = new SchematicAudioMixerSelection();

@@ -1,5 +1,4 @@
 using UnityEngine;
-using VeldaRia.Makinom.Schematics.Runtime;
 
 namespace VeldaRia.Makinom.Schematics.Nodes
 {

@@ -1,10 +1,8 @@
-using Maki;
+using static VeldaRia.Makinom.Maki;
 using UnityEngine;
 
 namespace VeldaRia.Makinom.Schematics.Nodes
 {
-    using Maki.EditorAttributes;
-
     [EditorHelp("Set Selected Object", "Selects a game object.\nIf the game object doesn't have a 'Selectable Object' component attached, it will be attached automatically.", "")]
     [NodeInfo("Game Object/Selected Object")]
     public class SetSelectedObjectNode : BaseSchematicNode
@@ -29,6 +27,6 @@ namespace VeldaRia.Makinom.Schematics.Nodes
             return usedObject.ToString();
         }
 
-        public override Color EditorColor { get { return EditorSettings.gameObjectNodeColor; } }
+        public override Color EditorColor { get { return Maki.EditorSettings.gameObjectNodeColor; } }
     }
 }

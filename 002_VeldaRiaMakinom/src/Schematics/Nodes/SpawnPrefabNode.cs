@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using VeldaRia.Makinom.Components;
-using Maki;
-using Maki.Game;
-using Maki.Pooling;
-using Maki.Schematics;
+using static VeldaRia.Makinom.Maki;
 using UnityEngine;
 
 namespace VeldaRia.Makinom.Schematics.Nodes {
@@ -179,12 +176,12 @@ namespace VeldaRia.Makinom.Schematics.Nodes {
           }
           // The object list is handed back to GameObjectLists once used, so it must not be read
           // after this call.
-          GameObjectLists.Add(list);
+          Maki.Pooling.GameObjectLists.Add(list);
           schematic.NodeFinished(this.settings.next);
         } else if (SpawnAtType.All == this.settings.objectType) {
           // A list left over from an earlier run is returned before being replaced.
           if (this.list != null) {
-            GameObjectLists.Add(this.list);
+            Maki.Pooling.GameObjectLists.Add(this.list);
           }
           this.list = this.settings.useObject.GetObjects(schematic);
           this.index = 0;
@@ -200,7 +197,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes {
               schematic.NodeFinished(this.settings.next);
             }
           } else {
-            GameObjectLists.Add(this.list);
+            Maki.Pooling.GameObjectLists.Add(this.list);
             this.list = null;
             schematic.NodeFinished(this.settings.next);
           }
@@ -210,7 +207,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes {
           // The center position and rotation are computed from all objects, so only one prefab is
           // spawned and it is never mounted, since no parent is passed.
           TransformHelper.GetCenterPosRot(objectsList, ref pos, ref rot);
-          GameObjectLists.Add(objectsList);
+          Maki.Pooling.GameObjectLists.Add(objectsList);
           Spawn(pos, rot, this.settings.setScale, this.settings.scale, null);
           schematic.NodeFinished(this.settings.next);
         } else if (SpawnAtType.Random == this.settings.objectType) {
@@ -223,7 +220,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes {
               SpawnAtObject(objectsList[i]);
             }
           }
-          GameObjectLists.Add(objectsList);
+          Maki.Pooling.GameObjectLists.Add(objectsList);
           schematic.NodeFinished(this.settings.next);
         } else {
           schematic.NodeFinished(this.settings.next);
@@ -249,7 +246,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes {
             Continue();
           }
         } else {
-          GameObjectLists.Add(this.list);
+          Maki.Pooling.GameObjectLists.Add(this.list);
           this.list = null;
           this.index = 0;
           if (this.settings.waitBetween) {
@@ -336,7 +333,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes {
         } else if (UsedObjectChange.SelectedObject == this.settings.useObjectChange) {
           // When the prefab has no SelectableObject, GetComponent returns null and that null is
           // assigned as the selection.
-          Interactions.Selected = gameObject.GetComponent<SelectableObject>();
+          Maki.Game.Interactions.Selected = gameObject.GetComponent<SelectableObject>();
         }
         first = false;
       }
@@ -360,7 +357,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes {
 
     public override Color EditorColor {
       get {
-        return EditorSettings.gameObjectNodeColor;
+        return Maki.EditorSettings.gameObjectNodeColor;
       }
     }
 

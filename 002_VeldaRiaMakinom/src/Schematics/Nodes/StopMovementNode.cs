@@ -1,5 +1,5 @@
 using VeldaRia.Makinom.Components;
-using Maki;
+using static VeldaRia.Makinom.Maki;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -61,7 +61,7 @@ If disabled, the next node will execute immediately while this node continues.",
         {
             get
             {
-                return EditorSettings.movementNodeColor;
+                return Maki.EditorSettings.movementNodeColor;
             }
         }
 

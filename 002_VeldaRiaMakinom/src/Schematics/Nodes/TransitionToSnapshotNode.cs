@@ -5,7 +5,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 {
     [EditorHelp("Transition To Snapshots", "Transitions an audio mixer to a weighted mixture of snapshots.\n" +
                                            "The weight weill be ignored if only one snapshot is found/used.")]
-    [BaseSchematicNode.NodeInfo("Audio/Audio Mixer")]
+    [NodeInfo("Audio/Audio Mixer")]
     public class TransitionToSnapshotNode : BaseSchematicNode
     {
         [EditorHelp("Audio Mixer", "Select the audio mixer that will be used.")] public SchematicAudioMixerSelection audioMixer = new SchematicAudioMixerSelection();
