@@ -546,14 +546,14 @@ namespace VeldaRia.Makinom {
 		/// value, so they need a non-null value.
 		/// </summary>
 		public static bool CheckValue(string value, string checkFor, StringValueCheck check) {
-			return (StringValueCheck.Equal == check && value == checkFor)   ||
+			return (StringValueCheck.IsEqual == check && value == checkFor)   ||
 				(StringValueCheck.StartsWith == check && value.StartsWith(checkFor)) ||
 				(StringValueCheck.EndsWith == check && value.EndsWith(checkFor)) ||
 				(StringValueCheck.Contains == check && value.Contains(checkFor));
 		}
 
 		public static bool CheckDateTime(DateTime value, DateTime checkFor, DateTime checkFor2, DateTimeCheck check) {
-			return (DateTimeCheck.Equal == check && value == checkFor)   ||
+			return (DateTimeCheck.IsEqual == check && value == checkFor)   ||
 				(DateTimeCheck.IsLess == check && value < checkFor)		 ||
 				(DateTimeCheck.IsLessEqual == check && value <= checkFor)  ||
 				(DateTimeCheck.IsGreater == check && value > checkFor)	 ||

@@ -99,7 +99,7 @@ namespace VeldaRia.Makinom.Components
             {
                 // Listens to the new user's HUD updates so this provider raises Changed when that
                 // user changes.
-                registeredUpdate = ComponentHelper.GetHUDUpdate(user, ComponentScopeSingle.Global);
+                registeredUpdate = ComponentHelper.GetHUDUpdate(user, ComponentScopeSingle.FromRoot);
                 if (registeredUpdate != null)
                     registeredUpdate.UpdateHUD += FireChanged;
             }

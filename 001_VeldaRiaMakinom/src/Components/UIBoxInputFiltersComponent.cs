@@ -492,7 +492,7 @@ namespace VeldaRia.Makinom.Components
 				    any = true;
 				    if (filterInputs[i].IsInputDisplayed(call, input))
 				    {
-					    if (Needed.Single == settings.needed)
+					    if (Needed.One == settings.needed)
 					    {
 						    return true;
 					    }

@@ -338,7 +338,7 @@ namespace VeldaRia.Makinom.Components
 				    any = true;
 				    if (val)
 				    {
-					    if (Needed.Single == settings.needed)
+					    if (Needed.One == settings.needed)
 					    {
 						    return true;
 					    }

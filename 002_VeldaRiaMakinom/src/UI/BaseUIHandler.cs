@@ -858,7 +858,7 @@ namespace VeldaRia.Makinom.UI
 			if(cursorOverUI != null && Maki.UIBoxes.focusCursorOver && !FocusBlocked && cursorOverUI is IUIBox)
 			{
 				IUIBox box = (IUIBox) cursorOverUI;
-				if(!box.IsFocused && box.IsFocusable && box.BoxSettings != null && !box.BoxSettings.blockFocusCursorOver && (focusedBox == null || focusedBox.State != UIState.Open))
+				if(!box.IsFocused && box.IsFocusable && box.BoxSettings != null && !box.BoxSettings.blockFocusCursorOver && (focusedBox == null || focusedBox.State != UIBoxState.Open))
 				{
 					box.RequestFocus();
 				}

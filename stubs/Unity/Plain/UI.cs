@@ -1058,6 +1058,11 @@ namespace UnityEngine.UI
 			}
 		}
 
+		internal static void ClearPending()
+		{
+			pending.Clear();
+		}
+
 		public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot)
 		{
 			if(layoutRoot != null)

@@ -53,7 +53,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 			} else {
 				// Otherwise only the first rect transform found is read, and its position is
 				// copied to every target handler.
-				RectTransform rectComp = usedObject.GetFirstComponent<RectTransform>(schematic, ComponentScopeSingle.Regular);
+				RectTransform rectComp = usedObject.GetFirstComponent<RectTransform>(schematic, ComponentScopeSingle.InObject);
 				if (rectComp != null) {
 					List<VariableHandler> handlers = variable.GetHandlers(schematic);
 					for (int i = 0; i < handlers.Count; i++) {

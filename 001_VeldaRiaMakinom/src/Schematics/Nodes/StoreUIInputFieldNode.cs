@@ -54,7 +54,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 			} else {
 				// Otherwise only the first input field found is read, and its text is copied to
 				// every target handler.
-				InputField inputField = usedObject.GetFirstComponent<InputField>(schematic, ComponentScopeSingle.Regular);
+				InputField inputField = usedObject.GetFirstComponent<InputField>(schematic, ComponentScopeSingle.InObject);
 				if (inputField != null) {
 					List<VariableHandler> handlers = variable.GetHandlers(schematic);
 					for (int i = 0; i < handlers.Count; i++) {

@@ -54,7 +54,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 			} else {
 				// Otherwise only the first scrollbar found is read, and its value is copied to
 				// every target handler.
-				Scrollbar scrollbarComp = usedObject.GetFirstComponent<Scrollbar>(schematic, ComponentScopeSingle.Regular);
+				Scrollbar scrollbarComp = usedObject.GetFirstComponent<Scrollbar>(schematic, ComponentScopeSingle.InObject);
 				if (scrollbarComp != null) {
 					List<VariableHandler> handlers = variable.GetHandlers(schematic);
 					for (int i = 0; i < handlers.Count; i++) {

@@ -60,7 +60,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 			} else {
 				// Otherwise only the first slider found is read. With useNormalized on, a range of
 				// 10 to 20 and a value of 15 stores 0.5 instead of 15.
-				Slider sliderComp = usedObject.GetFirstComponent<Slider>(schematic, ComponentScopeSingle.Regular);
+				Slider sliderComp = usedObject.GetFirstComponent<Slider>(schematic, ComponentScopeSingle.InObject);
 				if (sliderComp != null) {
 					List<VariableHandler> handlers = variable.GetHandlers(schematic);
 					for (int i = 0; i < handlers.Count; i++) {

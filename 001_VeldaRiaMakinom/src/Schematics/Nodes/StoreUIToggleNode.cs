@@ -54,7 +54,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 			} else {
 				// Otherwise only the first toggle found is read, and its state is copied to every
 				// target handler.
-				Toggle toggleComp = usedObject.GetFirstComponent<Toggle>(schematic, ComponentScopeSingle.Regular);
+				Toggle toggleComp = usedObject.GetFirstComponent<Toggle>(schematic, ComponentScopeSingle.InObject);
 				if (toggleComp != null) {
 					List<VariableHandler> handlers = variable.GetHandlers(schematic);
 					for (int i = 0; i < handlers.Count; i++) {

@@ -1,0 +1,10 @@
+namespace VeldaRia.Makinom
+{
+	/// <summary>
+	/// The input ID an object reads its input with.
+	/// </summary>
+	public interface IInputID
+	{
+		int InputID { get; }
+	}
+}

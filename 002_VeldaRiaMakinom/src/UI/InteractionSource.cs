@@ -1,0 +1,7 @@
+namespace VeldaRia.Makinom.UI
+{
+	public enum InteractionSource
+	{
+		InteractionControl = 0
+	}
+}
