@@ -21,8 +21,6 @@ namespace UnityEngine.AI
 		public Vector3 position { get; set; }
 		public Vector3 normal { get; set; }
 		public float distance { get; set; }
-		public int mask { get; set; }
-		public bool hit { get; set; }
 	}
 
 	/// <summary>A path: its corner points and status.</summary>
@@ -43,12 +41,6 @@ namespace UnityEngine.AI
 		public NavMeshPathStatus status
 		{
 			get { return m_Status; }
-		}
-
-		public void ClearCorners()
-		{
-			m_Corners = new Vector3[0];
-			m_Status = NavMeshPathStatus.PathInvalid;
 		}
 
 		/// <summary>The straight path between two points (no nav mesh, nothing in the way).</summary>
@@ -73,13 +65,6 @@ namespace UnityEngine.AI
 			hit.distance = float.PositiveInfinity;
 			return false;
 		}
-
-		/// <summary>A straight path from source to target.</summary>
-		public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
-		{
-			path.SetStraight(sourcePosition, targetPosition);
-			return true;
-		}
 	}
 
 	/// <summary>
@@ -102,9 +87,6 @@ namespace UnityEngine.AI
 		public int avoidancePriority = 50;
 		public int areaMask = NavMesh.AllAreas;
 		public bool isStopped;
-		public bool autoBraking = true;
-		public bool updatePosition = true;
-		public bool updateRotation = true;
 		public ObstacleAvoidanceType obstacleAvoidanceType = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
 
 		/// <summary>Everywhere counts as walkable: an enabled agent on an active object is on the nav mesh.</summary>
@@ -122,11 +104,6 @@ namespace UnityEngine.AI
 		public bool hasPath
 		{
 			get { return m_Path.m_Status != NavMeshPathStatus.PathInvalid && m_Path.m_Corners.Length > 0; }
-		}
-
-		public bool pathPending
-		{
-			get { return false; }
 		}
 
 		public NavMeshPathStatus pathStatus
@@ -150,12 +127,6 @@ namespace UnityEngine.AI
 		{
 			get { return m_Destination; }
 			set { SetDestination(value); }
-		}
-
-		public Vector3 nextPosition
-		{
-			get { return transform.position; }
-			set { transform.position = value; }
 		}
 
 		/// <summary>The distance from the agent along the rest of the path (straight: to the last corner).</summary>

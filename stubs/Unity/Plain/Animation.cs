@@ -79,7 +79,6 @@ namespace UnityEngine
 		public AnimatorCullingMode cullingMode = AnimatorCullingMode.AlwaysAnimate;
 		public AnimatorUpdateMode updateMode = AnimatorUpdateMode.Normal;
 		public bool feetPivotActive;
-		public bool applyRootMotion;
 
 		public Vector3 bodyPosition;
 		public Quaternion bodyRotation = Quaternion.identity;
@@ -123,9 +122,6 @@ namespace UnityEngine
 		public int GetInteger(int id) { int value; return this.integers.TryGetValue(id, out value) ? value : 0; }
 		public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
 		public void SetInteger(int id, int value) { this.integers[id] = value; }
-
-		public void SetTrigger(string name) { SetBool(name, true); }
-		public void ResetTrigger(string name) { SetBool(name, false); }
 		#endregion
 
 		#region States
@@ -277,12 +273,11 @@ namespace UnityEngine
 	}
 
 	/// <summary>The legacy Animation component: its states by name; nothing plays.</summary>
-	public class Animation : Behaviour, System.Collections.IEnumerable
+	public class Animation : Behaviour
 	{
 		private readonly List<AnimationState> states = new List<AnimationState>();
 
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 		public WrapMode wrapMode;
 		public AnimationCullingType cullingType = AnimationCullingType.AlwaysAnimate;
 
@@ -330,11 +325,6 @@ namespace UnityEngine
 				state.time = 0;
 			}
 		}
-
-		public System.Collections.IEnumerator GetEnumerator()
-		{
-			return this.states.GetEnumerator();
-		}
 	}
 }
 
@@ -356,8 +346,6 @@ namespace UnityEngine.Animations
 		int sourceCount { get; }
 		int AddSource(ConstraintSource source);
 		void RemoveSource(int index);
-		ConstraintSource GetSource(int index);
-		void SetSource(int index, ConstraintSource source);
 		void GetSources(List<ConstraintSource> sources);
 		void SetSources(List<ConstraintSource> sources);
 	}
@@ -389,16 +377,6 @@ namespace UnityEngine.Animations
 				throw new ArgumentOutOfRangeException("index");
 			}
 			this.sources.RemoveAt(index);
-		}
-
-		public ConstraintSource GetSource(int index)
-		{
-			return this.sources[index];
-		}
-
-		public void SetSource(int index, ConstraintSource source)
-		{
-			this.sources[index] = source;
 		}
 
 		public void GetSources(List<ConstraintSource> sources)
@@ -453,7 +431,6 @@ namespace UnityEngine.Playables
 		public DirectorUpdateMode timeUpdateMode = DirectorUpdateMode.GameTime;
 		public double initialTime;
 		public double time;
-		public bool playOnAwake = true;
 
 		public PlayState state { get; private set; } = PlayState.Paused;
 

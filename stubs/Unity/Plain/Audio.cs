@@ -43,10 +43,6 @@ namespace UnityEngine
 		public AudioClip clip;
 		public AudioMixerGroup outputAudioMixerGroup;
 		public float volume = 1;
-		public float pitch = 1;
-		public bool loop;
-		public bool mute;
-		public bool playOnAwake = true;
 
 		public bool isPlaying
 		{
@@ -68,9 +64,7 @@ namespace UnityEngine
 		}
 
 		public void Play() { }
-		public void Play(ulong delay) { }
 		public void Pause() { }
-		public void UnPause() { }
 
 		public void Stop()
 		{
@@ -87,7 +81,6 @@ namespace UnityEngine
 	public class AudioListener : Behaviour
 	{
 		public static bool pause;
-		public static float volume = 1;
 	}
 
 	#region Filters

@@ -20,8 +20,6 @@ namespace UnityEngine
 
 		public bool pixelPerfect;
 		public int sortingOrder;
-		public bool overrideSorting;
-		public float referencePixelsPerUnit = 100;
 
 		public RenderMode renderMode
 		{
@@ -53,25 +51,6 @@ namespace UnityEngine
 			{
 				Transform parent = transform.parent;
 				return parent == null || parent.GetComponentInParent<Canvas>() == null;
-			}
-		}
-
-		public Canvas rootCanvas
-		{
-			get
-			{
-				Canvas root = this;
-				Transform parent = transform.parent;
-				while(parent != null)
-				{
-					Canvas canvas = parent.GetComponent<Canvas>();
-					if(canvas != null)
-					{
-						root = canvas;
-					}
-					parent = parent.parent;
-				}
-				return root;
 			}
 		}
 
@@ -161,11 +140,6 @@ namespace UnityEngine
 		public void SetAlpha(float alpha)
 		{
 			m_Color.a = alpha;
-		}
-
-		public float GetAlpha()
-		{
-			return m_Color.a;
 		}
 	}
 }

@@ -29,7 +29,6 @@ namespace UnityEngine
 			Physics2D.ignoredColliders.Clear();
 			LayoutRebuilder.ClearPending();
 			AudioListener.pause = false;
-			AudioListener.volume = 1;
 		}
 	}
 }

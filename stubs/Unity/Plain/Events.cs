@@ -38,11 +38,6 @@ namespace UnityEngine.Events
 		{
 			return this.listeners.ToArray();
 		}
-
-		public void RemoveAllListeners()
-		{
-			this.listeners.Clear();
-		}
 	}
 
 	[Serializable]

@@ -188,15 +188,10 @@ namespace UnityEngine
 	#region Materials
 	public class PhysicMaterial : Object
 	{
-		public float dynamicFriction = 0.6f;
-		public float staticFriction = 0.6f;
-		public float bounciness;
 	}
 
 	public sealed class PhysicsMaterial2D : Object
 	{
-		public float friction = 0.4f;
-		public float bounciness;
 	}
 	#endregion
 
@@ -210,7 +205,6 @@ namespace UnityEngine
 		private bool m_Enabled = true;
 
 		public bool isTrigger;
-		public PhysicMaterial sharedMaterial;
 
 		public bool enabled
 		{
@@ -278,7 +272,6 @@ namespace UnityEngine
 	{
 		public Vector3 center;
 		public float radius = 0.5f;
-		public float suspensionDistance = 0.3f;
 
 		internal override Bounds ComputeBounds()
 		{
@@ -296,13 +289,9 @@ namespace UnityEngine
 		public float radius = 0.5f;
 		public float height = 2;
 		public float skinWidth = 0.08f;
-		public float stepOffset = 0.3f;
-		public float slopeLimit = 45;
-		public bool detectCollisions = true;
 
 		public bool isGrounded { get; private set; }
 		public Vector3 velocity { get; private set; }
-		public CollisionFlags collisionFlags { get; private set; }
 
 		internal override Bounds ComputeBounds()
 		{
@@ -340,17 +329,10 @@ namespace UnityEngine
 				}
 			}
 
-			this.collisionFlags = flags;
 			this.isGrounded = (flags & CollisionFlags.Below) != 0;
 			float dt = Time.deltaTime;
 			this.velocity = dt > 0 ? (transform.position - start) / dt : Vector3.zero;
 			return flags;
-		}
-
-		public bool SimpleMove(Vector3 speed)
-		{
-			Move(new Vector3(speed.x, 0, speed.z) * Time.deltaTime + Physics.gravity * Time.deltaTime);
-			return isGrounded;
 		}
 	}
 	#endregion
@@ -361,7 +343,6 @@ namespace UnityEngine
 	{
 		public bool isTrigger;
 		public Vector2 offset;
-		public PhysicsMaterial2D sharedMaterial;
 
 		/// <summary>The world box of the shape in the XY plane; a shape without size is a point.</summary>
 		internal virtual Bounds ComputeBounds()
@@ -429,11 +410,7 @@ namespace UnityEngine
 		private Vector3 m_Velocity;
 
 		public float mass = 1;
-		public float drag;
-		public float angularDrag = 0.05f;
-		public bool useGravity = true;
 		public bool isKinematic;
-		public Vector3 angularVelocity;
 		public RigidbodyConstraints constraints = RigidbodyConstraints.None;
 
 		public Vector3 velocity
@@ -512,9 +489,6 @@ namespace UnityEngine
 		private Vector2 m_Velocity;
 
 		public float mass = 1;
-		public float gravityScale = 1;
-		public float angularVelocity;
-		public bool simulated = true;
 		public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
 		public RigidbodyConstraints2D constraints = RigidbodyConstraints2D.None;
 
@@ -588,39 +562,29 @@ namespace UnityEngine
 	/// <summary>A contact point of a collision.</summary>
 	public struct ContactPoint
 	{
-		public ContactPoint(Vector3 point, Vector3 normal, Collider thisCollider, Collider otherCollider, float separation)
+		public ContactPoint(Vector3 point, Vector3 normal)
 		{
 			this.point = point;
 			this.normal = normal;
-			this.thisCollider = thisCollider;
-			this.otherCollider = otherCollider;
-			this.separation = separation;
 		}
 
 		public Vector3 point { get; }
 		public Vector3 normal { get; }
-		public Collider thisCollider { get; }
-		public Collider otherCollider { get; }
-		public float separation { get; }
 	}
 
 	public struct ContactPoint2D
 	{
-		public ContactPoint2D(Vector2 point, Vector2 normal, Collider2D collider, Collider2D otherCollider)
+		public ContactPoint2D(Vector2 point, Vector2 normal)
 		{
 			this.point = point;
 			this.normal = normal;
-			this.collider = collider;
-			this.otherCollider = otherCollider;
 		}
 
 		public Vector2 point { get; }
 		public Vector2 normal { get; }
-		public Collider2D collider { get; }
-		public Collider2D otherCollider { get; }
 	}
 
-	/// <summary>Information about a 3D collision, as given to OnCollisionEnter and the like.</summary>
+	/// <summary>Information about a 3D collision, as given to OnCollisionEnter and the like (made by whoever reports the collision).</summary>
 	public class Collision
 	{
 		private readonly ContactPoint[] m_Contacts;
@@ -635,55 +599,44 @@ namespace UnityEngine
 		public Collider collider { get; }
 		public Vector3 relativeVelocity { get; }
 		public ContactPoint[] contacts { get { return m_Contacts; } }
-		public int contactCount { get { return m_Contacts.Length; } }
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
-	/// <summary>Information about a 2D collision, as given to OnCollisionEnter2D and the like.</summary>
+	/// <summary>Information about a 2D collision, as given to OnCollisionEnter2D and the like (made by whoever reports the collision).</summary>
 	public class Collision2D
 	{
 		private readonly ContactPoint2D[] m_Contacts;
 
-		public Collision2D(Collider2D collider, Collider2D otherCollider, Vector2 relativeVelocity, ContactPoint2D[] contacts)
+		public Collision2D(Collider2D collider, Vector2 relativeVelocity, ContactPoint2D[] contacts)
 		{
 			this.collider = collider;
-			this.otherCollider = otherCollider;
 			this.relativeVelocity = relativeVelocity;
 			m_Contacts = contacts ?? new ContactPoint2D[0];
 		}
 
 		public Collider2D collider { get; }
-		public Collider2D otherCollider { get; }
 		public Vector2 relativeVelocity { get; }
 		public ContactPoint2D[] contacts { get { return m_Contacts; } }
-		public int contactCount { get { return m_Contacts.Length; } }
-		public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
-	/// <summary>Information about a character controller hitting a collider while moving.</summary>
+	/// <summary>Information about a character controller hitting a collider while moving (made by whoever reports the hit).</summary>
 	public class ControllerColliderHit
 	{
-		public ControllerColliderHit(CharacterController controller, Collider collider, Vector3 point, Vector3 normal, Vector3 moveDirection, float moveLength)
+		public ControllerColliderHit(CharacterController controller, Collider collider, Vector3 point, Vector3 normal)
 		{
 			this.controller = controller;
 			this.collider = collider;
 			this.point = point;
 			this.normal = normal;
-			this.moveDirection = moveDirection;
-			this.moveLength = moveLength;
 		}
 
 		public CharacterController controller { get; }
 		public Collider collider { get; }
 		public Vector3 point { get; }
 		public Vector3 normal { get; }
-		public Vector3 moveDirection { get; }
-		public float moveLength { get; }
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}

@@ -31,8 +31,6 @@ namespace UnityEngine
 		public bool orthographic;
 		public float orthographicSize = 5;
 		public float depth;
-		public int cullingMask = -1;
-		public Color backgroundColor;
 		public RenderTexture targetTexture;
 		/// <summary>The viewport rect in normalized coordinates.</summary>
 		public Rect rect = new Rect(0, 0, 1, 1);
@@ -247,9 +245,6 @@ namespace UnityEngine
 		private int m_Width;
 		private int m_Height;
 
-		public TextureWrapMode wrapMode;
-		public FilterMode filterMode = FilterMode.Bilinear;
-
 		public virtual int width
 		{
 			get { return m_Width; }
@@ -263,9 +258,6 @@ namespace UnityEngine
 		}
 	}
 
-	public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
-	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-
 	/// <summary>A texture with its pixels held in memory.</summary>
 	public class Texture2D : Texture
 	{
@@ -276,25 +268,6 @@ namespace UnityEngine
 			this.width = width;
 			this.height = height;
 			this.pixels = new Color[Math.Max(0, width * height)];
-		}
-
-		public Color GetPixel(int x, int y)
-		{
-			if(width <= 0 || height <= 0)
-			{
-				return new Color(0, 0, 0, 0);
-			}
-			x = Mathf.Clamp(x, 0, width - 1);
-			y = Mathf.Clamp(y, 0, height - 1);
-			return this.pixels[y * width + x];
-		}
-
-		public void SetPixel(int x, int y, Color color)
-		{
-			if(x >= 0 && x < width && y >= 0 && y < height)
-			{
-				this.pixels[y * width + x] = color;
-			}
 		}
 
 		public Color[] GetPixels()
@@ -477,12 +450,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Material sharedMaterial
-		{
-			get { return m_SharedMaterials.Length > 0 ? m_SharedMaterials[0] : null; }
-			set { m_SharedMaterials = new Material[] { value }; m_Instanced = false; }
-		}
-
 		public Material[] sharedMaterials
 		{
 			get { return (Material[])m_SharedMaterials.Clone(); }
@@ -529,8 +496,6 @@ namespace UnityEngine
 		private Vector3[] m_Positions = new Vector3[0];
 
 		public bool useWorldSpace = true;
-		public float startWidth = 1;
-		public float endWidth = 1;
 
 		public int positionCount
 		{
@@ -579,8 +544,6 @@ namespace UnityEngine
 	{
 		public Sprite sprite;
 		public Color color = new Color(1, 1, 1, 1);
-		public bool flipX;
-		public bool flipY;
 	}
 	#endregion
 
@@ -609,17 +572,12 @@ namespace UnityEngine
 
 	public sealed class Projector : Behaviour
 	{
-		public Material material;
-		public float nearClipPlane = 0.1f;
-		public float farClipPlane = 100;
-		public float fieldOfView = 60;
 	}
 
 	/// <summary>A particle system: Play/Stop record the state; no particles exist.</summary>
 	public sealed class ParticleSystem : Component
 	{
 		public bool isPlaying { get; private set; }
-		public bool isStopped { get { return !isPlaying; } }
 
 		public void Play()
 		{
@@ -686,7 +644,6 @@ namespace UnityEngine
 		public Texture2D diffuseTexture;
 		public Texture2D normalMapTexture;
 		public Texture2D maskMapTexture;
-		public Vector2 tileSize = new Vector2(15, 15);
 	}
 
 	/// <summary>Terrain data: height map and alpha maps held in arrays.</summary>
@@ -829,18 +786,6 @@ namespace UnityEngine
 	public sealed class Terrain : Behaviour
 	{
 		public TerrainData terrainData;
-
-		public static Terrain activeTerrain
-		{
-			get
-			{
-				foreach(Terrain terrain in Object.FindObjectsOfType<Terrain>())
-				{
-					if(terrain.isActiveAndEnabled) return terrain;
-				}
-				return null;
-			}
-		}
 	}
 	#endregion
 }

@@ -1,7 +1,6 @@
 // Part of the stand-in for the Unity engine: TextMesh Pro (text with rich-text parsing, dropdown, input field); nothing is drawn.
 using System;
 using System.Collections.Generic;
-using System.Text;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -13,22 +12,13 @@ namespace TMPro
 	public struct TMP_LinkInfo
 	{
 		public TMP_Text textComponent;
-		public int hashCode;
-		public int linkIdFirstCharacterIndex;
-		public int linkIdLength;
 		public int linkTextfirstCharacterIndex;
 		public int linkTextLength;
 		internal string linkId;
-		internal string linkText;
 
 		public string GetLinkID()
 		{
 			return linkId ?? "";
-		}
-
-		public string GetLinkText()
-		{
-			return linkText ?? "";
 		}
 	}
 
@@ -37,8 +27,6 @@ namespace TMPro
 	{
 		public TMP_Text textComponent;
 		public int characterCount;
-		public int spriteCount;
-		public int linkCount;
 		public TMP_LinkInfo[] linkInfo = new TMP_LinkInfo[0];
 
 		public TMP_TextInfo()
@@ -72,7 +60,6 @@ namespace TMPro
 		private bool m_ParsedRichText;
 
 		public bool richText = true;
-		public float fontSize = 36;
 		public int maxVisibleCharacters = 99999;
 
 		public virtual string text
@@ -95,21 +82,10 @@ namespace TMPro
 			}
 		}
 
-		public void SetText(string sourceText)
-		{
-			text = sourceText;
-		}
-
-		public void ForceMeshUpdate()
-		{
-			m_TextInfo = null;
-		}
-
 		private TMP_TextInfo Parse(string source)
 		{
 			TMP_TextInfo info = new TMP_TextInfo(this);
 			List<TMP_LinkInfo> links = new List<TMP_LinkInfo>();
-			StringBuilder shown = new StringBuilder();
 			int openLink = -1;
 			int count = 0;
 			bool noParse = false;
@@ -148,17 +124,12 @@ namespace TMPro
 							{
 								// a sprite and a line break each take one character
 								count++;
-								shown.Append(name.Equals("br", StringComparison.OrdinalIgnoreCase) ? '\n' : ' ');
-								if(name.Equals("sprite", StringComparison.OrdinalIgnoreCase))
-								{
-									info.spriteCount++;
-								}
 							}
 							else if(name.Equals("link", StringComparison.OrdinalIgnoreCase))
 							{
 								if(openLink >= 0)
 								{
-									links[openLink] = CloseLink(links[openLink], count, shown);
+									links[openLink] = CloseLink(links[openLink], count);
 									openLink = -1;
 								}
 								if(!closing)
@@ -166,9 +137,6 @@ namespace TMPro
 									TMP_LinkInfo link = new TMP_LinkInfo();
 									link.textComponent = this;
 									link.linkId = value;
-									link.hashCode = value.GetHashCode();
-									link.linkIdFirstCharacterIndex = i + 1 + split + 1;
-									link.linkIdLength = value.Length;
 									link.linkTextfirstCharacterIndex = count;
 									links.Add(link);
 									openLink = links.Count - 1;
@@ -180,23 +148,20 @@ namespace TMPro
 					}
 				}
 				count++;
-				shown.Append(c);
 			}
 			if(openLink >= 0)
 			{
-				links[openLink] = CloseLink(links[openLink], count, shown);
+				links[openLink] = CloseLink(links[openLink], count);
 			}
 
 			info.characterCount = count;
-			info.linkCount = links.Count;
 			info.linkInfo = links.ToArray();
 			return info;
 		}
 
-		private static TMP_LinkInfo CloseLink(TMP_LinkInfo link, int count, StringBuilder shown)
+		private static TMP_LinkInfo CloseLink(TMP_LinkInfo link, int count)
 		{
 			link.linkTextLength = count - link.linkTextfirstCharacterIndex;
-			link.linkText = shown.ToString(link.linkTextfirstCharacterIndex, link.linkTextLength);
 			return link;
 		}
 	}
@@ -238,8 +203,6 @@ namespace TMPro
 
 			public OptionData() { }
 			public OptionData(string text) { m_Text = text; }
-			public OptionData(Sprite image) { m_Image = image; }
-			public OptionData(string text, Sprite image) { m_Text = text; m_Image = image; }
 
 			public string text { get { return m_Text; } set { m_Text = value; } }
 			public Sprite image { get { return m_Image; } set { m_Image = value; } }
@@ -250,7 +213,6 @@ namespace TMPro
 		private GameObject m_Dropdown;
 
 		public TMP_Text captionText;
-		public Image captionImage;
 		public DropdownEvent onValueChanged = new DropdownEvent();
 
 		public List<OptionData> options
@@ -263,7 +225,16 @@ namespace TMPro
 		public int value
 		{
 			get { return m_Value; }
-			set { SetValue(value, true); }
+			set
+			{
+				int newValue = Mathf.Clamp(value, 0, Mathf.Max(0, m_Options.Count - 1));
+				if(m_Value != newValue)
+				{
+					m_Value = newValue;
+					RefreshShownValue();
+					onValueChanged.Invoke(m_Value);
+				}
+			}
 		}
 
 		public bool IsExpanded
@@ -271,38 +242,9 @@ namespace TMPro
 			get { return m_Dropdown != null; }
 		}
 
-		public void SetValueWithoutNotify(int input)
-		{
-			SetValue(input, false);
-		}
-
-		private void SetValue(int input, bool sendCallback)
-		{
-			int newValue = Mathf.Clamp(input, 0, Mathf.Max(0, m_Options.Count - 1));
-			if(m_Value == newValue)
-			{
-				return;
-			}
-			m_Value = newValue;
-			RefreshShownValue();
-			if(sendCallback)
-			{
-				onValueChanged.Invoke(m_Value);
-			}
-		}
-
 		public void AddOptions(List<OptionData> options)
 		{
 			m_Options.AddRange(options);
-			RefreshShownValue();
-		}
-
-		public void AddOptions(List<string> options)
-		{
-			foreach(string option in options)
-			{
-				m_Options.Add(new OptionData(option));
-			}
 			RefreshShownValue();
 		}
 
@@ -313,18 +255,13 @@ namespace TMPro
 			RefreshShownValue();
 		}
 
-		/// <summary>Shows the chosen option in the caption text and image.</summary>
+		/// <summary>Shows the chosen option in the caption text.</summary>
 		public void RefreshShownValue()
 		{
 			OptionData data = m_Value >= 0 && m_Value < m_Options.Count ? m_Options[m_Value] : null;
 			if(captionText != null)
 			{
 				captionText.text = data != null && data.text != null ? data.text : "";
-			}
-			if(captionImage != null)
-			{
-				captionImage.sprite = data != null ? data.image : null;
-				captionImage.enabled = captionImage.sprite != null;
 			}
 		}
 
@@ -404,8 +341,6 @@ namespace TMPro
 
 		private bool m_Focused;
 
-		public int characterLimit;
-		public TMP_Text textComponent;
 		public OnChangeEvent onValueChanged = new OnChangeEvent();
 		public SubmitEvent onEndEdit = new SubmitEvent();
 
@@ -416,37 +351,18 @@ namespace TMPro
 
 		public bool wasCanceled { get; private set; }
 
-		/// <summary>The text (cut to the character limit); a change calls the onValueChanged listeners.</summary>
+		/// <summary>The text; a change calls the onValueChanged listeners.</summary>
 		public string text
 		{
 			get { return m_Text; }
-			set { SetText(value, true); }
-		}
-
-		public void SetTextWithoutNotify(string input)
-		{
-			SetText(input, false);
-		}
-
-		private void SetText(string value, bool sendCallback)
-		{
-			string input = value ?? "";
-			if(characterLimit > 0 && input.Length > characterLimit)
+			set
 			{
-				input = input.Substring(0, characterLimit);
-			}
-			if(m_Text == input)
-			{
-				return;
-			}
-			m_Text = input;
-			if(textComponent != null)
-			{
-				textComponent.text = m_Text;
-			}
-			if(sendCallback)
-			{
-				onValueChanged.Invoke(m_Text);
+				string input = value ?? "";
+				if(m_Text != input)
+				{
+					m_Text = input;
+					onValueChanged.Invoke(m_Text);
+				}
 			}
 		}
 

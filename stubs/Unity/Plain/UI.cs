@@ -112,21 +112,14 @@ namespace UnityEngine.UI
 
 	public abstract class MaskableGraphic : Graphic
 	{
-		public bool maskable = true;
 	}
 
 	public class Image : MaskableGraphic
 	{
-		public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
-
 		private Sprite m_OverrideSprite;
 		private float m_FillAmount = 1;
 
 		public Sprite sprite;
-		public Type type = Type.Simple;
-		public bool preserveAspect;
-		public bool fillClockwise = true;
-		public int fillOrigin;
 
 		/// <summary>The sprite shown: the override sprite when set, else the sprite.</summary>
 		public Sprite overrideSprite
@@ -168,7 +161,6 @@ namespace UnityEngine.UI
 		public int fontSize = 14;
 		public FontStyle fontStyle = FontStyle.Normal;
 		public float lineSpacing = 1;
-		public bool supportRichText = true;
 		public TextAnchor alignment = TextAnchor.UpperLeft;
 
 		public virtual string text
@@ -531,11 +523,6 @@ namespace UnityEngine.UI
 			set { this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value); }
 		}
 
-		public virtual void SetValueWithoutNotify(float input)
-		{
-			Set(input, false);
-		}
-
 		private float ClampValue(float input)
 		{
 			float v = Mathf.Clamp(input, Mathf.Min(m_MinValue, m_MaxValue), Mathf.Max(m_MinValue, m_MaxValue));
@@ -595,11 +582,6 @@ namespace UnityEngine.UI
 			set { m_NumberOfSteps = Mathf.Clamp(value, 0, 11); Set(m_Value, true); }
 		}
 
-		public virtual void SetValueWithoutNotify(float input)
-		{
-			Set(input, false);
-		}
-
 		private void Set(float input, bool sendCallback)
 		{
 			float before = value;
@@ -621,37 +603,21 @@ namespace UnityEngine.UI
 
 		[SerializeField] protected string m_Text = "";
 
-		public int characterLimit;
 		public OnChangeEvent onValueChanged = new OnChangeEvent();
 		public SubmitEvent onEndEdit = new SubmitEvent();
 
-		/// <summary>The text (cut to the character limit); a change calls the onValueChanged listeners.</summary>
+		/// <summary>The text; a change calls the onValueChanged listeners.</summary>
 		public string text
 		{
 			get { return m_Text; }
-			set { SetText(value, true); }
-		}
-
-		public void SetTextWithoutNotify(string input)
-		{
-			SetText(input, false);
-		}
-
-		private void SetText(string value, bool sendCallback)
-		{
-			string input = value ?? "";
-			if(characterLimit > 0 && input.Length > characterLimit)
+			set
 			{
-				input = input.Substring(0, characterLimit);
-			}
-			if(m_Text == input)
-			{
-				return;
-			}
-			m_Text = input;
-			if(sendCallback)
-			{
-				onValueChanged.Invoke(m_Text);
+				string input = value ?? "";
+				if(m_Text != input)
+				{
+					m_Text = input;
+					onValueChanged.Invoke(m_Text);
+				}
 			}
 		}
 	}
@@ -688,8 +654,6 @@ namespace UnityEngine.UI
 		public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
 		public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
-		public Vector2 velocity { get; set; }
-
 		protected RectTransform viewRect
 		{
 			get { return m_Viewport != null ? m_Viewport : transform as RectTransform; }
@@ -697,29 +661,12 @@ namespace UnityEngine.UI
 
 		public Vector2 normalizedPosition
 		{
-			get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
+			get { return new Vector2(GetNormalizedPosition(0), GetNormalizedPosition(1)); }
 			set
 			{
 				SetNormalizedPosition(value.x, 0);
 				SetNormalizedPosition(value.y, 1);
 			}
-		}
-
-		public float horizontalNormalizedPosition
-		{
-			get { return GetNormalizedPosition(0); }
-			set { SetNormalizedPosition(value, 0); }
-		}
-
-		public float verticalNormalizedPosition
-		{
-			get { return GetNormalizedPosition(1); }
-			set { SetNormalizedPosition(value, 1); }
-		}
-
-		public void StopMovement()
-		{
-			velocity = Vector2.zero;
 		}
 
 		private Bounds ViewBounds()
@@ -783,7 +730,6 @@ namespace UnityEngine.UI
 				Vector3 local = m_Content.localPosition;
 				if(axis == 0) local.x += delta; else local.y += delta;
 				m_Content.localPosition = local;
-				velocity = Vector2.zero;
 			}
 		}
 
@@ -876,7 +822,6 @@ namespace UnityEngine.UI
 	public abstract class LayoutGroup : UIBehaviour, ILayoutElement, ILayoutGroup
 	{
 		[SerializeField] protected RectOffset m_Padding = new RectOffset();
-		[SerializeField] protected TextAnchor m_ChildAlignment = TextAnchor.UpperLeft;
 
 		[NonSerialized] private RectTransform m_Rect;
 		protected DrivenRectTransformTracker m_Tracker;
@@ -889,12 +834,6 @@ namespace UnityEngine.UI
 		{
 			get { return m_Padding; }
 			set { m_Padding = value; SetDirty(); }
-		}
-
-		public TextAnchor childAlignment
-		{
-			get { return m_ChildAlignment; }
-			set { m_ChildAlignment = value; SetDirty(); }
 		}
 
 		protected RectTransform rectTransform
@@ -998,8 +937,8 @@ namespace UnityEngine.UI
 	}
 
 	/// <summary>
-	/// Layout rebuilds: marked rects are rebuilt when the canvases update (Canvas.ForceUpdateCanvases)
-	/// or at once with ForceRebuildLayoutImmediate. A rebuild asks the layout elements of the rect
+	/// Layout rebuilds: marked rects are rebuilt when the canvases update (Canvas.ForceUpdateCanvases
+	/// and the frame loop's canvas update). A rebuild asks the layout elements of the rect
 	/// and its children for their sizes, then lets the layout controllers set the layout, horizontal
 	/// before vertical, as Unity does.
 	/// </summary>
@@ -1061,14 +1000,6 @@ namespace UnityEngine.UI
 		internal static void ClearPending()
 		{
 			pending.Clear();
-		}
-
-		public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot)
-		{
-			if(layoutRoot != null)
-			{
-				Rebuild(layoutRoot);
-			}
 		}
 
 		private static void Rebuild(RectTransform rect)
@@ -1158,12 +1089,7 @@ namespace UnityEngine.UI
 				Mathf.Max(GetLayoutProperty(rect, e => e.minHeight, 0), GetLayoutProperty(rect, e => e.preferredHeight, 0));
 		}
 
-		public static float GetFlexibleSize(RectTransform rect, int axis)
-		{
-			return axis == 0 ? GetLayoutProperty(rect, e => e.flexibleWidth, 0) : GetLayoutProperty(rect, e => e.flexibleHeight, 0);
-		}
-
-		public static float GetLayoutProperty(RectTransform rect, Func<ILayoutElement, float> property, float defaultValue)
+		private static float GetLayoutProperty(RectTransform rect, Func<ILayoutElement, float> property, float defaultValue)
 		{
 			if(rect == null)
 			{
@@ -1259,8 +1185,6 @@ namespace UnityEngine.UI
 	[RequireComponent(typeof(Canvas))]
 	public class GraphicRaycaster : BaseRaycaster
 	{
-		public bool ignoreReversedGraphics = true;
-
 		public override int sortOrderPriority
 		{
 			get
@@ -1286,7 +1210,8 @@ namespace UnityEngine.UI
 			foreach(Graphic graphic in graphics)
 			{
 				depth++;
-				if(!graphic.raycastTarget || !graphic.isActiveAndEnabled || !BlocksRaycasts(graphic.transform))
+				// graphics of a nested canvas belong to that canvas's raycaster
+				if(!graphic.raycastTarget || !graphic.isActiveAndEnabled || graphic.canvas != canvas || !BlocksRaycasts(graphic.transform))
 				{
 					continue;
 				}
