@@ -73,5 +73,10 @@ namespace VeldaRia.Makinom
 		/// Creates the settings from the asset's data now, if that didn't happen yet.
 		/// </summary>
 		public abstract void LoadSettings();
+
+		/// <summary>
+		/// The asset's settings, created from the asset's data on first use.
+		/// </summary>
+		public abstract IBaseData GetSettings();
 	}
 }
