@@ -19,7 +19,7 @@ namespace VeldaRia.Makinom
 		/// The raycast type used when nothing overrides it.
 		/// </summary>
 		[EditorHelp("Raycast Type", "Select the default raycast type, e.g. use 3D or 2D physics for raycasts.\nRaycasts can override the default type.", "")]
-		public RaycastType raycastType;
+		public RaycastType raycastType = RaycastType.Only3D;
 
 		/// <summary>
 		/// Used when a value uses the 'Default' rounding.

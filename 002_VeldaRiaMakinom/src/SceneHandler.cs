@@ -312,7 +312,7 @@ namespace VeldaRia.Makinom
             string sceneName = SceneManager.GetActiveScene().name;
 			// Live registered savers in the active scene are pushed into its scene data first, so
 			// the scenes written below include their current state.
-			if (SaveOption.Ignore != Maki.SaveGameSettings.saveGameObjectSavers)
+			if (SceneSaveOption.None != Maki.SaveGameSettings.saveGameObjectSavers)
 			{
 				SceneData sceneData = GetSceneData(sceneName, true);
 				if (sceneData != null)
@@ -325,7 +325,7 @@ namespace VeldaRia.Makinom
                     }
 				}
 			}
-            if (SaveOption.Ignore != Maki.SaveGameSettings.savePrefabSavers)
+            if (SceneSaveOption.None != Maki.SaveGameSettings.savePrefabSavers)
             {
                 SceneData sceneData = GetSceneData(sceneName, true);
                 if (sceneData != null)
@@ -339,8 +339,8 @@ namespace VeldaRia.Makinom
                 }
             }
 			// Scene data is written only if at least one saver option is not Ignore.
-			if (scenes.Count > 0 && (SaveOption.Ignore != Maki.SaveGameSettings.saveGameObjectSavers ||
-				SaveOption.Ignore != Maki.SaveGameSettings.savePrefabSavers))
+			if (scenes.Count > 0 && (SceneSaveOption.None != Maki.SaveGameSettings.saveGameObjectSavers ||
+				SceneSaveOption.None != Maki.SaveGameSettings.savePrefabSavers))
 			{
 				DataObject[] sdataList = new DataObject[scenes.Count];
 				int sdataCount = 0;
@@ -400,8 +400,8 @@ namespace VeldaRia.Makinom
 							name, new NavigationMarker(navigationMarkersData[i].GetFile("marker")));
 					}
 				}
-				if (SaveOption.Ignore != Maki.SaveGameSettings.saveGameObjectSavers ||
-					SaveOption.Ignore != Maki.SaveGameSettings.savePrefabSavers)
+				if (SceneSaveOption.None != Maki.SaveGameSettings.saveGameObjectSavers ||
+					SceneSaveOption.None != Maki.SaveGameSettings.savePrefabSavers)
 				{
 					DataObject[] sceneDataList = data.GetFileArray("scenes");
 					if (sceneDataList != null)
