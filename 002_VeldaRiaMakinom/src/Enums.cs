@@ -15,11 +15,16 @@ namespace VeldaRia.Makinom
 	}
 	public enum AnimationSystem
 	{
-		Legacy = 0
+		Legacy = 0,
+		Mecanim
 	}
 	public enum ApplicationPathType
 	{
-		DataPath = 0
+		None = 0,
+		DataPath,
+		PersistentDataPath,
+		StreamingAssetsPath,
+		TemporaryCachePath
 	}
 	public enum AssetBundleLoadType
 	{
@@ -271,7 +276,9 @@ namespace VeldaRia.Makinom
 	}
 	public enum GridCellMode
 	{
-		All = 0
+		All = 0,
+		Empty,
+		Assigned
 	}
 	public enum GridMoveRepeat
 	{
@@ -621,6 +628,13 @@ namespace VeldaRia.Makinom
 		Component = 0,
 		Static,
 		SelectedData
+	}
+	public enum RaycastType
+	{
+		Only3D = 0,
+		Only2D,
+		First3D,
+		First2D
 	}
 	public enum ResourceOrderType
 	{

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using VeldaRia.Makinom.Schematics;
 
 namespace VeldaRia.Makinom
 {

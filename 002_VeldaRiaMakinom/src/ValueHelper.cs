@@ -545,7 +545,7 @@ namespace VeldaRia.Makinom {
 		/// Equal uses string equality and accepts null. The other checks call instance methods on
 		/// value, so they need a non-null value.
 		/// </summary>
-		public static bool CheckValue(string value, string checkFor, StringValueCheck check) {
+		public static bool CheckValue(this string value, string checkFor, StringValueCheck check) {
 			return (StringValueCheck.IsEqual == check && value == checkFor)   ||
 				(StringValueCheck.StartsWith == check && value.StartsWith(checkFor)) ||
 				(StringValueCheck.EndsWith == check && value.EndsWith(checkFor)) ||
