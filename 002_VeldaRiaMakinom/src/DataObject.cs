@@ -40,22 +40,6 @@ namespace VeldaRia.Makinom
 		============================================================================
 		*/
 		/// <summary>
-		/// The number of stored values.
-		/// </summary>
-		public int Count
-		{
-			get { return keys.Count; }
-		}
-
-		/// <summary>
-		/// The keys in the order they were set.
-		/// </summary>
-		public string[] Keys
-		{
-			get { return keys.ToArray(); }
-		}
-
-		/// <summary>
 		/// True if a value is stored with the key.
 		/// </summary>
 		public bool Contains(string key)
@@ -99,16 +83,6 @@ namespace VeldaRia.Makinom
 			{
 				keys.Remove(key);
 			}
-		}
-
-		/// <summary>
-		/// Removes all values.
-		/// </summary>
-		public void Clear()
-		{
-			values.Clear();
-			keys.Clear();
-			typeName = "";
 		}
 
 
@@ -314,17 +288,6 @@ namespace VeldaRia.Makinom
 			}
 			return list.ToArray();
 		}
-
-		/// <summary>
-		/// Used by the XML writer: the stored value of a key.
-		/// </summary>
-		internal object GetStored(string key)
-		{
-			object value;
-			values.TryGetValue(key, out value);
-			return value;
-		}
-
 
 		/*
 		============================================================================

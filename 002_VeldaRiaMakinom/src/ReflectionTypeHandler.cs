@@ -127,32 +127,90 @@ namespace VeldaRia.Makinom
 				return null;
 			}
 			name = name.Trim();
-			Load();
 
 			Type type;
-			if(fullNames.TryGetValue(name, out type) &&
-				ReflectionTypeHandler.Fits(type, baseType, allowInterface))
+			lock(this)
 			{
-				return type;
-			}
-			List<Type> list;
-			if(shortNames.TryGetValue(name, out list))
-			{
-				for(int i = 0; i < list.Count; i++)
+				Load();
+				if(fullNames.TryGetValue(name, out type) &&
+					ReflectionTypeHandler.Fits(type, baseType, allowInterface))
 				{
-					if(ReflectionTypeHandler.Fits(list[i], baseType, allowInterface))
+					return type;
+				}
+				List<Type> list;
+				if(shortNames.TryGetValue(name, out list))
+				{
+					for(int i = 0; i < list.Count; i++)
 					{
-						return list[i];
+						if(ReflectionTypeHandler.Fits(list[i], baseType, allowInterface))
+						{
+							return list[i];
+						}
 					}
 				}
 			}
-			// closed generic names, e.g. from Type.ToString()
-			type = Type.GetType(name, false);
+			// closed generic names, e.g. 'System.Collections.Generic.List`1[System.Int32]'
+			type = ReflectionTypeHandler.FindGeneric(name);
 			if(type != null && ReflectionTypeHandler.Fits(type, baseType, allowInterface))
 			{
 				return type;
 			}
 			return null;
+		}
+
+		/// <summary>
+		/// Finds a closed generic type by a name as Type.ToString gives it, e.g.
+		/// 'VeldaRia.Makinom.FloatValue_ValueType`1[VeldaRia.Makinom.GameObjectSelection]'.
+		/// </summary>
+		private static Type FindGeneric(string name)
+		{
+			int open = name.IndexOf('[');
+			if(open <= 0 || name[name.Length - 1] != ']')
+			{
+				return null;
+			}
+			Type definition = ReflectionTypeHandler.Instance.GetType(name.Substring(0, open));
+			if(definition == null || !definition.IsGenericTypeDefinition)
+			{
+				return null;
+			}
+			List<Type> arguments = new List<Type>();
+			int depth = 0;
+			int start = open + 1;
+			for(int i = start; i < name.Length; i++)
+			{
+				char c = name[i];
+				if(c == '[')
+				{
+					depth++;
+				}
+				else if((c == ',' && depth == 0) || (c == ']' && depth == 0))
+				{
+					Type argument = ReflectionTypeHandler.Instance.GetType(name.Substring(start, i - start));
+					if(argument == null)
+					{
+						return null;
+					}
+					arguments.Add(argument);
+					start = i + 1;
+				}
+				else if(c == ']')
+				{
+					depth--;
+				}
+			}
+			if(arguments.Count != definition.GetGenericArguments().Length)
+			{
+				return null;
+			}
+			try
+			{
+				return definition.MakeGenericType(arguments.ToArray());
+			}
+			catch(ArgumentException)
+			{
+				return null;
+			}
 		}
 
 		private static bool Fits(Type type, Type baseType, bool allowInterface)
@@ -201,6 +259,7 @@ namespace VeldaRia.Makinom
 
 		/// <summary>
 		/// Collects the types of all loaded assemblies; again when assemblies were loaded since.
+		/// Called while locked.
 		/// </summary>
 		private void Load()
 		{
@@ -251,14 +310,17 @@ namespace VeldaRia.Makinom
 		/// </summary>
 		private List<Type> FindAll(Type baseType)
 		{
-			Load();
 			List<Type> result = new List<Type>();
-			foreach(Type type in fullNames.Values)
+			lock(this)
 			{
-				if(type.IsClass && !type.IsAbstract && !type.ContainsGenericParameters &&
-					baseType.IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
+				Load();
+				foreach(Type type in fullNames.Values)
 				{
-					result.Add(type);
+					if(type.IsClass && !type.IsAbstract && !type.ContainsGenericParameters &&
+						baseType.IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
+					{
+						result.Add(type);
+					}
 				}
 			}
 			return result;
