@@ -128,7 +128,7 @@ namespace VeldaRia.Makinom
         public UIButtonInputContent GetContent(TextDescriptionIconContent content)
         {
             // The description is passed as the button's second content, cast to UIText.
-            UIButtonInputContent output = new UIButtonInputContent(mainContentLayout.GetContent(content),
+            UIButtonInputContent output = new UIButtonInputContent(mainContentLayout.GetContent(content, null),
                 (UIText)content.description);
 
             // Unlike UpdateContent, a new output is built here, so custom input is applied to it
@@ -139,7 +139,7 @@ namespace VeldaRia.Makinom
             for (int i = 0; i < additionalContent.Length; i++)
             {
                 // One additional entry per layout entry, each built from the same data content.
-                output.AddAdditionalContent(additionalContent[i].contentID, additionalContent[i].content.GetContent(content));
+                output.AddAdditionalContent(additionalContent[i].contentID, additionalContent[i].content.GetContent(content, null));
             }
 
             return output;
@@ -156,7 +156,7 @@ namespace VeldaRia.Makinom
             // layout.
             IContent type = TypeContentHelper.Get(content);
             UIButtonInputContent output = new UIButtonInputContent(mainContentLayout.GetContent(content, type),
-                (UIText)content.Description);
+                (UIText)content.GetDescription());
 
             customInput.Use(output);
 

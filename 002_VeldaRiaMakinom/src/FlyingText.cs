@@ -192,7 +192,7 @@ namespace VeldaRia.Makinom
         {
           // With a schematic the color is left to it and lifetime ends in SchematicFinished rather
           // than at destroyTime.
-          if(settings.schematicAsset is MakinomSchematicAsset schematicAsset && schematicAsset != null)
+          if(settings.schematicAsset.StoredAsset is MakinomSchematicAsset schematicAsset && schematicAsset != null)
           {
             initialSetColor = false;
             schematic = new Schematic(schematicAsset);

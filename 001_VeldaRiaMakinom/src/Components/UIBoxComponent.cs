@@ -2353,7 +2353,7 @@ namespace VeldaRia.Makinom.Components
 		/// Get the tooltip of the selected input.
 		/// </summary>
 
-		public virtual UIContent GetSelectedTooltip ()
+		public virtual IContent GetSelectedTooltip ()
 		{
 			if (control != null && IsOpen && IsControlable && !IsTyping && inputList != null && selectedIndex >= 0 && selectedIndex < inputList.Count)
 			{

@@ -44,7 +44,7 @@ namespace VeldaRia.Makinom.Components
 		/// <summary>
 		/// Used flying text.
 		/// </summary>
-		protected FlyingText flyingText;
+		protected VeldaRia.Makinom.FlyingText flyingText;
 		/// <summary>
 		/// Canvas for the flying text.
 		/// </summary>
@@ -127,7 +127,7 @@ namespace VeldaRia.Makinom.Components
 		/// </summary>
 		/// <param name="flyingText">The used flying text.</param>
 		/// <param name="canvas">The canvas where the flying text will appear.</param>
-		public virtual void Init(FlyingText flyingText, Canvas canvas) {
+		public virtual void Init(VeldaRia.Makinom.FlyingText flyingText, Canvas canvas) {
 			// Canvas must not be null, since its rect transform is read right away.
 			this.flyingText = flyingText;
 			this.canvas = canvas;

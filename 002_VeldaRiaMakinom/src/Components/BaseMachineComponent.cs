@@ -221,12 +221,13 @@ namespace VeldaRia.Makinom.Components
 		/// <returns>True if the start requirements are valid.</returns>
 		public virtual bool CanRestart(GameObject startingObject)
 		{
+			// Start settings checking the starting object (e.g. its layer) need one.
 			BaseMachineStartSetting startSetting = this.StartSetting;
-			if(startSetting != null)
+			if(startSetting != null && startingObject != null)
 			{
 				return startSetting.CanStart(this, startingObject);
 			}
-			return this.CheckConditions(startingObject, false);
+			return this.gameObject.activeInHierarchy && this.enabled && this.CheckConditions(startingObject, false);
 		}
 
 		/// <summary>

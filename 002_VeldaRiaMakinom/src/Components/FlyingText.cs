@@ -32,7 +32,7 @@ namespace VeldaRia.Makinom.Components
 					
 					if(uiFlyingText != null)
 					{
-						uiFlyingText.SetColor(color);
+						uiFlyingText.Color = color;
 					}
 				}
 			}

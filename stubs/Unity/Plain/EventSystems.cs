@@ -101,6 +101,19 @@ namespace UnityEngine.EventSystems
 	public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
 	#endregion
 
+	#region Input modules
+	/// <summary>Base of the components that turn input into events: the event system on the same game object runs it in its Update.</summary>
+	public abstract class BaseInputModule : UIBehaviour
+	{
+		protected EventSystem eventSystem
+		{
+			get { return GetComponent<EventSystem>(); }
+		}
+
+		public abstract void Process();
+	}
+	#endregion
+
 	#region Raycasters
 	/// <summary>Base of the components that find UI objects under a screen point.</summary>
 	public abstract class BaseRaycaster : UIBehaviour
@@ -173,6 +186,16 @@ namespace UnityEngine.EventSystems
 		{
 			systems.Remove(this);
 			base.OnDisable();
+		}
+
+		/// <summary>Runs the active input module on the same game object.</summary>
+		protected virtual void Update()
+		{
+			BaseInputModule module = GetComponent<BaseInputModule>();
+			if(module != null && module.IsActive())
+			{
+				module.Process();
+			}
 		}
 
 		public void SetSelectedGameObject(GameObject selected)
