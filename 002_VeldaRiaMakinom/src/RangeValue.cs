@@ -76,7 +76,7 @@ namespace VeldaRia.Makinom
             // Both values are evaluated on every call, so values taken from the schematic can
             // differ between calls. Following the threshold help, range 5 with threshold 1 counts
             // as in range at 4 and out of range at 6.
-            return new Range(rangeValue.GetValue(call), ignoreDistance, thresholdValue.GetValue(call));
+            return new Range(rangeValue.GetValue(call), ignoreDistance, thresholdValue.GetValue(call), false);
         }
 
         /// <summary>

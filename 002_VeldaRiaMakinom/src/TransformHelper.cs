@@ -268,7 +268,7 @@ namespace VeldaRia.Makinom
             return nearest;
         }
 
-        public static GameObject Instantiate(GameObject prefab)
+        public static GameObject Instantiate(this GameObject prefab)
         {
             GameObject spawn = UnityWrapper.Instantiate(prefab);
             // The source prefab is recorded on the spawn so that Destroy can later find its pool.
@@ -276,7 +276,7 @@ namespace VeldaRia.Makinom
             return spawn;
         }
 
-        public static GameObject Instantiate(GameObject prefab, Vector3 position, Vector3 rotation)
+        public static GameObject Instantiate(this GameObject prefab, Vector3 position, Vector3 rotation)
         {
             GameObject spawn = UnityWrapper.Instantiate(prefab, position, Quaternion.Euler(rotation));
             ComponentHelper.Get<SpawnedPrefabObject>(spawn).usedPrefab = prefab;

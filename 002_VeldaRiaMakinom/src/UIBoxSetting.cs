@@ -160,7 +160,7 @@ namespace VeldaRia.Makinom
     public virtual void CheckUIData()
     {
       // Either settings object being of a stale type triggers a rebuild of both.
-      if(!Maki.UISystem.settings.CheckType(settings) || !Maki.UISystem.settings.CheckType(overrideSettings))
+      if(!Maki.UISystem.settings.CheckType<BaseUIBoxSettings>(settings) || !Maki.UISystem.settings.CheckType<BaseOverrideUIBoxSettings>(overrideSettings))
         UISystemChanged();
     }
 

@@ -53,7 +53,7 @@ namespace VeldaRia.Makinom
 
     public virtual void CheckUIData()
     {
-      if(!Maki.UISystem.settings.CheckType(settings))
+      if(!Maki.UISystem.settings.CheckType<BaseUILayerSettings>(settings))
         UISystemChanged();
     }
 

@@ -6,7 +6,7 @@ namespace VeldaRia.Makinom.Components
     /// <summary>
     /// Defines the base for a value bar in UnityUI.
     /// </summary>
-    public abstract class HUDValueBarComponent : MonoBehaviour, IHUDValueBar
+    public abstract class HUDValueBarComponent : MonoBehaviour, UI.IHUDValueBar
     {
         /// <summary>
         /// The source data changed.

@@ -2815,7 +2815,7 @@ namespace VeldaRia.Makinom.Components
 						//Check hold accept
 						if (InputKey.GetButton(boxSettings.Controls.holdAcceptKey.StoredAsset, control.InputID) && UseHoldAccept())
 						{
-							if (Maki.Control.HoldAccept(boxSettings.Controls.holdAcceptTime, delta) && Maki.Control.CheckAcceptAllowed())
+							if (Maki.Control.HoldAccept(boxSettings.Controls.holdAcceptTime, delta, false) && Maki.Control.CheckAcceptAllowed())
 							{
 								InternalAccept();
 							}

@@ -66,7 +66,7 @@ namespace VeldaRia.Makinom.Components
             }
         }
 
-        public override void SetContent(UIInputContent content, Queue<UIContentComponent> typewriterContent)
+        public override void SetContent(UIInputContent content, Queue<UIContentComponent> typewriterContent = null)
         {
             // The previous content's active state callback is detached first, so it stops driving
             // this component once it is replaced.
@@ -152,7 +152,7 @@ namespace VeldaRia.Makinom.Components
                 // A release that ends a drag never selects or accepts.
                 if (Maki.UI.Drag.IsDragging || data.dragging)
                 {
-                    Maki.Control.ResetHoldAccept();
+                    Maki.Control.ResetHoldAccept(true);
                 }
                 else
                 {
@@ -229,14 +229,14 @@ namespace VeldaRia.Makinom.Components
                                 box.RequestFocus();
                             }
                         }
-                        Maki.Control.ResetHoldAccept();
+                        Maki.Control.ResetHoldAccept(true);
                     }
                 }
             }
             else
             {
                 pointerDownData = null;
-                Maki.Control.ResetHoldAccept();
+                Maki.Control.ResetHoldAccept(true);
             }
         }
 

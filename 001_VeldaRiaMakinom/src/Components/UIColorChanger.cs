@@ -102,7 +102,7 @@ namespace VeldaRia.Makinom.Components
         /// </summary>
         /// <param name="color">The new color.</param>
         /// <param name="isFlash">Is this a flash of the box?</param>
-        public virtual void UpdateColors(Color color, bool isFlash)
+        public virtual void UpdateColors(Color color, bool isFlash = false)
         {
             // Skips work when inactive or when the color is unchanged; firstUpdate forces one
             // write after renderers or highlight change even for the same color.

@@ -116,7 +116,7 @@ namespace VeldaRia.Makinom.Components
         /// <summary>
         /// Sets the content to be displayed.
         /// </summary>
-        public virtual void SetContent(UIText content, Queue<UIContentComponent> typewriterContent, Queue<UIContentComponent> pageContent)
+        public virtual void SetContent(UIText content, Queue<UIContentComponent> typewriterContent = null, Queue<UIContentComponent> pageContent = null)
         {
             if (hudInstance != null)
             {

@@ -32,7 +32,7 @@ namespace VeldaRia.Makinom.Components
 
 		public abstract UIInputContent Content { get; }
 
-		public abstract void SetContent(UIInputContent content, Queue<UIContentComponent> typewriterContent);
+		public abstract void SetContent(UIInputContent content, Queue<UIContentComponent> typewriterContent = null);
 
 		public virtual event Notify SelectionChanged
 		{
@@ -403,27 +403,27 @@ namespace VeldaRia.Makinom.Components
         {
 			if (content is UIButtonInputContent)
             {
-				return Create<UIButtonInput>(content, box, index, placedInputs, parent, fromPool, box.settings.inputSettings.buttonPrefab, UnityUISystem.Handler.System.prefabs.buttonPrefab as GameObject);
+				return Create<UIButtonInput>(content, box, index, placedInputs, parent, fromPool, box.settings.inputSettings.buttonPrefab, UnityUISystem.Handler.System.prefabs.buttonPrefab.StoredAsset);
 			}
             else if (content is UIBoolInputContent)
             {
-				return Create<UIBoolInputComponent>(content, box, index, placedInputs, parent, fromPool, box.settings.inputSettings.boolInputPrefab, UnityUISystem.Handler.System.prefabs.boolInputPrefab as GameObject);
+				return Create<UIBoolInputComponent>(content, box, index, placedInputs, parent, fromPool, box.settings.inputSettings.boolInputPrefab, UnityUISystem.Handler.System.prefabs.boolInputPrefab.StoredAsset);
 			}
             else if (content is UIStringInputContent)
             {
-				return Create<UIStringInputComponent>(content, box, index, placedInputs, parent, fromPool, box.settings.inputSettings.stringInputPrefab, UnityUISystem.Handler.System.prefabs.stringInputPrefab as GameObject);
+				return Create<UIStringInputComponent>(content, box, index, placedInputs, parent, fromPool, box.settings.inputSettings.stringInputPrefab, UnityUISystem.Handler.System.prefabs.stringInputPrefab.StoredAsset);
 			}
             else if (content is UIIntInputContent)
             {
-				return Create<UIIntInputComponent>(content, box, index, placedInputs, parent, fromPool, box.settings.inputSettings.intInputPrefab, UnityUISystem.Handler.System.prefabs.intInputPrefab as GameObject);
+				return Create<UIIntInputComponent>(content, box, index, placedInputs, parent, fromPool, box.settings.inputSettings.intInputPrefab, UnityUISystem.Handler.System.prefabs.intInputPrefab.StoredAsset);
 			}
             else if (content is UIFloatInputContent)
             {
-				return Create<UIFloatInputComponent>(content, box, index, placedInputs, parent, fromPool, box.settings.inputSettings.floatInputPrefab, UnityUISystem.Handler.System.prefabs.floatInputPrefab as GameObject);
+				return Create<UIFloatInputComponent>(content, box, index, placedInputs, parent, fromPool, box.settings.inputSettings.floatInputPrefab, UnityUISystem.Handler.System.prefabs.floatInputPrefab.StoredAsset);
 			}
             else if (content is UIDropdownInputContent)
             {
-				return Create<UIDropdownInputComponent>(content, box, index, placedInputs, parent, fromPool, box.settings.inputSettings.dropdownInputPrefab, UnityUISystem.Handler.System.prefabs.dropdownInputPrefab as GameObject);
+				return Create<UIDropdownInputComponent>(content, box, index, placedInputs, parent, fromPool, box.settings.inputSettings.dropdownInputPrefab, UnityUISystem.Handler.System.prefabs.dropdownInputPrefab.StoredAsset);
 			}
 
 			return null;
@@ -491,7 +491,7 @@ namespace VeldaRia.Makinom.Components
 
             if (input == null)
 			{
-				GameObject gameObject = prefab.Instantiate((parent != null ? parent : box.transform));
+				GameObject gameObject = UnityWrapper.Instantiate(prefab, (parent != null ? parent : box.transform));
 				input = gameObject.GetComponentInChildren<T>() as UIInputComponent;
 
                 // An instance that has no component of type T is destroyed straight away, so the

@@ -82,7 +82,7 @@ namespace VeldaRia.Makinom.Components
             {
                 pointerDownData = null;
                 // Hold accept is reset before the drag check, so a drag release also clears it.
-                Maki.Control.ResetHoldAccept();
+                Maki.Control.ResetHoldAccept(true);
 
                 if (Maki.UI.Drag.IsDragging || data.dragging)
                 {
@@ -117,7 +117,7 @@ namespace VeldaRia.Makinom.Components
             else
             {
                 pointerDownData = null;
-                Maki.Control.ResetHoldAccept();
+                Maki.Control.ResetHoldAccept(true);
             }
         }
 

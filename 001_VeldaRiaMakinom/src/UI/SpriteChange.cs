@@ -28,7 +28,7 @@ namespace VeldaRia.Makinom.UI
 
 
         // Change
-        public virtual void Change(Image image, SpriteChange interpolate, float interpolationValue)
+        public virtual void Change(Image image, SpriteChange interpolate, float interpolationValue = 1f)
         {
             // A null image makes this a no-op.
             if (image != null)
@@ -59,7 +59,7 @@ namespace VeldaRia.Makinom.UI
         /// Applies only the parts that other leaves unchanged, so this acts as a fallback beneath
         /// other. other is read whenever image is not null.
         /// </summary>
-        public virtual void BackupChange(SpriteChange other, Image image, SpriteChange interpolate, float interpolationValue)
+        public virtual void BackupChange(SpriteChange other, Image image, SpriteChange interpolate, float interpolationValue = 1f)
         {
             if (image != null)
             {

@@ -47,7 +47,7 @@ namespace VeldaRia.Makinom.UI
         /// <param name="content">The content to display.</param>
         /// <param name="typewriterContent">The queue of content that uses typewriter effect.</param>
         /// <param name="pageContent">The queue of content that shows pages.</param>
-        public void SetContent(UIContent content, Queue<UIContentComponent> typewriterContent, Queue<UIContentComponent> pageContent)
+        public void SetContent(UIContent content, Queue<UIContentComponent> typewriterContent = null, Queue<UIContentComponent> pageContent = null)
         {
             // Null content empties every slot instead of leaving the previous text on screen.
             if (content == null) ClearContent();

@@ -82,7 +82,7 @@ namespace VeldaRia.Makinom.UI
         /// The callback runs exactly once per call in every branch, either directly, through the
         /// animation, or after the general wait coroutine.
         /// </summary>
-        public void Use(BaseWaitForAnim waitForAnim, Notify callback, bool wait)
+        public void Use(BaseWaitForAnim waitForAnim, Notify callback, bool wait = true)
         {
             // play audio
             if (audioClip != null)

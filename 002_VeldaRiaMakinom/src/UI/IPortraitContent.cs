@@ -13,6 +13,6 @@ namespace VeldaRia.Makinom.UI
 		/// </summary>
 		/// <returns>The portrait descriptor.</returns>
 		/// <param name="portraitType">Portrait type.</param>
-		Portrait GetPortrait(PortraitTypeAsset portraitType);
+		IPortrait GetPortrait(PortraitTypeAsset portraitType);
 	}
 }

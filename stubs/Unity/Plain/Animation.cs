@@ -78,7 +78,7 @@ namespace UnityEngine
 		public float speed = 1;
 		public AnimatorCullingMode cullingMode = AnimatorCullingMode.AlwaysAnimate;
 		public AnimatorUpdateMode updateMode = AnimatorUpdateMode.Normal;
-		public bool feetPivotActive;
+		public float feetPivotActive;
 
 		public Vector3 bodyPosition;
 		public Quaternion bodyRotation = Quaternion.identity;
@@ -112,6 +112,9 @@ namespace UnityEngine
 		public bool GetBool(int id) { bool value; return this.bools.TryGetValue(id, out value) && value; }
 		public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
 		public void SetBool(int id, bool value) { this.bools[id] = value; }
+		/// <summary>Triggers are kept with the bools; nothing consumes them in the stand-in.</summary>
+		public void SetTrigger(string name) { SetBool(StringToHash(name), true); }
+		public void ResetTrigger(string name) { SetBool(StringToHash(name), false); }
 
 		public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
 		public float GetFloat(int id) { float value; return this.floats.TryGetValue(id, out value) ? value : 0; }
@@ -273,6 +276,18 @@ namespace UnityEngine
 	}
 
 	/// <summary>The legacy Animation component: its states by name; nothing plays.</summary>
+	/// <summary>A script on an animator state; the stand-in runs no state machine, so its messages never come.</summary>
+	public abstract class StateMachineBehaviour : ScriptableObject
+	{
+		public virtual void OnStateMachineEnter(Animator animator, int stateMachinePathHash) { }
+		public virtual void OnStateMachineExit(Animator animator, int stateMachinePathHash) { }
+		public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+		public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+		public virtual void OnStateIK(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+		public virtual void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+		public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+	}
+
 	public class Animation : Behaviour
 	{
 		private readonly List<AnimationState> states = new List<AnimationState>();
@@ -307,6 +322,34 @@ namespace UnityEngine
 		public bool IsPlaying(string name)
 		{
 			return false;
+		}
+
+		/// <summary>Records the state as enabled; nothing plays in the stand-in.</summary>
+		public bool Play(string name)
+		{
+			AnimationState state = this[name];
+			if(state != null)
+			{
+				state.enabled = true;
+			}
+			return state != null;
+		}
+
+		public void Stop()
+		{
+			foreach(AnimationState state in this.states)
+			{
+				state.enabled = false;
+			}
+		}
+
+		public void Stop(string name)
+		{
+			AnimationState state = this[name];
+			if(state != null)
+			{
+				state.enabled = false;
+			}
 		}
 
 		public void Rewind()

@@ -140,7 +140,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 								{
 									// A new UIText is built per object so that each text resolves
 									// against that object's handler.
-									var t = new VeldaRia.Makinom.UIText(text.Current, schematic, handler: variableComponent.Handler);
+									var t = new VeldaRia.Makinom.UIText(text.Current, schematic, -1, handler: variableComponent.Handler);
 									uiText.text = t.Text;
 								}
 							}
@@ -148,7 +148,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 							{
 								// Otherwise every object receives text resolved against the same
 								// first handler of the origin.
-								var t = new VeldaRia.Makinom.UIText(text.Current, schematic, handler: variable.GetFirstHandler(schematic));
+								var t = new VeldaRia.Makinom.UIText(text.Current, schematic, -1, handler: variable.GetFirstHandler(schematic));
 								uiText.text = t.Text;
 							}
 						}

@@ -55,7 +55,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
                 // The horizontal value maps to X and the vertical value to Z, turned by the
                 // object's facing on the game's horizontal plane.
                 Vector3 vet = InputHelper.GetDirectionJoystick(horizontalValue.GetValue(schematic), verticalValue.GetValue(schematic),
-                    go.transform, Maki.GameSettings.horizontalPlane);
+                    go.transform, Maki.GameSettings.horizontalPlane, 0f);
 
                 // The key is read once and used for every handler in the list.
                 string key = variable.key.GetValue(schematic);
