@@ -2,6 +2,9 @@ namespace VeldaRia.Makinom.UI
 {
 	public enum InteractionSource
 	{
-		InteractionControl = 0
+		InteractionControl = 0,
+		Cursor,
+		InteractionControlFirst,
+		CursorFirst
 	}
 }
