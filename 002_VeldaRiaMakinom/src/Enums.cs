@@ -116,7 +116,9 @@ namespace VeldaRia.Makinom
 	}
 	public enum ConditionAutoCheckType
 	{
-		None = 0
+		None = 0,
+		Start,
+		Enable
 	}
 	public enum ContentCheckType
 	{
@@ -407,7 +409,9 @@ namespace VeldaRia.Makinom
 	}
 	public enum MachineConditionFailType
 	{
-		None = 0
+		None = 0,
+		Disable,
+		Destroy
 	}
 	/// <summary>
 	/// [BaseMachineComponent machineComponent] is the machine that ended.
