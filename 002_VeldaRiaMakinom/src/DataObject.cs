@@ -15,6 +15,20 @@ namespace VeldaRia.Makinom
 	public class DataObject
 	{
 		/// <summary>
+		/// A data asset of the project named by its GUID in the XML; it is found through the
+		/// project's data when the value is read, after the data assets were created.
+		/// </summary>
+		public class AssetGUID
+		{
+			public readonly string guid;
+
+			public AssetGUID(string guid)
+			{
+				this.guid = guid;
+			}
+		}
+
+		/// <summary>
 		/// The values by key; keys keeps the order in which they were first set, which is the order
 		/// of the XML.
 		/// </summary>
@@ -375,6 +389,11 @@ namespace VeldaRia.Makinom
 				result = value;
 				return true;
 			}
+			if(value is AssetGUID)
+			{
+				result = Maki.Data != null ? Maki.Data.FindAsset<MakinomAsset>(((AssetGUID)value).guid) : null;
+				return type.IsInstanceOfType(result);
+			}
 			if(type.IsEnum)
 			{
 				if(value is string)
@@ -604,12 +623,15 @@ namespace VeldaRia.Makinom
 				builder.Append("</").Append(XMLTag.Array).Append('>');
 				DataObject.NewLine(builder, depth);
 			}
-			else if(value is UnityEngine.Object || (value == null))
+			else if(value is UnityEngine.Object || value is AssetGUID || (value == null))
 			{
-				// Asset references (also null ones inside an asset array).
+				// Asset references (also null ones inside an asset array); data assets of the
+				// project by their GUID, engine assets by their index in the asset list.
 				int index = -1;
 				UnityEngine.Object asset = value as UnityEngine.Object;
-				if(asset != null && assets != null)
+				string guid = value is AssetGUID ? ((AssetGUID)value).guid :
+					(asset is MakinomAsset ? ((MakinomAsset)asset).GUID : null);
+				if(asset != null && assets != null && string.IsNullOrEmpty(guid))
 				{
 					index = assets.IndexOf(asset);
 					if(index < 0)
@@ -624,7 +646,14 @@ namespace VeldaRia.Makinom
 				{
 					DataObject.AppendAttribute(builder, "name", name);
 				}
-				DataObject.AppendAttribute(builder, "index", index.ToString(CultureInfo.InvariantCulture));
+				if(!string.IsNullOrEmpty(guid))
+				{
+					DataObject.AppendAttribute(builder, "guid", guid);
+				}
+				else
+				{
+					DataObject.AppendAttribute(builder, "index", index.ToString(CultureInfo.InvariantCulture));
+				}
 				builder.Append("/>");
 				DataObject.NewLine(builder, depth);
 			}

@@ -343,7 +343,8 @@ namespace VeldaRia.Makinom
 	}
 	public enum LegacyAnimationPlayMode
 	{
-		Stop = 0
+		Stop = 0,
+		Play
 	}
 	/// <summary>
 	/// Alphabetical, so Intensity, the usual default, is not 0.

@@ -81,6 +81,9 @@ namespace VeldaRia.Makinom
 			// Drops all pool registrations without destroying their objects; pools must be
 			// registered again.
 			Clear( false );
+			// The project's pools are created again for the new scene.
+			foreach( PoolAsset poolAsset in Maki.Data.GetAssets<PoolAsset>() )
+				Register( poolAsset );
 		}
 
 		public void Register( PoolAsset poolAsset )

@@ -541,8 +541,8 @@ namespace VeldaRia.Makinom
     public class UnityWrapper : BaseData
     {
         /// <summary>
-        /// Filled on first static call from Maki.GameSettings.unityWrapper and never cleared in
-        /// this class.
+        /// Taken from Maki.GameSettings.unityWrapper on a static call, again when a newly loaded
+        /// project brings other settings.
         /// </summary>
         private static UnityWrapper instance = null;
 
@@ -676,7 +676,7 @@ namespace VeldaRia.Makinom
         /// </summary>
         public static GameObject Instantiate(GameObject prefab)
         {
-            if (instance == null)
+            if (instance != Maki.GameSettings.unityWrapper)
                 instance = Maki.GameSettings.unityWrapper;
 
             return instance.instantiateSettings.Instantiate(prefab);
@@ -684,7 +684,7 @@ namespace VeldaRia.Makinom
 
         public static GameObject Instantiate(GameObject prefab, Vector3 position, Quaternion rotation)
         {
-            if (instance == null)
+            if (instance != Maki.GameSettings.unityWrapper)
                 instance = Maki.GameSettings.unityWrapper;
 
             return instance.instantiateSettings.Instantiate(prefab, position, rotation);
@@ -692,7 +692,7 @@ namespace VeldaRia.Makinom
 
         public static GameObject Instantiate(GameObject prefab, Transform parent)
         {
-            if (instance == null)
+            if (instance != Maki.GameSettings.unityWrapper)
                 instance = Maki.GameSettings.unityWrapper;
 
             return instance.instantiateSettings.Instantiate(prefab, parent);
@@ -700,7 +700,7 @@ namespace VeldaRia.Makinom
 
         public static void Destroy(GameObject gameObject)
         {
-            if (instance == null)
+            if (instance != Maki.GameSettings.unityWrapper)
                 instance = Maki.GameSettings.unityWrapper;
 
             instance.destroySettings.Destroy(gameObject);
@@ -708,7 +708,7 @@ namespace VeldaRia.Makinom
 
         public static void Destroy(GameObject gameObject, float time)
         {
-            if (instance == null)
+            if (instance != Maki.GameSettings.unityWrapper)
                 instance = Maki.GameSettings.unityWrapper;
 
             instance.destroySettings.Destroy(gameObject, time);
@@ -716,7 +716,7 @@ namespace VeldaRia.Makinom
 
         public static void LoadScene(string sceneName, UnityEngine.SceneManagement.LoadSceneMode mode)
         {
-            if (instance == null)
+            if (instance != Maki.GameSettings.unityWrapper)
                 instance = Maki.GameSettings.unityWrapper;
 
             instance.loadSceneSettings.LoadScene(sceneName, mode);
@@ -724,7 +724,7 @@ namespace VeldaRia.Makinom
 
         public static void LoadSceneAsync(string sceneName, UnityEngine.SceneManagement.LoadSceneMode mode)
         {
-            if (instance == null)
+            if (instance != Maki.GameSettings.unityWrapper)
                 instance = Maki.GameSettings.unityWrapper;
 
             instance.loadSceneSettings.LoadSceneAsync(sceneName, mode);
@@ -735,7 +735,7 @@ namespace VeldaRia.Makinom
         /// </summary>
         public static int Range(int min, int max)
         {
-            if (instance == null)
+            if (instance != Maki.GameSettings.unityWrapper)
                 instance = Maki.GameSettings.unityWrapper;
 
             return instance.randomNumberSettings.Range(min, max);
@@ -743,7 +743,7 @@ namespace VeldaRia.Makinom
 
         public static float Range(float min, float max)
         {
-            if (instance == null)
+            if (instance != Maki.GameSettings.unityWrapper)
                 instance = Maki.GameSettings.unityWrapper;
 
             return instance.randomNumberSettings.Range(min, max);

@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.Components;
+using VeldaRia.Makinom.Schematics;
+using VeldaRia.Makinom.Schematics.Nodes;
 using VeldaRia.Makinom.UI;
 using Xunit;
 
@@ -43,9 +45,10 @@ namespace VeldaRiaMakinom.Tests
 
 		/// <summary>
 		/// Starts the game from a clean engine: the starter wakes with the project and starts a new
-		/// game on its first frame.
+		/// game on its first frame. The engine assets (e.g. prefabs the project names) are made and
+		/// registered on the project asset before the game starts.
 		/// </summary>
-		public static MakinomProjectAsset Start(string projectXml)
+		public static MakinomProjectAsset Start(string projectXml, System.Action<MakinomProjectAsset> engineAssets = null)
 		{
 			// Unity loads all of the game's code: the project names its UI system, the UI module's.
 			Assert.NotNull(typeof(UnityUISystem).Assembly);
@@ -54,12 +57,52 @@ namespace VeldaRiaMakinom.Tests
 			Application.logMessageReceived += (text, stack, type) => Log.Add(text);
 			MakinomProjectAsset project = ScriptableObject.CreateInstance<MakinomProjectAsset>();
 			project.data = projectXml;
+			if(engineAssets != null)
+			{
+				engineAssets(project);
+			}
 			GameObject starter = new GameObject("Game Starter");
 			starter.SetActive(false);
 			starter.AddComponent<GameStarter>().project = project;
 			starter.SetActive(true);
 			EngineLoop.RunFrame();
 			return project;
+		}
+
+		/// <summary>
+		/// A schematic asset of the project holding the nodes, built from the project's own classes;
+		/// the nodes run one after another from the first.
+		/// </summary>
+		public static string SchematicAsset(string guid, params BaseSchematicNode[] nodes)
+		{
+			SchematicSettings settings = new SchematicSettings();
+			for(int i = 0; i < nodes.Length - 1; i++)
+			{
+				nodes[i].next = i + 1;
+			}
+			settings.node = nodes;
+			settings.startIndex = 0;
+			return Asset("VeldaRia.Makinom.MakinomSchematicAsset", guid, settings);
+		}
+
+		/// <summary>A data asset of the project with settings written from the project's own class.</summary>
+		public static string Asset(string type, string guid, IBaseData settings)
+		{
+			string xml = settings.GetData().ToXML("settings");
+			int start = xml.IndexOf('>') + 1;
+			int end = xml.LastIndexOf("</");
+			return Asset(type, guid, end > start ? xml.Substring(start, end - start) : "");
+		}
+
+		/// <summary>
+		/// Adds a machine component running the project's schematic to the object; the caller sets
+		/// its start type before the next frame starts it.
+		/// </summary>
+		public static T Machine<T>(GameObject gameObject, string schematicGuid) where T : BaseMachineComponent
+		{
+			T machine = gameObject.AddComponent<T>();
+			machine.assetSetting.schematicAsset = Maki.Data.FindAsset<MakinomSchematicAsset>(schematicGuid);
+			return machine;
 		}
 	}
 }

@@ -205,9 +205,16 @@ namespace VeldaRia.Makinom.Components
 				GlobalMachineSceneChangeType.Custom : GlobalMachineSceneChangeType.All;
 			string customType = this.settings.useCustomChangeType ? this.settings.customChangeType : "";
 
+			// savers store their objects while the old scene unloads, game states follow the change
+			Maki.Control.SetChangingScene(1);
 			Maki.Control.FireSceneChangeInfo(true, true, changeType, customType);
 			Maki.Control.FireSceneChangeInfo(true, false, changeType, customType);
 
+			if(this.saveGame != null)
+			{
+				// the loaded game runs again, its scene is handled as the running game's
+				Maki.Game.Running = true;
+			}
 			useTarget.LoadScene();
 			// a scene load completes in a later frame
 			do
@@ -237,6 +244,7 @@ namespace VeldaRia.Makinom.Components
 			// stages before and after the fade follow each other at once
 			Maki.Control.FireSceneChangeInfo(false, true, changeType, customType);
 			Maki.Control.FireSceneChangeInfo(false, false, changeType, customType);
+			Maki.Control.SetChangingScene(-1);
 
 			this.changing = false;
 			this.Finish();

@@ -107,7 +107,9 @@ namespace VeldaRia.Makinom.IO
 			}
 			else if(XMLTag.Asset == tag)
 			{
-				UnityEngine.Object asset = GetAsset(reader.GetAttribute("index"));
+				// a data asset of the project is named by its GUID and found when the value is read
+				string guid = reader.GetAttribute("guid");
+				object asset = guid != null ? (object)new DataObject.AssetGUID(guid) : GetAsset(reader.GetAttribute("index"));
 				reader.Skip();
 				return asset;
 			}

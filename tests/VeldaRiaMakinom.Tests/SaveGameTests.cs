@@ -1,0 +1,55 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using VeldaRia.Makinom;
+using Xunit;
+
+namespace VeldaRiaMakinom.Tests
+{
+	/// <summary>
+	/// Save games through the project's save game handler and its default file handler, which
+	/// writes the slots to Application.persistentDataPath.
+	/// </summary>
+	public class SaveGameTests
+	{
+		// job 64: save game, autosave, retry
+		[Theory]
+		[InlineData(0, "savegame0")]
+		[InlineData(-2, "savegameAUTO0")]
+		[InlineData(-1, null)]
+		public void SavedVariableIsRestoredByLoadingTheSlot(int slot, string fileName)
+		{
+			TestGame.Start(TestGame.Project("", TestGame.Asset("VeldaRia.Makinom.LanguageAsset", "english", "")));
+			string savedScene = SceneManager.GetActiveScene().name;
+			SceneManager.RegisterScene(savedScene);
+			SceneManager.RegisterScene("Elsewhere");
+			string path = fileName != null ? Path.Combine(Application.persistentDataPath, fileName) : null;
+			if(path != null)
+			{
+				File.Delete(path);
+			}
+			Maki.Game.Variables.Set("gold", 5);
+
+			Maki.SaveGame.Save(slot);
+			Maki.Game.Variables.Set("gold", 1);
+			Assert.True(Maki.SaveGame.FileExists(slot));
+			if(path != null)
+			{
+				Assert.Contains("gold", File.ReadAllText(path));
+			}
+			SceneManager.LoadScene("Elsewhere");
+			EngineLoop.RunFrame();
+			Maki.SaveGame.Load(slot);
+			EngineLoop.RunFrames(3);
+
+			Assert.Equal(5, Maki.Game.Variables.GetInt("gold"));
+			Assert.Equal(savedScene, SceneManager.GetActiveScene().name);
+			Assert.False(Maki.SaveGame.IsLoading);
+			Assert.True(Maki.Game.Running);
+			if(path != null)
+			{
+				File.Delete(path);
+			}
+		}
+	}
+}
