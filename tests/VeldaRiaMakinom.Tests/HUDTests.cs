@@ -16,12 +16,13 @@ namespace VeldaRiaMakinom.Tests
 		{
 			GameObject hud = new GameObject(name, typeof(RectTransform));
 			EngineLoop.MakePrefab(hud);
-			hud.AddComponent<HUDComponent>();
+			HUDComponent provider = hud.AddComponent<HUDComponent>();
 			GameObject textObject = new GameObject("Text", typeof(RectTransform));
 			textObject.transform.SetParent(hud.transform, false);
 			TMP_UIContentComponent content = textObject.AddComponent<TMP_UIContentComponent>();
 			content.text = textObject.AddComponent<TextMeshProUGUI>();
 			HUDTextContentComponent hudText = textObject.AddComponent<HUDTextContentComponent>();
+			hudText.contentProvider = provider;
 			hudText.settings.mainContent = content;
 			hudText.settings.text.text.data.text = text;
 			project.assets.Add(hud);

@@ -132,8 +132,7 @@ namespace VeldaRiaMakinom.Tests
 		{
 			MakinomProjectAsset project = TestGame.Start(TestGame.Project(AcceptKey, AcceptKeyAsset(),
 				BoxAsset("box", "Dialogue Box"),
-				Schematic("talk", Dialogue(1, "Hello", ""),
-					Log("accepted"))));
+				Schematic("talk", Dialogue(1, "Hello", ""), Log("accepted"))));
 			BoxPrefab(project, "Dialogue Box");
 
 			Machine("talk");
@@ -151,6 +150,7 @@ namespace VeldaRiaMakinom.Tests
 			Assert.Contains("accepted", TestGame.Log);
 			Assert.False(box.gameObject.activeSelf);
 		}
+
 		[Fact]
 		public void CloseAllDialoguesClosesTheDialogueThatDidNotWait()
 		{
@@ -188,6 +188,7 @@ namespace VeldaRiaMakinom.Tests
 			EngineLoop.RunFrames(35);
 			Assert.Equal("", OpenBoxes());
 		}
+
 		[Fact]
 		public void UITextNodeSetsTheTextOfTheMachineObject()
 		{
@@ -217,6 +218,37 @@ namespace VeldaRiaMakinom.Tests
 			Assert.Equal(1f, fader.color.a, 3);
 			Assert.Equal(0f, fader.color.r, 3);
 			Assert.True(fader.gameObject.activeInHierarchy);
+		}
+
+		[Fact]
+		public void ShowFlyingTextNodeShowsTheTextOnTheFlyingTextLayerUntilItsDestroyTime()
+		{
+			TestGame.Start(TestGame.Project("", Schematic("hit",
+				Node("ShowFlyingTextNode", -1, "<data name=\"content\"><data name=\"mainContent\"><data name=\"data\"><data name=\"text\"><string name=\"text\">-25</string></data></data></data></data>" +
+					"<data name=\"textSettings\"><float name=\"destroyTime\">1</float><data name=\"settings\"><data name=\"prefab\"><string name=\"name\">Flying Text</string></data></data></data>"))),
+				project =>
+				{
+					GameObject camera = new GameObject("Main Camera");
+					camera.tag = "MainCamera";
+					camera.AddComponent<Camera>();
+					camera.transform.position = new Vector3(0, 0, -10);
+					GameObject text = new GameObject("Flying Text", typeof(RectTransform));
+					EngineLoop.MakePrefab(text);
+					TMP_UIContentComponent content = text.AddComponent<TMP_UIContentComponent>();
+					content.text = text.AddComponent<TextMeshProUGUI>();
+					text.AddComponent<UIFlyingTextComponent>().settings.mainContent.mainContent = content;
+					project.assets.Add(text);
+				});
+
+			Machine("hit");
+			EngineLoop.RunFrames(2);
+			UIFlyingTextComponent shown = Maki.Handler.GetComponentInChildren<UIFlyingTextComponent>();
+			Assert.NotNull(shown);
+			Assert.Equal("Default", shown.transform.parent.name);
+			Assert.Equal("-25", shown.GetComponent<TextMeshProUGUI>().text);
+
+			EngineLoop.RunFrames(90);
+			Assert.Null(Maki.Handler.GetComponentInChildren<UIFlyingTextComponent>());
 		}
 	}
 }
