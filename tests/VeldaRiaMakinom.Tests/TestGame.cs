@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.Components;
@@ -22,17 +24,19 @@ namespace VeldaRiaMakinom.Tests
 		public static readonly List<string> Log = new List<string>();
 
 		/// <summary>
-		/// A project file with the UI system and the one UI layer that the UI handler needs, plus
-		/// the given settings sections and assets.
+		/// A project file with the UI system, the one UI layer that the UI handler needs and a
+		/// language (unless the assets bring their own), plus the given settings sections and assets.
 		/// </summary>
 		public static string Project(string sections, params string[] assets)
 		{
+			string assetData = string.Join("", assets);
 			return "<project><string name=\"version\">1.0</string>" +
 				"<data name=\"UISystemSettings\"><string name=\"type\">VeldaRia.Makinom.UI.UnityUISystem</string></data>" +
 				sections +
 				"<array name=\"assets\" type=\"data\">" +
 				Asset("VeldaRia.Makinom.UILayerAsset", "layer", "<string name=\"name\">Default</string>") +
-				string.Join("", assets) +
+				(assetData.Contains("VeldaRia.Makinom.LanguageAsset") ? "" : Asset("VeldaRia.Makinom.LanguageAsset", "language", "")) +
+				assetData +
 				"</array></project>";
 		}
 
@@ -53,6 +57,12 @@ namespace VeldaRiaMakinom.Tests
 			// Unity loads all of the game's code: the project names its UI system, the UI module's.
 			Assert.NotNull(typeof(UnityUISystem).Assembly);
 			EngineLoop.Reset();
+			// Each run of a game is a new process; the tests share one, so the game's singletons
+			// are dropped as a new process would start without them.
+			foreach(Type type in new Type[] { typeof(Maki), typeof(GameHandler), typeof(MachineHandler), typeof(PoolingHandler) })
+			{
+				type.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			}
 			Log.Clear();
 			Application.logMessageReceived += (text, stack, type) => Log.Add(text);
 			MakinomProjectAsset project = ScriptableObject.CreateInstance<MakinomProjectAsset>();

@@ -71,6 +71,11 @@ namespace VeldaRia.Makinom.Components
 				this.lastPosition = Input.mousePosition;
 			}
 
+			// the events of a frame start unused
+			for(int i = 0; i < this.buttons.Length; i++)
+			{
+				this.buttons[i].data.Reset();
+			}
 			Vector2 position = Input.mousePosition;
 			Vector2 delta = position - this.lastPosition;
 			this.lastPosition = position;
@@ -83,6 +88,7 @@ namespace VeldaRia.Makinom.Components
 			RaycastResult hit = this.raycastResults.Count > 0 ? this.raycastResults[0] : new RaycastResult();
 			GameObject current = this.raycastResults.Count > 0 ? hit.gameObject : null;
 			this.raycastResults.Clear();
+			hoverData.pointerCurrentRaycast = hit;
 
 			this.ProcessHover(hoverData, current);
 			for(int i = 0; i < this.buttons.Length; i++)

@@ -26,6 +26,11 @@ namespace UnityEngine.EventSystems
 	{
 		protected bool m_Used;
 
+		public virtual void Reset()
+		{
+			m_Used = false;
+		}
+
 		public virtual void Use()
 		{
 			m_Used = true;
