@@ -306,21 +306,19 @@ namespace UnityEngine
 			return this.GetComponentInChildren(type, false);
 		}
 
-		/// <summary>This object first, then its children depth first.</summary>
+		/// <summary>This object first (always, as in Unity, even when inactive), then its children depth first (inactive ones only with includeInactive).</summary>
 		public Component GetComponentInChildren(Type type, bool includeInactive)
 		{
-			if(includeInactive || this.activeInHierarchy)
+			Component own = this.GetComponent(type);
+			if(own != null)
 			{
-				Component c = this.GetComponent(type);
-				if(c != null)
-				{
-					return c;
-				}
+				return own;
 			}
 			Transform t = this.m_Transform;
 			for(int i = 0; i < t.childCount; i++)
 			{
-				Component c = t.GetChild(i).gameObject.GetComponentInChildren(type, includeInactive);
+				Component c = includeInactive || t.GetChild(i).gameObject.activeInHierarchy ?
+					t.GetChild(i).gameObject.GetComponentInChildren(type, includeInactive) : null;
 				if(c != null)
 				{
 					return c;
