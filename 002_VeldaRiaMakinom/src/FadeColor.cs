@@ -83,42 +83,7 @@ namespace VeldaRia.Makinom
 		public bool Tick(float t)
 		{
 			this.time += t;
-			if(FadeType.Fade == this.type)
-			{
-				if(this.time >= this.duration)
-				{
-					this.Set(this.end);
-					return true;
-				}
-				this.Set(this.Lerp(this.start, this.end, this.time / this.duration));
-				return false;
-			}
-			else if(FadeType.Flash == this.type || FadeType.Blink == this.type)
-			{
-				if(this.duration <= 0)
-				{
-					this.Set(FadeType.Flash == this.type ? this.start : this.end);
-					return true;
-				}
-				if(FadeType.Flash == this.type && this.time >= this.duration)
-				{
-					this.Set(this.start);
-					return true;
-				}
-				float current = FadeType.Blink == this.type ? Mathf.Repeat(this.time, this.duration) : this.time;
-				float half = this.duration / 2;
-				if(current < half)
-				{
-					this.Set(this.Lerp(this.start, this.end, current / half));
-				}
-				else
-				{
-					this.Set(this.Lerp(this.end, this.start, (current - half) / half));
-				}
-				return false;
-			}
-			this.Set(this.end);
-			return true;
+			return FadeFloat.Fade(this.type, this.time, this.duration, this.start, this.end, this.Lerp, this.Set);
 		}
 
 		/// <summary>

@@ -66,41 +66,52 @@ namespace VeldaRia.Makinom
 		public bool Tick()
 		{
 			this.time += this.getDeltaTime != null ? this.getDeltaTime() : Time.deltaTime;
-			if(FadeType.Fade == this.type)
+			return FadeFloat.Fade(this.type, this.time, this.duration, this.start, this.end, this.Lerp, this.Set);
+		}
+
+		/// <summary>
+		/// Sets the value of a fade at a time: Fade goes from start to end, Flash to end and back,
+		/// Blink to end and back repeatedly; other types set the end value.
+		/// </summary>
+		/// <returns>True when the fade is finished (never for Blink).</returns>
+		internal static bool Fade<T>(FadeType type, float time, float duration, T start, T end,
+			Func<T, T, float, T> lerp, Action<T> set)
+		{
+			if(FadeType.Fade == type)
 			{
-				if(this.time >= this.duration)
+				if(time >= duration)
 				{
-					this.Set(this.end);
+					set(end);
 					return true;
 				}
-				this.Set(this.Lerp(this.start, this.end, this.time / this.duration));
+				set(lerp(start, end, time / duration));
 				return false;
 			}
-			else if(FadeType.Flash == this.type || FadeType.Blink == this.type)
+			else if(FadeType.Flash == type || FadeType.Blink == type)
 			{
-				if(this.duration <= 0)
+				if(duration <= 0)
 				{
-					this.Set(FadeType.Flash == this.type ? this.start : this.end);
+					set(FadeType.Flash == type ? start : end);
 					return true;
 				}
-				if(FadeType.Flash == this.type && this.time >= this.duration)
+				if(FadeType.Flash == type && time >= duration)
 				{
-					this.Set(this.start);
+					set(start);
 					return true;
 				}
-				float current = FadeType.Blink == this.type ? Mathf.Repeat(this.time, this.duration) : this.time;
-				float half = this.duration / 2;
+				float current = FadeType.Blink == type ? Mathf.Repeat(time, duration) : time;
+				float half = duration / 2;
 				if(current < half)
 				{
-					this.Set(this.Lerp(this.start, this.end, current / half));
+					set(lerp(start, end, current / half));
 				}
 				else
 				{
-					this.Set(this.Lerp(this.end, this.start, (current - half) / half));
+					set(lerp(end, start, (current - half) / half));
 				}
 				return false;
 			}
-			this.Set(this.end);
+			set(end);
 			return true;
 		}
 
