@@ -303,6 +303,10 @@ namespace VeldaRia.Makinom
 			string key = setting.field.Name;
 			if(!data.Contains(key))
 			{
+				if(setting.autoInit != null && setting.field.GetValue(settings) == null)
+				{
+					setting.field.SetValue(settings, DataSerializer.CreateAutoInit(setting));
+				}
 				return;
 			}
 			Type fieldType = setting.field.FieldType;
@@ -373,6 +377,31 @@ namespace VeldaRia.Makinom
 					setting.field.SetValue(settings, value);
 				}
 			}
+		}
+
+		/// <summary>
+		/// A field marked EditorAutoInit that the data leaves out: an array (or list) of autoSize
+		/// new elements, else a new instance (with the constructor EditorAutoInit names).
+		/// </summary>
+		private static object CreateAutoInit(FieldSetting setting)
+		{
+			if(setting.elementType != null)
+			{
+				Array array = Array.CreateInstance(setting.elementType, setting.autoInit.autoSize);
+				for(int i = 0; i < array.Length; i++)
+				{
+					array.SetValue(DataSerializer.CreateNew(setting.elementType, null), i);
+				}
+				return DataSerializer.ToFieldValue(array, setting.field.FieldType);
+			}
+			return DataSerializer.CreateNew(setting.field.FieldType, setting.autoInit);
+		}
+
+		private static object CreateNew(Type type, EditorAutoInitAttribute autoInit)
+		{
+			return autoInit != null && autoInit.constTypes != null ?
+				ReflectionTypeHandler.Instance.CreateInstance(type, autoInit.constTypes, autoInit.constValues) :
+				ReflectionTypeHandler.Instance.CreateInstance(type);
 		}
 
 		/// <summary>

@@ -116,6 +116,22 @@ namespace VeldaRiaMakinom.Tests
 			Assert.Equal(1, Count());
 		}
 
+		[Fact]
+		public void TriggerMachineStartedByOtherWithoutChecksRunsForAnyObject()
+		{
+			TestGame.Start(TestGame.Project("", CountSchematic));
+			BoxCollider crate = new GameObject("Crate").AddComponent<BoxCollider>();
+			// the object checks are left out of the machine's data: the loader creates them empty
+			TriggerMachineComponent zone = Place<TriggerMachineComponent>("count", m =>
+			{
+				m.settings.startSetting.isTriggerEnter = true;
+				m.settings.startSetting.startByOther = true;
+			});
+
+			zone.gameObject.SendMessage("OnTriggerEnter", crate);
+			Assert.Equal(1, Count());
+		}
+
 		#endregion
 
 
