@@ -76,12 +76,12 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
-		/// True if an array of T is stored with the key.
+		/// True if an array of T is stored with the key. A Vector3 is also an array of floats.
 		/// </summary>
 		public bool ContainsArray<T>(string key)
 		{
 			object value;
-			if(key != null && values.TryGetValue(key, out value) && value is Array)
+			if(key != null && values.TryGetValue(key, out value) && value != null)
 			{
 				return value is T[] || DataObject.CanConvert(value, typeof(T[]));
 			}
@@ -375,7 +375,8 @@ namespace VeldaRia.Makinom
 
 		/// <summary>
 		/// Converts a stored value to the type: numbers to other numbers, names or numbers to
-		/// enums, int to LayerMask, arrays element by element and to lists.
+		/// enums, int to LayerMask, Vector3 to float arrays (as ArrayHelper does), arrays element
+		/// by element and to lists.
 		/// </summary>
 		internal static bool TryConvert(object value, Type type, out object result)
 		{
@@ -441,6 +442,11 @@ namespace VeldaRia.Makinom
 				{
 					return false;
 				}
+			}
+			if(value is Vector3 && typeof(float[]) == type)
+			{
+				result = ArrayHelper.ToArray((Vector3)value);
+				return true;
 			}
 			if(value is Array)
 			{

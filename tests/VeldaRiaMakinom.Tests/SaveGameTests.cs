@@ -12,14 +12,21 @@ namespace VeldaRiaMakinom.Tests
 	/// </summary>
 	public class SaveGameTests
 	{
-		// job 64: save game, autosave, retry
+		// job 64: save game, autosave, retry; the player comes back where it was saved
 		[Theory]
 		[InlineData(0, "savegame0")]
 		[InlineData(-2, "savegameAUTO0")]
 		[InlineData(-1, null)]
 		public void SavedVariableIsRestoredByLoadingTheSlot(int slot, string fileName)
 		{
-			TestGame.Start(TestGame.Project("", TestGame.Asset("VeldaRia.Makinom.LanguageAsset", "english", "")));
+			MakinomProjectAsset project = TestGame.Start(TestGame.Project(
+				"<data name=\"GameControlsSettings\"><data name=\"player\"><data name=\"prefab\">" +
+				"<string name=\"name\">Hero</string></data></data></data>",
+				TestGame.Asset("VeldaRia.Makinom.LanguageAsset", "english", "")));
+			GameObject hero = new GameObject("Hero");
+			EngineLoop.MakePrefab(hero);
+			project.assets.Add(hero);
+			Maki.Game.Player.Spawn(new Vector3(2, 0, 2), true, new Vector3(0, 90, 0), false, Vector3.one);
 			string savedScene = SceneManager.GetActiveScene().name;
 			SceneManager.RegisterScene(savedScene);
 			SceneManager.RegisterScene("Elsewhere");
@@ -32,6 +39,7 @@ namespace VeldaRiaMakinom.Tests
 
 			Maki.SaveGame.Save(slot);
 			Maki.Game.Variables.Set("gold", 1);
+			Maki.Game.Player.GameObject.transform.position = new Vector3(9, 0, 9);
 			Assert.True(Maki.SaveGame.FileExists(slot));
 			if(path != null)
 			{
@@ -44,6 +52,9 @@ namespace VeldaRiaMakinom.Tests
 
 			Assert.Equal(5, Maki.Game.Variables.GetInt("gold"));
 			Assert.Equal(savedScene, SceneManager.GetActiveScene().name);
+			Assert.NotNull(Maki.Game.Player.GameObject);
+			Assert.Equal(new Vector3(2, 0, 2), Maki.Game.Player.GameObject.transform.position);
+			Assert.Equal(90, Maki.Game.Player.GameObject.transform.eulerAngles.y, 3);
 			Assert.False(Maki.SaveGame.IsLoading);
 			Assert.True(Maki.Game.Running);
 			if(path != null)
