@@ -166,6 +166,7 @@ namespace VeldaRia.Makinom
 			{
 				other.Stop();
 				otherFade = null;
+				otherFactor = 0;
 			}
 
 			current = current == sourceA ? sourceB : sourceA;
@@ -209,6 +210,7 @@ namespace VeldaRia.Makinom
 				{
 					other.Stop();
 					otherFade = null;
+					otherFactor = 0;
 				}
 				UpdateVolume();
 			}

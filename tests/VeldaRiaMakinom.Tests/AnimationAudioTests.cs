@@ -242,5 +242,42 @@ namespace VeldaRiaMakinom.Tests
 			Assert.Equal(1f, source.volume);
 			Assert.True(Maki.Audio.IsPlayingMusic());
 		}
+
+		[Fact]
+		public void StoredMusicPlaysAgainFromItsTimeAndTheCutClipIsSilent()
+		{
+			AudioClip theme = Clip("Theme");
+			AudioClip calm = Clip("Calm");
+			ChangeMusicNode playTheme = new ChangeMusicNode();
+			Select(playTheme.music.musicClip, "theme");
+			ChangePlaybackPositionNode position = new ChangePlaybackPositionNode();
+			position.value = new FloatValue<SchematicObjectSelection>(0.5f);
+			StoreMusicNode store = new StoreMusicNode();
+			store.storedID = 3;
+			ChangeMusicNode playCalm = new ChangeMusicNode();
+			Select(playCalm.music.musicClip, "calm");
+			ChangeMusicNode playStored = new ChangeMusicNode();
+			playStored.music.type = PlayMusic.PlayType.PlayStored;
+			playStored.music.storedID = 3;
+
+			Run(new BaseSchematicNode[] { playTheme, position, store, playCalm, playStored },
+				new UnityEngine.Object[] { theme, calm },
+				new string[] { MusicClip("theme", theme), MusicClip("calm", calm) });
+
+			MusicChannel channel = Maki.Audio.GetMusicChannel(0);
+			Assert.Equal("Theme", channel.Current.name);
+			Assert.Equal(0.5f, channel.Time, 3);
+			MusicSource cut = channel.SourceA.Clip == null ? channel.SourceA : channel.SourceB;
+			Assert.Same(calm, cut.Source1.clip);
+			Assert.Equal(0f, cut.Source1.volume);
+		}
+
+		private static string MusicClip(string guid, AudioClip clip)
+		{
+			MusicClipSetting setting = new MusicClipSetting();
+			setting.name = clip.name;
+			setting.clip.StoredAsset = clip;
+			return TestGame.Asset("VeldaRia.Makinom.MusicClipAsset", guid, setting);
+		}
 	}
 }

@@ -1,7 +1,8 @@
 namespace VeldaRia.Makinom.Schematics
 {
 	/// <summary>
-	/// Plays a music clip on a music channel or stops the channel's music, optionally fading.
+	/// Plays a music clip or a stored music clip on a music channel or stops the channel's music,
+	/// optionally fading.
 	/// </summary>
 	public class PlayMusic : BaseData
 	{
@@ -11,10 +12,11 @@ namespace VeldaRia.Makinom.Schematics
 		public enum PlayType
 		{
 			Play = 0,
-			Stop
+			Stop,
+			PlayStored
 		}
 
-		[EditorHelp("Play Type", "Select what will happen:\n- Play: Plays a music clip, the current clip fades out.\n- Stop: Stops the current music clip.", "")]
+		[EditorHelp("Play Type", "Select what will happen:\n- Play: Plays a music clip, the current clip fades out.\n- Stop: Stops the current music clip.\n- Play Stored: Plays the music clip stored with the ID (Store Music node) from its stored time position, the current clip fades out.", "")]
 		public PlayType type = PlayType.Play;
 
 		[EditorHelp("Music Channel", "Define the music channel that will be used.\nThe default channel is 0.", "")]
@@ -25,6 +27,12 @@ namespace VeldaRia.Makinom.Schematics
 		[EditorCondition("type", PlayType.Play)]
 		[EditorEndCondition]
 		public AssetSelection<MusicClipAsset> musicClip = new AssetSelection<MusicClipAsset>();
+
+		[EditorHelp("Stored ID", "Define the ID the music clip was stored with.\nThe default ID is 0.", "")]
+		[EditorLimit(0, false)]
+		[EditorCondition("type", PlayType.PlayStored)]
+		[EditorEndCondition]
+		public int storedID = 0;
 
 		[EditorHelp("Fade", "Fade the music in (play) or out (stop).", "")]
 		[EditorSeparator]
@@ -62,12 +70,17 @@ namespace VeldaRia.Makinom.Schematics
 				{
 					musicChannel.Stop(time, this.interpolation);
 				}
+				else if(PlayType.PlayStored == this.type)
+				{
+					musicChannel.PlayStored(this.storedID, time, this.interpolation);
+				}
 			}
 		}
 
 		public override string ToString()
 		{
-			return (PlayType.Play == this.type ? this.musicClip.ToString() : "Stop") +
+			return (PlayType.Play == this.type ? this.musicClip.ToString() :
+					PlayType.PlayStored == this.type ? "Stored " + this.storedID : "Stop") +
 				" (channel " + this.channel + ")" + (this.fade ? ", fade " + this.fadeTime + "s" : "");
 		}
 	}
