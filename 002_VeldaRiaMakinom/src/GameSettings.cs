@@ -25,8 +25,17 @@ namespace VeldaRia.Makinom
 		/// Used when a value uses the 'Default' rounding.
 		/// </summary>
 		[EditorHelp("Default Rounding", "Select the rounding that is used when a value uses 'Default' rounding:\n- Ceil: Rounds up.\n- Floor: Rounds down.\n- Round: Rounds to the nearest integer.", "")]
-		[EditorEndFoldout]
 		public RoundingDefault defaultRounding = RoundingDefault.Round;
+
+		/// <summary>
+		/// The range of the random number that chance checks (Chance node, chance conditions) use.
+		/// </summary>
+		[EditorHelp("Minimum Random Chance", "The minimum value of the random number a chance is checked against.\nThe default is 0.", "")]
+		public float minRandomChance = 0;
+
+		[EditorHelp("Maximum Random Chance", "The maximum value of the random number a chance is checked against.\nThe default is 100.", "")]
+		[EditorEndFoldout]
+		public float maxRandomChance = 100;
 
 		/// <summary>
 		/// Screen fade used by scene changes that don't define their own.
@@ -75,17 +84,18 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
-		/// A random value between 0 and 100, from the random number generation of the Unity
-		/// wrapper.
+		/// A random value between the minimum and maximum random chance (default 0 and 100), from
+		/// the random number generation of the Unity wrapper.
 		/// </summary>
 		public float GetRandom()
 		{
-			return unityWrapper.randomNumberSettings.Range(0.0f, 100.0f);
+			return unityWrapper.randomNumberSettings.Range(minRandomChance, maxRandomChance);
 		}
 
 		/// <summary>
-		/// True when a random value between 0 and 100 is below the given chance, e.g. a chance of
-		/// 25 is true in about a quarter of the checks; 0 or less is never true, 100 always.
+		/// True when a random value between the minimum and maximum random chance is below the
+		/// given chance, e.g. with the default range of 0 to 100 a chance of 25 is true in about a
+		/// quarter of the checks; 0 or less is never true, 100 always.
 		/// </summary>
 		public bool CheckRandom(float chance)
 		{

@@ -160,6 +160,26 @@ namespace VeldaRiaMakinom.Tests
 			Assert.Equal(new[] { printed }, TestGame.Log.FindAll(line => line == "success" || line == "failed" || line == "no chance"));
 		}
 
+		/// <summary>Chance rolls in the random range of the project's game settings.</summary>
+		[Fact]
+		public void ChanceRollsInTheGameSettingsRandomRange()
+		{
+			ChanceNode chance = new ChanceNode();
+			chance.range[0].minimum = new FloatValue<SchematicObjectSelection>(0);
+			chance.range[0].maximum = new FloatValue<SchematicObjectSelection>(10);
+			chance.range[0].next = 1;
+			TestGame.Start(TestGame.Project("<data name=\"GameSettings\"><float name=\"minRandomChance\">0</float>" +
+				"<float name=\"maxRandomChance\">10</float></data>",
+				Graph.Schematic("chance", chance, Graph.ChangeInt("in", new AddFloatOperator(), 1, -1))));
+
+			for(int i = 0; i < 40; i++)
+			{
+				Schematic.Play(Maki.Data.FindAsset<MakinomSchematicAsset>("chance"), null, null, null, null);
+			}
+
+			Assert.Equal(40, Maki.Game.Variables.GetInt("in"));
+		}
+
 		/// <summary>The Random node takes each of its outputs, and only those.</summary>
 		[Fact]
 		public void RandomNodeTakesEachOfItsOutputs()
