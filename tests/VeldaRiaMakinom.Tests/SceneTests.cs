@@ -83,6 +83,42 @@ namespace VeldaRiaMakinom.Tests
 			Assert.Contains(TestGame.Log, line => line.EndsWith("arrived in Level2"));
 		}
 
+		// issue 15: the scene change fades the screen as its screen fade settings say
+		[Fact]
+		public void LoadSceneFadesOutBeforeTheLoadAndWaitsForTheFadeIn()
+		{
+			LoadSceneNode load = Load("Level2", -1);
+			load.ownScreenFade = true;
+			load.screenFade = new ScreenFadeSettings();
+			load.screenFade.fadeOut.time = 0.5f;
+			load.screenFade.fadeIn.time = 0.5f;
+			load.screenFade.waitFadeIn = true;
+			TestGame.Start(TestGame.Project("", TestGame.SchematicAsset("go", load, Print("faded in"))));
+			EngineLoop.RunFrame();
+			UnityEngine.UI.RawImage fader = Maki.Handler.transform.Find("UI/Default/Screen Fader").GetComponent<UnityEngine.UI.RawImage>();
+			float alphaAtLoad = 0;
+			int loadFrame = 0;
+			SceneManager.RegisterScene("Level2", scene =>
+			{
+				alphaAtLoad = fader.gameObject.activeInHierarchy ? fader.color.a : 0;
+				loadFrame = Time.frameCount;
+			});
+
+			Play("go", null);
+			bool shownBefore = false;
+			while(!TestGame.Log.Exists(line => line.EndsWith("faded in")) && Time.frameCount < 200)
+			{
+				shownBefore = fader.gameObject.activeInHierarchy;
+				EngineLoop.RunFrame();
+			}
+
+			Assert.Equal("Level2", SceneManager.GetActiveScene().name);
+			Assert.Equal(1f, alphaAtLoad, 3);
+			Assert.True(shownBefore);
+			Assert.False(fader.gameObject.activeInHierarchy);
+			Assert.InRange(Time.frameCount - loadFrame, 29, 33);
+		}
+
 		// job 65: scene changes and game object savers
 		[Fact]
 		public void GameObjectSaverKeepsItsObjectsStateWhenComingBackToTheScene()

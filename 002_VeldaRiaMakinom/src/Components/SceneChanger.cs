@@ -204,10 +204,17 @@ namespace VeldaRia.Makinom.Components
 			GlobalMachineSceneChangeType changeType = this.settings.useCustomChangeType ?
 				GlobalMachineSceneChangeType.Custom : GlobalMachineSceneChangeType.All;
 			string customType = this.settings.useCustomChangeType ? this.settings.customChangeType : "";
+			ScreenFadeSettings fade = this.settings.ownScreenFade ?
+				this.settings.screenFade : Maki.GameSettings.defaultScreenFade;
 
 			// savers store their objects while the old scene unloads, game states follow the change
 			Maki.Control.SetChangingScene(1);
 			Maki.Control.FireSceneChangeInfo(true, true, changeType, customType);
+			Maki.UI.ScreenFader.FadeScreen(fade.fadeOut);
+			while(Maki.UI.ScreenFader.Fading)
+			{
+				yield return null;
+			}
 			Maki.Control.FireSceneChangeInfo(true, false, changeType, customType);
 
 			if(this.saveGame != null)
@@ -240,9 +247,20 @@ namespace VeldaRia.Makinom.Components
 				Maki.SaveGame.Loaded(this.saveGame);
 			}
 
-			// ScreenFadeSettings only holds the fade in flags, no fade colour or time, so the
-			// stages before and after the fade follow each other at once
 			Maki.Control.FireSceneChangeInfo(false, true, changeType, customType);
+			if(fade.useFadeIn)
+			{
+				Maki.UI.ScreenFader.FadeScreen(fade.fadeIn);
+				// without waiting, the starting schematic continues while the screen fades in
+				if(!fade.waitFadeIn)
+				{
+					this.Finish();
+				}
+				while(Maki.UI.ScreenFader.Fading)
+				{
+					yield return null;
+				}
+			}
 			Maki.Control.FireSceneChangeInfo(false, false, changeType, customType);
 			Maki.Control.SetChangingScene(-1);
 

@@ -129,6 +129,14 @@ namespace VeldaRia.Makinom.UI
         }
 
         /// <summary>
+        /// True while a fade or flash is running.
+        /// </summary>
+        public virtual bool Fading
+        {
+            get { return fadingScreen; }
+        }
+
+        /// <summary>
         /// Stop the fade.
         /// </summary>
         public virtual void Stop()
