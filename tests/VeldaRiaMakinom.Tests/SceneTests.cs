@@ -83,7 +83,7 @@ namespace VeldaRiaMakinom.Tests
 			Assert.Contains(TestGame.Log, line => line.EndsWith("arrived in Level2"));
 		}
 
-		// issue 15: the scene change fades the screen as its screen fade settings say
+		// the scene change fades the screen as its screen fade settings say
 		[Fact]
 		public void LoadSceneFadesOutBeforeTheLoadAndWaitsForTheFadeIn()
 		{

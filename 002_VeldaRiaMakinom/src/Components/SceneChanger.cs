@@ -251,10 +251,11 @@ namespace VeldaRia.Makinom.Components
 			if(fade.useFadeIn)
 			{
 				Maki.UI.ScreenFader.FadeScreen(fade.fadeIn);
-				// without waiting, the starting schematic continues while the screen fades in
+				// without waiting, the starting schematic continues while the screen fades in; the
+				// scene changer stays until the change has ended
 				if(!fade.waitFadeIn)
 				{
-					this.Finish();
+					this.Finish(false);
 				}
 				while(Maki.UI.ScreenFader.Fading)
 				{
@@ -270,9 +271,9 @@ namespace VeldaRia.Makinom.Components
 
 		/// <summary>
 		/// Calls the finish callbacks, continues the starting schematic and removes a scene
-		/// changer created for a single change.
+		/// changer created for a single change (unless remove is false).
 		/// </summary>
-		protected virtual void Finish()
+		protected virtual void Finish(bool remove = true)
 		{
 			Notify notify = this.notifyFinished;
 			this.notifyFinished = null;
@@ -288,7 +289,7 @@ namespace VeldaRia.Makinom.Components
 			{
 				schematic.ContinueAfterCall();
 			}
-			if(this.singleUse && this != null)
+			if(remove && this.singleUse && this != null)
 			{
 				UnityWrapper.Destroy(this.gameObject);
 			}
