@@ -12,7 +12,7 @@ namespace VeldaRiaMakinom.Tests
 {
 	/// <summary>
 	/// Animation and audio nodes run by an auto machine on the object they change. The engine
-	/// stand-in plays nothing, so the tests check what the nodes set.
+	/// stand-in plays nothing (it holds only the playing state), so the tests check what the nodes set.
 	/// </summary>
 	public class AnimationAudioTests
 	{
@@ -127,6 +127,27 @@ namespace VeldaRiaMakinom.Tests
 		}
 
 		[Fact]
+		public void IsAnimationPlayingSucceedsAfterPlayLegacyAnimation()
+		{
+			PlayLegacyAnimationNode play = new PlayLegacyAnimationNode();
+			play.legacy.name = new StringValue<SchematicObjectSelection>("walk");
+			play.legacy.playType = LegacyAnimationPlayMode.Play;
+			LegacyIsAnimationPlayingNode check = new LegacyIsAnimationPlayingNode();
+			check.name = new StringValue<SchematicObjectSelection>("walk");
+			UnityConsoleNode print = new UnityConsoleNode();
+			print.addSchematicName = false;
+			print.text = new TextContent("walk is playing");
+
+			TestGame.Start(TestGame.Project("", TestGame.SchematicAsset("walk", play, check, print)));
+			GameObject user = new GameObject("User");
+			user.AddComponent<Animation>().AddClip(new AnimationClip(), "walk");
+			TestGame.Machine<AutoMachineComponent>(user, "walk").settings.startSetting.isStart = true;
+			EngineLoop.RunFrame();
+
+			Assert.Contains("walk is playing", TestGame.Log);
+		}
+
+		[Fact]
 		public void PlayMecanimAnimationSetsTheStateAndParameters()
 		{
 			PlayMecanimAnimationNode node = new PlayMecanimAnimationNode();
@@ -186,6 +207,27 @@ namespace VeldaRiaMakinom.Tests
 			Assert.Equal("Hit", source.clip.name);
 			Assert.Equal(0.5f, Maki.Audio.SoundVolume);
 			Assert.Equal(0.25f, source.volume, 4);
+		}
+
+		[Fact]
+		public void StopSoundWithPausePausesThePlayingSoundAndPlaysItAgain()
+		{
+			PlaySoundNode play = new PlaySoundNode();
+			play.audioClip.clip.StoredAsset = Clip("Hit");
+			StopSoundNode pause = new StopSoundNode();
+			pause.pause = true;
+			WaitNode wait = new WaitNode();
+			wait.time = new FloatValue<SchematicObjectSelection>(0.5f);
+			StopSoundNode resume = new StopSoundNode();
+			resume.pause = true;
+
+			AudioSource source = Run(new BaseSchematicNode[] { play, pause, wait, resume },
+				new UnityEngine.Object[] { play.audioClip.clip.StoredAsset }, new string[0], typeof(AudioSource)).GetComponent<AudioSource>();
+
+			Assert.Equal("Hit", source.clip.name);
+			Assert.False(source.isPlaying);
+			EngineLoop.RunFrames(40);
+			Assert.True(source.isPlaying);
 		}
 
 		[Fact]

@@ -27,12 +27,18 @@ namespace VeldaRiaMakinom.Tests
 		/// <summary>As Load, with the given settings sections in the project.</summary>
 		private static GlobalMachine Load(string sections, SchematicSettings schematic, params string[] assets)
 		{
+			return Load(sections, schematic, null, assets);
+		}
+
+		/// <summary>As Load, with the engine assets registered on the project before the game starts.</summary>
+		private static GlobalMachine Load(string sections, SchematicSettings schematic, System.Action<MakinomProjectAsset> engineAssets, params string[] assets)
+		{
 			string[] all = new string[assets.Length + 2];
 			all[0] = TestGame.Asset("VeldaRia.Makinom.MakinomSchematicAsset", "s", Inner(schematic));
 			all[1] = TestGame.Asset("VeldaRia.Makinom.GlobalMachineAsset", "m",
 				"<string name=\"type\">Call</string><data name=\"schematicAsset\"><string name=\"guid\">s</string></data>");
 			assets.CopyTo(all, 2);
-			TestGame.Start(TestGame.Project(sections, all));
+			TestGame.Start(TestGame.Project(sections, all), engineAssets);
 			Assert.True(Maki.Initialized, string.Join("\n", TestGame.Log));
 			return Maki.Data.FindAsset<GlobalMachineAsset>("m").Settings;
 		}
@@ -317,21 +323,21 @@ namespace VeldaRiaMakinom.Tests
 		}
 
 		[Fact]
-		public void PooledPrefabIsSpawnedFromThePoolOfTheLoadedScene()
+		public void PooledPrefabIsSpawnedFromThePoolOfTheFirstScene()
 		{
 			SpawnPrefabNode node = new SpawnPrefabNode();
 			SchematicSettings schematic = Nodes(node);
 			SchematicPrefab prefab = new SchematicPrefab();
 			prefab.prefab[0].prefab = Ref<AssetSource<GameObject>>("name", "Crate");
 			schematic.prefab = new SchematicPrefab[] { prefab };
-			GlobalMachine machine = Load(schematic, TestGame.Asset("VeldaRia.Makinom.PoolAsset", "pool",
-				"<data name=\"prefab\"><string name=\"name\">Crate</string></data><int name=\"startSize\">3</int>"));
-			GameObject crate = new GameObject("Crate");
-			EngineLoop.MakePrefab(crate);
-			Maki.Data.ProjectAsset.assets.Add(crate);
-			SceneManager.RegisterScene("Level");
-			SceneManager.LoadScene("Level");
-			EngineLoop.RunFrame();
+			GlobalMachine machine = Load("", schematic, project =>
+				{
+					GameObject crate = new GameObject("Crate");
+					EngineLoop.MakePrefab(crate);
+					project.assets.Add(crate);
+				},
+				TestGame.Asset("VeldaRia.Makinom.PoolAsset", "pool",
+					"<data name=\"prefab\"><string name=\"name\">Crate</string></data><int name=\"startSize\">3</int>"));
 			GameObject[] pooled = System.Array.FindAll(SceneManager.GetActiveScene().GetRootGameObjects(), o => o.name == "Crate(Clone)");
 			Assert.Equal(3, pooled.Length);
 			Assert.DoesNotContain(pooled, o => o.activeSelf);

@@ -116,6 +116,9 @@ namespace UnityEngine.SceneManagement
 
 		private static SceneData dontDestroyOnLoad;
 
+		/// <summary>The scene the engine starts in, until the first frame has raised its sceneLoaded.</summary>
+		private static SceneData startScene;
+
 		/// <summary>While a scene is being built, new objects go there instead of the active scene.</summary>
 		private static SceneData building;
 
@@ -353,9 +356,20 @@ namespace UnityEngine.SceneManagement
 			return true;
 		}
 
-		/// <summary>Runs the queued loads and unloads in order; a load whose allowSceneActivation is false waits at 0.9 and holds the ones after it.</summary>
+		/// <summary>
+		/// Raises sceneLoaded for the start scene on the first frame (its objects have had Awake and OnEnable, Start
+		/// comes after), then runs the queued loads and unloads in order; a load whose allowSceneActivation is false
+		/// waits at 0.9 and holds the ones after it.
+		/// </summary>
 		internal static void ProcessPending()
 		{
+			UnityAction<Scene, LoadSceneMode> handler = sceneLoaded;
+			if(startScene != null && handler != null)
+			{
+				Scene scene = startScene.ToScene();
+				Raise(() => handler(scene, LoadSceneMode.Single));
+			}
+			startScene = null;
 			while(pending.Count > 0)
 			{
 				Pending entry = pending[0];
@@ -556,7 +570,7 @@ namespace UnityEngine.SceneManagement
 		}
 		#endregion
 
-		/// <summary>Forgets every scene, registration, pending load and handler; the start scene becomes active again.</summary>
+		/// <summary>Forgets every scene, registration, pending load and handler; the start scene becomes active again and is announced as loaded on the next frame.</summary>
 		internal static void Reset()
 		{
 			registered.Clear();
@@ -569,6 +583,7 @@ namespace UnityEngine.SceneManagement
 			sceneUnloaded = null;
 			activeSceneChanged = null;
 			active = CreateScene(StartSceneName);
+			startScene = active;
 		}
 	}
 }

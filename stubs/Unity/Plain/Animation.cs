@@ -1,4 +1,4 @@
-// Part of the stand-in for the Unity engine: animation components (Animator, Animation and their data); values are held, nothing plays.
+// Part of the stand-in for the Unity engine: animation components (Animator, Animation and their data); values are held, nothing is animated.
 using System;
 using System.Collections.Generic;
 
@@ -275,7 +275,6 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>The legacy Animation component: its states by name; nothing plays.</summary>
 	/// <summary>A script on an animator state; the stand-in runs no state machine, so its messages never come.</summary>
 	public abstract class StateMachineBehaviour : ScriptableObject
 	{
@@ -288,6 +287,7 @@ namespace UnityEngine
 		public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 	}
 
+	/// <summary>The legacy Animation component: its states by name; a state plays from Play until Stop, its time does not advance.</summary>
 	public class Animation : Behaviour
 	{
 		private readonly List<AnimationState> states = new List<AnimationState>();
@@ -313,18 +313,19 @@ namespace UnityEngine
 			state.clip = clip;
 		}
 
-		/// <summary>Nothing plays in the stand-in.</summary>
+		/// <summary>True while a state is enabled.</summary>
 		public bool isPlaying
 		{
-			get { return false; }
+			get { return this.states.Exists(s => s.enabled); }
 		}
 
 		public bool IsPlaying(string name)
 		{
-			return false;
+			AnimationState state = this[name];
+			return state != null && state.enabled;
 		}
 
-		/// <summary>Records the state as enabled; nothing plays in the stand-in.</summary>
+		/// <summary>Records the state as enabled; its time does not advance in the stand-in.</summary>
 		public bool Play(string name)
 		{
 			AnimationState state = this[name];

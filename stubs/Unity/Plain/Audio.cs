@@ -33,12 +33,13 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// An audio source: holds clip, volume and position in the clip. Nothing is heard and nothing
-	/// plays, so isPlaying stays false.
+	/// An audio source: holds clip, volume, position in the clip and the playing state that Play
+	/// sets and Pause and Stop clear. Nothing is heard and the position does not advance.
 	/// </summary>
 	public class AudioSource : Behaviour
 	{
 		private float m_Time;
+		private bool m_Playing;
 
 		public AudioClip clip;
 		public AudioMixerGroup outputAudioMixerGroup;
@@ -46,7 +47,7 @@ namespace UnityEngine
 
 		public bool isPlaying
 		{
-			get { return false; }
+			get { return m_Playing; }
 		}
 
 		/// <summary>The position in the clip in seconds, kept inside the clip.</summary>
@@ -63,12 +64,13 @@ namespace UnityEngine
 			set { time = clip != null && clip.frequency > 0 ? (float)value / clip.frequency : 0; }
 		}
 
-		public void Play() { }
-		public void Pause() { }
+		public void Play() { m_Playing = true; }
+		public void Pause() { m_Playing = false; }
 
 		public void Stop()
 		{
 			m_Time = 0;
+			m_Playing = false;
 		}
 
 		public void PlayOneShot(AudioClip clip) { }
