@@ -220,6 +220,25 @@ namespace VeldaRiaMakinom.Tests
 			Assert.True(fader.gameObject.activeInHierarchy);
 		}
 
+		/// <summary>A removed image goes to the UI pool; an image shown in the same frame takes it and stays.</summary>
+		[Fact]
+		public void ImageShownInTheFrameOfARemoveStaysOnScreen()
+		{
+			string layer = "<data name=\"layer\"><string name=\"guid\">layer</string></data>";
+			TestGame.Start(TestGame.Project("", Schematic("images",
+				Node("ShowImageNode", 1, layer + "<int name=\"id\">1</int>"),
+				Node("RemoveImageNode", 2, layer + "<int name=\"id\">1</int>"),
+				Node("ShowImageNode", -1, layer + "<int name=\"id\">2</int>"))));
+
+			Machine("images");
+			EngineLoop.RunFrames(3);
+
+			Transform image = Maki.Handler.transform.Find("UI/Default/Image 2");
+			Assert.NotNull(image);
+			Assert.True(image.gameObject.activeInHierarchy);
+			Assert.Null(Maki.Handler.transform.Find("UI/Default/Image 1"));
+		}
+
 		[Fact]
 		public void ShowFlyingTextNodeShowsTheTextOnTheFlyingTextLayerUntilItsDestroyTime()
 		{

@@ -38,17 +38,16 @@ namespace VeldaRia.Makinom.UI
 		}
 
 		/// <summary>
-		/// The pool reparents the image under its inactive root before the GameObject is destroyed.
-		/// This hands a destroyed object to the pool, and the pool skips such entries for boxes and
-		/// HUDs only.
+		/// The pool reparents the image under its inactive root, where it stays alive until an
+		/// image is shown again; an object without an image component is destroyed.
 		/// </summary>
 		public override void Clear()
 		{
 			if( rectTransform != null ) 
 			{ 
 				if( rawImageComp != null ) { UnityUISystem.Handler.Pool.AddRawImage( rawImageComp.rectTransform ); }
-				if( imageComp != null ) { UnityUISystem.Handler.Pool.AddImage( imageComp.rectTransform ); }
-				UnityWrapper.Destroy( rectTransform.gameObject );
+				else if( imageComp != null ) { UnityUISystem.Handler.Pool.AddImage( imageComp.rectTransform ); }
+				else { UnityWrapper.Destroy( rectTransform.gameObject ); }
 				rawImageComp = null;
 				imageComp = null;
 				rectTransform = null;
