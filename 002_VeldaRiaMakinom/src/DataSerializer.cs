@@ -390,18 +390,12 @@ namespace VeldaRia.Makinom
 				Array array = Array.CreateInstance(setting.elementType, setting.autoInit.autoSize);
 				for(int i = 0; i < array.Length; i++)
 				{
-					array.SetValue(DataSerializer.CreateNew(setting.elementType, null), i);
+					array.SetValue(ReflectionTypeHandler.Instance.CreateInstance(setting.elementType), i);
 				}
 				return DataSerializer.ToFieldValue(array, setting.field.FieldType);
 			}
-			return DataSerializer.CreateNew(setting.field.FieldType, setting.autoInit);
-		}
-
-		private static object CreateNew(Type type, EditorAutoInitAttribute autoInit)
-		{
-			return autoInit != null && autoInit.constTypes != null ?
-				ReflectionTypeHandler.Instance.CreateInstance(type, autoInit.constTypes, autoInit.constValues) :
-				ReflectionTypeHandler.Instance.CreateInstance(type);
+			return ReflectionTypeHandler.Instance.CreateInstance(setting.field.FieldType,
+				setting.autoInit.constTypes, setting.autoInit.constValues);
 		}
 
 		/// <summary>

@@ -72,7 +72,7 @@ namespace UnityEngine
 		/// Where a ray enters the box grown by halfExtents (the swept shape), with the face normal.
 		/// A ray starting inside the box finds nothing, as with Unity's colliders.
 		/// </summary>
-		private static bool CastBox(Bounds box, Vector3 halfExtents, Vector3 origin, Vector3 direction, float maxDistance, out float distance, out Vector3 normal)
+		internal static bool CastBox(Bounds box, Vector3 halfExtents, Vector3 origin, Vector3 direction, float maxDistance, out float distance, out Vector3 normal)
 		{
 			distance = 0;
 			normal = Vector3.zero;
@@ -372,50 +372,12 @@ namespace UnityEngine
 				normal = -direction;
 				return true;
 			}
-			float tEnter = float.NegativeInfinity;
-			float tExit = float.PositiveInfinity;
-			int axis = -1;
-			float sign = 0;
-			for(int i = 0; i < 2; i++)
-			{
-				float o = origin[i], d = direction[i], lo = min[i], hi = max[i];
-				if(Mathf.Abs(d) < 1e-8f)
-				{
-					if(o < lo || o > hi)
-					{
-						return false;
-					}
-					continue;
-				}
-				float t1 = (lo - o) / d;
-				float t2 = (hi - o) / d;
-				float s = -1;
-				if(t1 > t2)
-				{
-					float tmp = t1; t1 = t2; t2 = tmp;
-					s = 1;
-				}
-				if(t1 > tEnter)
-				{
-					tEnter = t1;
-					axis = i;
-					sign = s;
-				}
-				tExit = Mathf.Min(tExit, t2);
-				if(tEnter > tExit)
-				{
-					return false;
-				}
-			}
-			if(axis < 0 || tEnter < 0 || tEnter > maxDistance)
-			{
-				return false;
-			}
-			distance = tEnter;
-			Vector2 n = Vector2.zero;
-			n[axis] = sign;
-			normal = n;
-			return true;
+			// the rect as a flat box: the 3D slab test on the plane z = 0
+			Vector3 normal3;
+			Bounds flat = new Bounds(new Vector3(box.center.x, box.center.y, 0), new Vector3(box.size.x, box.size.y, 0));
+			bool hit = Physics.CastBox(flat, new Vector3(half.x, half.y, 0), origin, direction, maxDistance, out distance, out normal3);
+			normal = normal3;
+			return hit;
 		}
 
 		private static List<RaycastHit2D> Cast(Vector2 origin, Vector2 half, Vector2 direction, float distance, int layerMask, float minDepth, float maxDepth)
