@@ -439,7 +439,7 @@ namespace VeldaRia.Makinom
 			{
 				return current;
 			}
-			object instance = autoInit != null && autoInit.constTypes != null ?
+			object instance = autoInit != null ?
 				ReflectionTypeHandler.Instance.CreateInstance(fieldType, autoInit.constTypes, autoInit.constValues) :
 				ReflectionTypeHandler.Instance.CreateInstance(fieldType);
 			return instance is IBaseData ? instance : null;
