@@ -37,6 +37,12 @@ namespace VeldaRia.Makinom
 			public EditorAutoInitAttribute autoInit;
 
 			/// <summary>
+			/// The field's own conditions (alternatives); an auto-init field is only created where
+			/// one of them holds.
+			/// </summary>
+			public EditorConditionAttribute[] conditions;
+
+			/// <summary>
 			/// The text is part of the language export (EditorLanguageExport).
 			/// </summary>
 			public bool isLanguageExport;
@@ -91,6 +97,7 @@ namespace VeldaRia.Makinom
 				}
 				setting.isAutoSetup = autoSetup.Contains(field.Name);
 				setting.autoInit = field.GetCustomAttribute<EditorAutoInitAttribute>(true);
+				setting.conditions = (EditorConditionAttribute[])field.GetCustomAttributes(typeof(EditorConditionAttribute), true);
 				EditorLanguageExportAttribute export = field.GetCustomAttribute<EditorLanguageExportAttribute>(true);
 				setting.isLanguageExport = export != null;
 				setting.label = export != null && !string.IsNullOrEmpty(export.name) ? export.name : field.Name;
@@ -303,7 +310,8 @@ namespace VeldaRia.Makinom
 			string key = setting.field.Name;
 			if(!data.Contains(key))
 			{
-				if(setting.autoInit != null && setting.field.GetValue(settings) == null)
+				if(setting.autoInit != null && setting.field.GetValue(settings) == null &&
+					DataSerializer.IsShown(settings, setting.conditions))
 				{
 					setting.field.SetValue(settings, DataSerializer.CreateAutoInit(setting));
 				}
@@ -377,6 +385,52 @@ namespace VeldaRia.Makinom
 					setting.field.SetValue(settings, value);
 				}
 			}
+		}
+
+		/// <summary>
+		/// True if the field has no EditorCondition or one of them holds: each of its named fields
+		/// (or properties, also as a path like "settings.type") has its value.
+		/// </summary>
+		private static bool IsShown(object settings, EditorConditionAttribute[] conditions)
+		{
+			if(conditions.Length == 0)
+			{
+				return true;
+			}
+			for(int i = 0; i < conditions.Length; i++)
+			{
+				bool holds = true;
+				for(int j = 0; holds && j < conditions[i].fieldNames.Length; j++)
+				{
+					object value = DataSerializer.GetMemberValue(settings, conditions[i].fieldNames[j]);
+					object expected = conditions[i].values[j];
+					holds = object.Equals(value, expected) ||
+						(value is Enum && expected is int && Convert.ToInt32(value) == (int)expected);
+				}
+				if(holds)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// The value of a public field or property, following a path of names separated by dots;
+		/// null if a name isn't found.
+		/// </summary>
+		private static object GetMemberValue(object value, string path)
+		{
+			string[] names = path.Split('.');
+			for(int i = 0; i < names.Length && value != null; i++)
+			{
+				FieldInfo field = value.GetType().GetField(names[i], BindingFlags.Instance | BindingFlags.Public);
+				PropertyInfo property = field == null ?
+					value.GetType().GetProperty(names[i], BindingFlags.Instance | BindingFlags.Public) : null;
+				value = field != null ? field.GetValue(value) :
+					property != null ? property.GetValue(value) : null;
+			}
+			return value;
 		}
 
 		/// <summary>

@@ -136,6 +136,25 @@ namespace VeldaRiaMakinom.Tests
 			}
 		}
 
+		/// <summary>
+		/// A non-range date check leaves Check Value 2 out of its data: the loader doesn't create the
+		/// range's second value, so the check compares with the first value alone.
+		/// </summary>
+		[Fact]
+		public void CheckDateAndTimeIsGreaterWithoutSecondValueTakesSuccess()
+		{
+			CheckDateAndTimeNode check = new CheckDateAndTimeNode();
+			check.value = new StringValue<SchematicObjectSelection>("2024-01-31 22:00:00");
+			check.check = DateTimeCheck.IsGreater;
+			check.checkValue = new StringValue<SchematicObjectSelection>("2024-01-31 12:00:00");
+			ChangeVariablesNode success = Change("success", VariableType.Bool);
+			success.change.variable[0].variable.boolValue = new BoolValue<SchematicObjectSelection>(true);
+
+			Run(new string[0], null, check, success);
+
+			Assert.True(Maki.Game.Variables.GetBool("success"));
+		}
+
 		/// <summary>Job 58: game objects selected into a selected data key, counted by a float value.</summary>
 		[Fact]
 		public void SelectedGameObjectsAreStoredUnderTheirKeyAndCounted()
