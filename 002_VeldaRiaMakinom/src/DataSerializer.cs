@@ -402,10 +402,11 @@ namespace VeldaRia.Makinom
 				bool holds = true;
 				for(int j = 0; holds && j < conditions[i].fieldNames.Length; j++)
 				{
+					// an enum's value may be named by its number, which the data converter turns into the enum
 					object value = DataSerializer.GetMemberValue(settings, conditions[i].fieldNames[j]);
-					object expected = conditions[i].values[j];
-					holds = object.Equals(value, expected) ||
-						(value is Enum && expected is int && Convert.ToInt32(value) == (int)expected);
+					object expected;
+					holds = object.Equals(value, conditions[i].values[j]) || (value != null &&
+						DataObject.TryConvert(conditions[i].values[j], value.GetType(), out expected) && value.Equals(expected));
 				}
 				if(holds)
 				{
