@@ -177,12 +177,12 @@ namespace VeldaRia.Makinom.Components
                         {
                             icons[i].gameObject.SetActive(true);
                             // calculate percentage for icon
-                            float percent = value - i;
-                            // Each icon shows only its own share: icon i gets value minus i,
-                            // clamped to 0..1, e.g. 3.5 gives icons 0-2 full, icon 3 half, the
-                            // rest empty.
+                            float percent = value - minValue - i;
+                            // Each icon shows only its own share: icon i gets value minus minimum
+                            // minus i, clamped to 0..1, e.g. 3.5 gives icons 0-2 full, icon 3 half,
+                            // the rest empty.
                             ValueHelper.Limit(ref percent, 0f, 1f);
-                            float show = displayedValue - i;
+                            float show = displayedValue - minValue - i;
                             ValueHelper.Limit(ref show, 0f, 1f);
                             // Every icon works on a fixed 0..1 range, independent of the source's
                             // range.
