@@ -490,9 +490,9 @@ namespace VeldaRia.Makinom.Components
 				{
 					isClickable = value;
 
-					// Only active children are collected, so CanvasGroups under inactive objects
-					// keep their previous setting.
-					CanvasGroup[] comps =  GetComponentsInChildren<CanvasGroup>();
+					// Inactive children are included, so CanvasGroups under inactive objects
+					// are updated as well.
+					CanvasGroup[] comps =  GetComponentsInChildren<CanvasGroup>(true);
 					if(comps != null)
 					{
 						for(int i = 0; i < comps.Length; i++)
