@@ -36,7 +36,10 @@ namespace VeldaRia.Makinom.Components
         /// <param name="inputID">The input ID</param>
         public virtual void Init(object user, int inputID)
         {
-            this.inputID = inputID;
+            if (user != null && this.user == user)
+                InputID = inputID;
+            else
+                this.inputID = inputID;
             User = user;
 
             // The User setter only rebuilds on change, so a null user is still given a data call
