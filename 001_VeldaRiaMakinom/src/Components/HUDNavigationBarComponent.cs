@@ -193,7 +193,7 @@ namespace VeldaRia.Makinom.Components
 
         /// <summary>
         /// Returns all current UI instances to the pool or destroys them, then rebuilds the list
-        /// from the object points.
+        /// from the fixed or object points.
         /// </summary>
         protected virtual void DoPointReset(int index)
         {
@@ -230,8 +230,11 @@ namespace VeldaRia.Makinom.Components
                 }
                 uiPoints.Clear();
 
-                // Always rebuilds from object points, even for fixed settings.
-                settings.point[index].settings.GetObjectPoints(uiPoints);
+                // Fixed settings rebuild from their fixed point; others from object points.
+                if (settings.point[index].settings.IsFixed)
+                    settings.point[index].settings.GetFixedPoint<UnityUINavigationBarPoint>(settings.northOffset, uiPoints);
+                else
+                    settings.point[index].settings.GetObjectPoints(uiPoints);
 
                 if (settings.point[index].prefab != null)
                 {
