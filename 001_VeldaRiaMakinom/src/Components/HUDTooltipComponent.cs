@@ -82,7 +82,6 @@ namespace VeldaRia.Makinom.Components
                 if (content != null && content == Maki.UI.UICursorContent)
                 {
                     Maki.UI.UICursorContent = null;
-                    eventData.Use();
                 }
             }
         }
