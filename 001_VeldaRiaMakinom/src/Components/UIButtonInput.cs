@@ -161,7 +161,7 @@ namespace VeldaRia.Makinom.Components
                         // When click-dragging applies, the click count decides the action. If it
                         // equals ClickDragCount, a drag starts; with any other count the input is
                         // only selected.
-                        if (content != null && box == inputSource && content.ClickDragCount > 0 && box.CheckInputFocus() && (content.CanDrag || ((box.CanDragSort) && !content.BlockDragSort)))
+                        if (content != null && box == inputSource && content.ClickDragCount > 0 && box.CheckInputFocus() && ((content.CanDrag && content.IsDragable) || ((box.CanDragSort) && !content.BlockDragSort)))
                         {
                             if (content.ClickDragCount == data.clickCount)
                             {
@@ -245,7 +245,7 @@ namespace VeldaRia.Makinom.Components
             // A drag only starts from a pointer down recorded by this component.
             if (box != null && pointerDownData != null)
             {
-                // Unlike a click drag, the pointer drag also requires content.IsDragable when the
+                // Like a click drag, the pointer drag also requires content.IsDragable when the
                 // content itself can be dragged.
                 if (content != null && box == inputSource && UIExtensions.CheckDrag(box.BoxSettings.Controls, pointerDownData) && box.CheckInputFocus() && ( (content.CanDrag && content.IsDragable) || ((box.CanDragSort) && !content.BlockDragSort) ))
                 {
@@ -290,12 +290,13 @@ namespace VeldaRia.Makinom.Components
             }
         }
         /// <summary>
-        /// isDragging is not reset here. Once set, later drags keep calling EndDrag.
+        /// isDragging is reset here, so later drags only end an item drag when one was started.
         /// </summary>
         public virtual void OnEndDrag(PointerEventData eventData)
         {
             if (isDragging)
             {
+                isDragging = false;
                 Maki.UI.Drag.EndDrag();
             }
             else if (inputSource != null)
