@@ -37,6 +37,7 @@ namespace VeldaRia.Makinom.Components
         {
             // A disabled element drops its highlight so it does not come back still highlighted.
             highlightColor = Color.white;
+            firstUpdate = true;
         }
         /// <summary>
         /// Sets the linked UI box.
