@@ -286,6 +286,7 @@ namespace VeldaRia.Makinom.Components
         {
             // Strips the wait codes out of content.text and queues their positions in the stripped
             // text, so later indices shift as codes are removed.
+            typewriterWait = null;
             if (content != null && content.Text.Contains(TextCode.Wait))
             {
                 typewriterWait = new Queue<KeyValuePair<int, float>>();
@@ -310,6 +311,10 @@ namespace VeldaRia.Makinom.Components
                             // Takes out the whole code, e.g. opening tag + "0.5" + closing tag, so
                             // index now points at the character after the wait.
                             content.text = content.text.Substring(0, index) + content.text.Substring(index + TextCode.Wait.Length + str.Length + TextCode.CloseTag.Length);
+                        }
+                        else
+                        {
+                            index += TextCode.Wait.Length;
                         }
                     }
                 }
