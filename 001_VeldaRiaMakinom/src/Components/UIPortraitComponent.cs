@@ -129,9 +129,9 @@ namespace VeldaRia.Makinom.Components
                 // Empty means no sprite, texture or prefab was shown, so a portrait with none of
                 // these still counts as empty.
                 isEmpty = portrait == null || ((sprite == null || sprite.sprite == null) && (texture == null || texture.texture == null) && spawnedPrefab == null);
-                // Unlike UIContentComponent, this compares activeInHierarchy, so an inactive
-                // parent can also lead to a SetActive call here.
-                if (disableIfEmpty && gameObject.activeInHierarchy == isEmpty)
+                // This compares activeSelf, so the object's own state is set even while a
+                // parent is inactive.
+                if (disableIfEmpty && gameObject.activeSelf == isEmpty)
                 {
                     gameObject.SetActive(!isEmpty);
                 }
