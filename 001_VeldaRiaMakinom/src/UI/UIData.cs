@@ -95,9 +95,9 @@ namespace VeldaRia.Makinom.UI
             // do animation
             if (waitForAnim != null && !string.IsNullOrEmpty(animation))
             {
-                // With a general wait time the animation gets no callback, because the coroutine
-                // below fires it after maxWaitTime instead.
-                waitForAnim.Play(animation, generalWaitTime ? null : callback, wait, maxWaitTime);
+                // With a general wait time while waiting the animation gets no callback, because the
+                // coroutine below fires it after maxWaitTime instead.
+                waitForAnim.Play(animation, (generalWaitTime && wait) ? null : callback, wait, maxWaitTime);
             }
             else if (!wait || !generalWaitTime)
             {
