@@ -47,13 +47,12 @@ namespace VeldaRia.Makinom
 		{
 			if (null != mover.rigidbody)
 			{
-				// Reaches the target by applying the Euler difference, so it depends on how the
-				// current angles decompose.
-				mover.rigidbody.MoveRotation(mover.rigidbody.rotation * Quaternion.Euler(rotation - mover.rigidbody.rotation.eulerAngles));
+				// Moves directly to the target orientation given by the Euler angles.
+				mover.rigidbody.MoveRotation(Quaternion.Euler(rotation));
 			}
 			else
 			{
-				mover.gameObject.transform.rotation *= Quaternion.Euler(rotation - mover.gameObject.transform.eulerAngles);
+				mover.gameObject.transform.rotation = Quaternion.Euler(rotation);
 			}
 		}
 
