@@ -415,6 +415,7 @@ namespace VeldaRia.Makinom
         }
 
         Maki.Game.AutoSaveSlot = (allowCancel && cancelButton.First) ? current - 1 : current;
+        cancelCallback = null;
 
         if (changedCallback != null)
         {
