@@ -228,7 +228,9 @@ namespace VeldaRia.Makinom {
             }
             else if ( InteractionRaycastUse.All == use ) {
                 gameObject.GetComponentsInChildren<T>( list );
-                gameObject.GetComponentsInParent<T>( false, list );
+                List<T> parentList = new List<T>();
+                gameObject.GetComponentsInParent<T>( false, parentList );
+                list.AddRange( parentList );
             }
         }
 
