@@ -31,13 +31,13 @@ namespace VeldaRia.Makinom
                 // Each branch reads a different text from the content and compares it with the
                 // text value resolved for this call, using the selected check type.
                 if(type == ContentCheckType.Name)
-                    return content.GetName().CheckValue(text.GetValue(call), check);
+                    return isValid == content.GetName().CheckValue(text.GetValue(call), check);
                 else if(ContentCheckType.ShortName == type)
-                    return content.GetShortName().CheckValue(text.GetValue(call), check);
+                    return isValid == content.GetShortName().CheckValue(text.GetValue(call), check);
                 else if(ContentCheckType.Description == type)
-                    return content.GetDescription().CheckValue(text.GetValue(call), check);
+                    return isValid == content.GetDescription().CheckValue(text.GetValue(call), check);
                 else if(ContentCheckType.CustomContent == type)
-                    return content.GetCustomContent(contentKey).CheckValue(text.GetValue(call), check);
+                    return isValid == content.GetCustomContent(contentKey).CheckValue(text.GetValue(call), check);
             }
             // Reached for content that is not IContent, and for a type outside the four handled
             // ones.
