@@ -652,6 +652,7 @@ namespace VeldaRia.Makinom {
                 if (selected != value) {
                     selected = value;
                     if (selected == null) {
+                        selectedInteractions.Clear();
                         // Cursor has been deselected and should be disabled
                         if (cursorInstance != null) {
                             // The cursor is detached from the deselected object and hidden, not
