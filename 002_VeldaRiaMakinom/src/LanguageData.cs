@@ -77,7 +77,7 @@ namespace VeldaRia.Makinom
 							DataSerializer.GetLanguageExportTexts<T>(language[ l ].data, "", ref infos, ref texts);
 							int ew = languageAsset.Index + 1;
 							// Override texts are matched to the default's rows by position.
-							for (int t = 0; t < texts.Count; t++)
+							for (int t = 0; t < texts.Count && t < ex.texts.Length; t++)
 								ex.texts[ t ][ ew ] = texts[ t ];
 						}
 					}
