@@ -560,9 +560,9 @@ namespace VeldaRia.Makinom
         {
             get
             {
-                // Unlike the accessors below, this reads the field directly, so the singleton must
-                // already exist. A missing game handler is created and initialized on demand.
-                if (instance.gameHandler == null)
+                // Goes through Instance, so the singleton is created when missing. A missing game
+                // handler is created and initialized on demand.
+                if (Instance.gameHandler == null)
                 {
                     instance.gameHandler = GameHandler.Instance;
                     instance.gameHandler.Init();
