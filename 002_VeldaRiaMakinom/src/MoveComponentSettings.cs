@@ -79,11 +79,11 @@ namespace VeldaRia.Makinom
         public virtual void DoLock(ref Vector3 positionChange, Transform user)
         {
             if (lockAxis.x)
-                positionChange.x = user.position.x;
+                positionChange.x = 0;
             if (lockAxis.y)
-                positionChange.y = user.position.y;
+                positionChange.y = 0;
             if (lockAxis.z)
-                positionChange.z = user.position.z;
+                positionChange.z = 0;
         }
 
         [Serializable]
