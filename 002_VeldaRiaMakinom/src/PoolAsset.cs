@@ -79,6 +79,7 @@ namespace VeldaRia.Makinom
 				else if( !list[ i ].activeInHierarchy )
 				{
 					list[ i ].transform.SetPositionAndRotation( position, Quaternion.Euler( rotation ) );
+					list[ i ].SetActive( true );
 					return list[ i ];
 				}
 			}
