@@ -799,9 +799,7 @@ namespace VeldaRia.Makinom
       if (user != null && target != null)
       {
         distance = VectorHelper.Distance(user, target, this.ignoreDistance, this.ignoreRadius);
-        // The target is passed in both places here, while OutOfRange without distance passes user
-        // and target.
-        return distance >= this.GetOutOfRangeDistanceValue(target, target);
+        return distance >= this.GetOutOfRangeDistanceValue(user, target);
       }
 
       return false;
