@@ -51,11 +51,11 @@ namespace VeldaRia.Makinom
 			{
 				if (RigidbodyRotationType.Set == rigidbodyType)
 				{
-					mover.rigidbody.rotation *= Quaternion.Euler(rotation - mover.rigidbody.rotation.eulerAngles);
+					mover.rigidbody.rotation = Quaternion.Euler(rotation);
 				}
 				else if (RigidbodyRotationType.MoveRotation == rigidbodyType)
 				{
-					mover.rigidbody.MoveRotation(mover.rigidbody.rotation * Quaternion.Euler(rotation - mover.rigidbody.rotation.eulerAngles));
+					mover.rigidbody.MoveRotation(Quaternion.Euler(rotation));
 				}
 			}
 		}
