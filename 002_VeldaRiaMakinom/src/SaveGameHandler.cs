@@ -663,8 +663,8 @@ namespace VeldaRia.Makinom
         {
             if (compressionHandler != null)
             {
-                // Compression applies to the retry string as well. LoadFile decompresses retry
-                // data, but it parses file data as returned by the handler.
+                // Compression applies to the retry string as well. LoadFile decompresses both
+                // retry data and file data.
                 data = compressionHandler.CompressString(data);
             }
 
@@ -709,6 +709,11 @@ namespace VeldaRia.Makinom
 
                 if (!string.IsNullOrEmpty(data))
                 {
+                    if (compressionHandler != null)
+                    {
+                        data = compressionHandler.DecompressString(data);
+                    }
+
                     return new XMLParser(data, null).Parse();
                 }
             }
