@@ -296,7 +296,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
                         else
                         {
                             if (this.centerObject != null)
-                            { UnityWrapper.Destroy(this.centerObject); }
+                            { UnityWrapper.Destroy(this.centerObject, this.time); }
 
                             this.schematic.NodeFinished(this.settings.next);
                         }
