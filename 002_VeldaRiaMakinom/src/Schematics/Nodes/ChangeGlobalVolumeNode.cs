@@ -21,6 +21,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
         [EditorHelp("Fade Time (s)", "The time in seconds used to fade the volume.")]
         [EditorSeparator]
         [EditorAutoInit]
+        [EditorEndCondition]
         public FloatValue<SchematicObjectSelection> time;
 
         [EditorHelp("Change Type", "Select how the volume will be changed:\n- Set: Sets directly to the new volume.\n- Fade: Fades from the current volume to the new volume.\n- Mute: Mutes the volume without changing it.\n- Unmute: Unmutes the volume.")]
@@ -34,6 +35,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
         public FloatValue<SchematicObjectSelection> volume = new FloatValue<SchematicObjectSelection>();
 
         [EditorHelp("Wait", "Wait until fading the volume is done before executing the next step.")]
+        [EditorCondition("type", VolumeChangeType.Fade)]
         [EditorEndCondition]
         public bool wait = false;
 
