@@ -16,6 +16,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
         // Play on object
         [EditorHelp("Audio Object", "Select the game object that will be used.")]
         [EditorCondition("origin", AudioSourceOrigin.GameObject)]
+        [EditorEndCondition]
         [EditorAutoInit]
         public SchematicObjectSelection usedObject;
 
@@ -47,6 +48,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
         public int soundChannel = 0;
 
         [EditorHelp("Scope", "Select the scope of audio sources that will be used:\n- Single: A single audio source attached to the game object.\n- In Children: A single audio source attached to the game object or any child object.\n- In Parent: A single audio source attached to the game object or any parent object.\n- From Root: A single audio source attached to the game object's root or any child object (from the root).\n- All: All audio sources attached to the game object.\n- All In Children: All audio sources attached to the game object and child objects.\n- All In Parent: All audio sources attached to the game object and parent objects.\n- All From Root: All audio sources attached to the game object's root and child objects (from the root).")]
+        [EditorCondition("origin", AudioSourceOrigin.GameObject)]
         [EditorEndCondition]
         public ComponentScope scope = ComponentScope.Single;
 
