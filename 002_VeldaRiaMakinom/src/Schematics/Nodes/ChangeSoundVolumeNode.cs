@@ -15,11 +15,14 @@ namespace VeldaRia.Makinom.Schematics.Nodes
         [EditorSeparator]
         [EditorTitleLabel("Fade Settings")]
         [EditorCondition("type", VolumeChangeType.Fade)]
+        [EditorEndCondition]
         [EditorAutoInit]
         public Interpolation interpolation;
 
         [EditorHelp("Fade Time (s)", "The time in seconds used to fade the volume.")]
         [EditorSeparator]
+        [EditorCondition("type", VolumeChangeType.Fade)]
+        [EditorEndCondition]
         [EditorAutoInit]
         public FloatValue<SchematicObjectSelection> time;
 
@@ -44,6 +47,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
         public int channel = 0;
 
         [EditorHelp("Wait", "Wait until fading the volume is done before executing the next step.")]
+        [EditorCondition("type", VolumeChangeType.Fade)]
         [EditorEndCondition]
         public bool wait = false;
 
