@@ -16,6 +16,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
         [EditorCondition("check", DateTimeCheck.RangeInclusive)]
         [EditorCondition("check", DateTimeCheck.RangeExclusive)]
         [EditorAutoInit]
+        [EditorEndCondition]
         public StringValue<SchematicObjectSelection> checkValue2;
 
         [EditorHelp("Value", "The value that will be checked.", "")]
@@ -36,6 +37,8 @@ namespace VeldaRia.Makinom.Schematics.Nodes
         public string checkFormat = "yyyy-MM-dd HH:mm:ss";
         [EditorHelp("Check Format 2", "The used date+time format, must match the provided value.\nLeave empty to let the system interpret the provided data.", "")]
         [EditorWidth(true)]
+        [EditorCondition("check", DateTimeCheck.RangeInclusive)]
+        [EditorCondition("check", DateTimeCheck.RangeExclusive)]
         [EditorEndCondition]
         public string checkFormat2 = "yyyy-MM-dd HH:mm:ss";
 
