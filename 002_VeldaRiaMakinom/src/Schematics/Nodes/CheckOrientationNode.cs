@@ -71,8 +71,12 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 			{
 				for (int iTo = 0; iTo < to.Count; iTo++)
 				{
-					// Null entries are not skipped here, unlike in the fork node, so a null object
-					// in either list reaches the transform access.
+					// Null entries are skipped here, like in the fork node, so a null object
+					// in either list never reaches the transform access.
+					if (from [iFrom] == null || to [iTo] == null)
+					{
+						continue;
+					}
 					if (orientation == VectorHelper.GetOrientation (from [iFrom].transform, to [iTo].transform, (HorizontalPlaneType)horizontalPlane))
 					{
 						if (Needed.One == needed)
