@@ -251,10 +251,9 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 					Maki.Pooling.GameObjectLists.Add (list);
 					list = null;
 
-					// With wait, finishing is deferred to PathFinished; if no mover was started,
-					// waitCount stays 0, PathFinished is never called, and the node does not
-					// continue.
-					if (settings.wait && settings.waitBetween)
+					// With wait, finishing is deferred to PathFinished; if no mover is still
+					// running, waitCount is 0 and the node continues right away.
+					if (settings.wait && settings.waitBetween && waitCount > 0)
 					{
 						finished = true;
 					}
