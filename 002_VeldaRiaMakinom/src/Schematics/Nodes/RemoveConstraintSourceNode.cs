@@ -55,7 +55,8 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 
 								for (int j = sourceList.Count - 1; j >= 0; --j)
 								{
-									if (j < componentList[i].sourceCount)
+									if (j < componentList[i].sourceCount &&
+										sourceList[j].sourceTransform != null)
 									{
 										if (objectList.Contains(sourceList[j].sourceTransform.gameObject))
 										{
