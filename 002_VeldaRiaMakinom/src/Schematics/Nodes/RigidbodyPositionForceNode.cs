@@ -243,10 +243,17 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 					target														= null;
 					
 					// With Wait Between on, the node finishes right after the last rigidbody gets
-					// its force, even while continuous force is still running.
+					// its force, or after the limited force time when Wait is enabled.
 					if (settings.waitBetween)
 					{
-						schematic.NodeFinished(settings.next);
+						if (settings.limitTime && settings.wait)
+						{
+							schematic.StartTime(time, settings.next);
+						}
+						else
+						{
+							schematic.NodeFinished(settings.next);
+						}
 					}
 				}
 			}
