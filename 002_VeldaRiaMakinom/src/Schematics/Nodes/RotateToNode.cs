@@ -186,7 +186,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 					}
 					else if (RotateToType.MousePosition == useType)
 					{
-						pos = VectorHelper.ScreenToScenePosition(VectorHelper.GetMousePosition(settings.mouseOffset.GetValue(schematic)), distance, settings.raycastType, settings.layerMask, schematic.GetCamera());
+						pos = VectorHelper.ScreenToScenePosition(VectorHelper.GetMousePosition(settings.mouseOffset.GetValue(schematic)), distance, settings.raycastType, settings.layerMask, schematic.GetCamera()) + settings.mouseTargetOffset.GetValue(schematic);
 					}
 
 					if (settings.fade)
