@@ -115,12 +115,20 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 		/// </summary>
 		public override void GroupRemoved(int index)
 		{
-			if(index <= nodeGroup)
+			if(index == nodeGroup)
+			{
+				nodeGroup = -1;
+			}
+			else if(index < nodeGroup)
 			{
 				nodeGroup--;
 			}
 			
-			if(index <= nodeGroup2)
+			if(index == nodeGroup2)
+			{
+				nodeGroup2 = -1;
+			}
+			else if(index < nodeGroup2)
 			{
 				nodeGroup2--;
 			}
