@@ -220,11 +220,12 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 
                         // If nothing was animated, for example when both position and rotation are
                         // off, the swap happens immediately. If the move runs without waiting, the
-                        // objects are not swapped by this code at all.
+                        // objects are swapped immediately as well.
                         if(isAnimated)
                         {
                             if(settings.waitMove)
                                 directEnd = false;
+                            else swap.Swap();
                         }
                         else swap.Swap();
                     }
