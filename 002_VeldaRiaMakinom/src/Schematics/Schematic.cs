@@ -748,8 +748,15 @@ namespace VeldaRia.Makinom.Schematics
         {
             // stopFlag survives until EndSetup, so a Start that happens after Stop begins directly
             // in the Stopping state.
+            if (!Executing && SchematicState.Starting != state)
+            {
+                return;
+            }
             stopFlag = true;
-            state = SchematicState.Stopping;
+            if (Executing)
+            {
+                state = SchematicState.Stopping;
+            }
             // Nodes that should still run during stop are left alone. Any other current node is
             // asked to stop at once.
             if (currentRuntimeNode != null && !currentRuntimeNode.BaseSettings.executeOnStop)
