@@ -185,11 +185,23 @@ namespace VeldaRia.Makinom.Schematics
                 }
                 else
                 {
-                    // Single and Blocking always reuse one instance and clear it, even if it's
-                    // still executing.
+                    // Single and Blocking always reuse one instance and clear it; a start while
+                    // it's still executing is skipped.
                     if(null == schematicInstance)
                     {
                         schematicInstance = new Schematic(setting.schematicAsset.StoredAsset);
+                    }
+                    else if(schematicInstance.Executing)
+                    {
+                        if(null != notify)
+                        {
+                            schematicInstance.Notify(notify);
+                        }
+                        if(ComponentHelper.IsAlive(starter))
+                        {
+                            starter.SchematicFinished(schematicInstance);
+                        }
+                        return;
                     }
                     else
                     {
