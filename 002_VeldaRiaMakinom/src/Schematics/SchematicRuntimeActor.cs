@@ -29,14 +29,18 @@ namespace VeldaRia.Makinom.Schematics
         }
 
         /// <summary>
-        /// Only the game object list is emptied here. Plain objects added through Set stay, and
-        /// searched is reset so the actor can be found again.
+        /// Both the game object list and the plain object list are emptied here, and searched is
+        /// reset so the actor can be found again.
         /// </summary>
         public virtual void Clear()
         {
             if (gameObjects.Count > 0)
             {
                 gameObjects.Clear();
+            }
+            if (objects.Count > 0)
+            {
+                objects.Clear();
             }
             searched = false;
         }
@@ -68,8 +72,7 @@ namespace VeldaRia.Makinom.Schematics
         }
 
         /// <summary>
-        /// Destroys the root of each added object's hierarchy, not just the object itself. Any
-        /// parent objects the actor was attached to go with it.
+        /// Destroys each added object itself. Parent objects the actor was attached to are kept.
         /// </summary>
         public virtual void DestroyAdded()
         {
@@ -77,7 +80,7 @@ namespace VeldaRia.Makinom.Schematics
             {
                 if (gameObjects[i] != null)
                 {
-                    UnityWrapper.Destroy(gameObjects[i].transform.root != null ? gameObjects[i].transform.root.gameObject : gameObjects[i]);
+                    UnityWrapper.Destroy(gameObjects[i]);
                 }
             }
             // Null entries are skipped while destroying, but the list is still emptied afterwards
