@@ -114,7 +114,7 @@ namespace VeldaRia.Makinom
 	            		// match.
 	            		if (objectScope == objectSelection.objectScope && fromObject.Equals(objectSelection.fromObject)) return true;
 	            	}
-	                else if(SelectedDataOriginType.ObjectID == origin) return objectID == objectSelection.objectID;
+	                else if(SelectedDataOriginType.ObjectID == origin) return object.Equals(objectID, objectSelection.objectID);
 	                else return true;
             	}
             }
