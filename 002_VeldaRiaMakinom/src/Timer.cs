@@ -44,8 +44,10 @@ namespace VeldaRia.Makinom
 			else if(TimerEndType.Relative == endType)
 			{
 				// Relative end is measured from the variable's current value: a value of 10 with
-				// endTime 5 ends at 15, so a countdown ending this way stops at once.
-				this.endTime = this.handler.GetFloat(this.variableKey) + endTime;
+				// endTime 5 ends at 15 counting up, or at 5 counting down.
+				this.endTime = TimerType.CountDown == type ?
+					this.handler.GetFloat(this.variableKey) - endTime :
+					this.handler.GetFloat(this.variableKey) + endTime;
 				autoEnd = true;
 			}
 			// Only this constructor registers; a loaded timer must be registered by the caller.
