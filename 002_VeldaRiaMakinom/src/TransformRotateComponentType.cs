@@ -52,11 +52,11 @@ namespace VeldaRia.Makinom
 			{
 				if (transformLocal)
 				{
-					mover.gameObject.transform.localRotation *= Quaternion.Euler(rotation - mover.gameObject.transform.localEulerAngles);
+					mover.gameObject.transform.localRotation = Quaternion.Euler(rotation);
 				}
 				else
 				{
-					mover.gameObject.transform.rotation *= Quaternion.Euler(rotation - mover.gameObject.transform.eulerAngles);
+					mover.gameObject.transform.rotation = Quaternion.Euler(rotation);
 				}
 			}
 			else if (TransformRotationType.Rotate == transformType)
