@@ -73,6 +73,8 @@ namespace VeldaRia.Makinom.UI
             // Setting the bounds directly cancels any running bounds fade, so the next Tick can't
             // overwrite the new value.
             isFadingBounds = false;
+            interpolationPosition = null;
+            interpolationSize = null;
 
             BoundsChanged();
         }
