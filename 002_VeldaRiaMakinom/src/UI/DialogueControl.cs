@@ -761,7 +761,7 @@ namespace VeldaRia.Makinom.UI
 					float waitTime = settings.dialogue.time;
 					
 					// Audio
-					if(settings.dialogue.useAudio){
+					if(!isUpdate && settings.dialogue.useAudio){
 						AudioClip clip = settings.dialogue.audioClip.GetAudioClip(schematic);
 						
 						if(clip != null){
@@ -885,7 +885,7 @@ namespace VeldaRia.Makinom.UI
 					// Control auto close
 					if(DialogueType.AutoClose == settings.dialogue.type || DialogueType.Notification == settings.dialogue.type){
 						// Start closing timer
-						box.CloseAfter (waitTime);
+						if(!isUpdate) box.CloseAfter (waitTime);
 
 						// Block accept button
 						box.IsControlable = !settings.dialogue.blockAccept;
@@ -898,7 +898,7 @@ namespace VeldaRia.Makinom.UI
 					// Open GUI
 					if(DialogueType.Notification == settings.dialogue.type){
 						// add to queue
-						Maki.UI.AddNotification(settings.dialogue.notificationKey.GetValue(schematic),box,settings.dialogue.notificationQueue,settings.dialogue.notificationQueueMaxDisplayCount);
+						if(!isUpdate) Maki.UI.AddNotification(settings.dialogue.notificationKey.GetValue(schematic),box,settings.dialogue.notificationQueue,settings.dialogue.notificationQueueMaxDisplayCount);
 					}else{
 						// Enable use in pause if wanted
 						UIBoxSetting.UseInPauseMode (box,settings.dialogue.inPause);
@@ -926,7 +926,7 @@ namespace VeldaRia.Makinom.UI
 					}
 
 					// Proceed
-					if((DialogueType.Message == settings.dialogue.type && !settings.dialogue.waitClose) || (DialogueType.AutoClose == settings.dialogue.type && !settings.dialogue.wait) || DialogueType.Notification == settings.dialogue.type){
+					if(!isUpdate && ((DialogueType.Message == settings.dialogue.type && !settings.dialogue.waitClose) || (DialogueType.AutoClose == settings.dialogue.type && !settings.dialogue.wait) || DialogueType.Notification == settings.dialogue.type)){
 						// Types that do not wait continue immediately. The waiting types continue
 						// from BoxClosed instead.
 						schematic.NodeFinished(current);
