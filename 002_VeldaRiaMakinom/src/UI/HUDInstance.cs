@@ -28,8 +28,7 @@ namespace VeldaRia.Makinom.UI
                 return isCalled;
             }
             // Turning off the call closes an open HUD at once rather than waiting for the next
-            // Tick, but isOpen stays true, so the next Tick calls Close again through the
-            // invisible branch.
+            // Tick, and clears isOpen, so the next called Tick opens it again.
             set
             {
                 if (isCalled != value)
@@ -37,6 +36,7 @@ namespace VeldaRia.Makinom.UI
                     isCalled = value;
                     if (!isCalled && isOpen)
                     {
+                        isOpen = false;
                         Close();
                     }
                 }
