@@ -275,6 +275,7 @@ namespace VeldaRia.Makinom.UI
 		/// <param name="inputID">Input priority.</param>
 		public virtual void Show(Notify closeCallback, bool inPause, int inputID){
 			// Reset previous dialogue
+			CloseNoAnswer();
 			if(this.closeCallback != null){
 				Notify c = this.closeCallback;
 				this.closeCallback = null;
