@@ -387,6 +387,7 @@ namespace VeldaRia.Makinom.UI
         {
             // A previous Show that never closed still holds its cancel callback; it is fired and
             // cleared first so the earlier caller always gets an answer.
+            Close();
             if (this.cancelCallback != null)
             {
                 Notify callback = this.cancelCallback;
