@@ -689,6 +689,9 @@ namespace VeldaRia.Makinom.UI {
                             Maki.UI.SaveMenuBackgrounds.Close(false);
                     }
                     else {
+                        Maki.SaveGameSettings.SaveMenuPause(false);
+                        Maki.UI.FocusBlocked = false;
+
                         if (uiBackgrounds != null)
                             uiBackgrounds.Close(true);
                         if (closeGeneralBackgrounds) {
@@ -696,7 +699,13 @@ namespace VeldaRia.Makinom.UI {
                             closeGeneralBackgrounds = false;
                         }
 
+                        if (finishedCallback != null)
+                            finishedCallback(true);
+
+                        Maki.Control.SetSaveBlock(-1);
+
                         changer.StartInteraction(null);
+                        backCallback = null;
                     }
                 }
             }
