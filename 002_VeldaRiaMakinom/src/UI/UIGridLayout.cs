@@ -73,7 +73,8 @@ namespace VeldaRia.Makinom.UI
                     }
                 }
                 //reverse content if needed
-                if (settings.invertHorizontal)
+                if ((ColumnFill.Horizontal == settings.filling && settings.invertHorizontal) ||
+                    (ColumnFill.Horizontal != settings.filling && settings.invertVertical))
                 {
                     for (int i = 0; i < alignedContent.Count; ++i)
                     {
@@ -81,7 +82,8 @@ namespace VeldaRia.Makinom.UI
                     }
                 }
                 //reverse content if needed
-                if (settings.invertVertical)
+                if ((ColumnFill.Horizontal == settings.filling && settings.invertVertical) ||
+                    (ColumnFill.Horizontal != settings.filling && settings.invertHorizontal))
                 {
                     alignedContent.Reverse();
                 }
