@@ -70,9 +70,8 @@ namespace VeldaRia.Makinom.UI
 			/// </summary>
 			public override void Stop()
 			{
-				// Assumes Show created a box; box is null again after BoxClosed and also when no
-				// UI box asset is selected.
-				if(box.IsOpen)
+				// box is null again after BoxClosed and also when no UI box asset is selected.
+				if(box != null && box.IsOpen)
 				{
 					// Control is cleared before closing so that the close does not call back into
 					// BoxClosed and finish the node a second time.
@@ -417,7 +416,8 @@ namespace VeldaRia.Makinom.UI
 
 								if(actorObj != null)
 								{
-									audioSource = actorObj.GetComponent<AudioSource>();
+									GameObject sourceObj = TransformHelper.GetChildObject(settings.dialogue.childName, actorObj);
+									audioSource = sourceObj != null ? sourceObj.GetComponent<AudioSource>() : null;
 
 									if(audioSource != null)
 									{
