@@ -72,8 +72,7 @@ namespace VeldaRia.Makinom
             if (function == null)
                 Init();
 
-            // When the method cannot be found nothing is destroyed; Unity's Destroy is only used
-            // after an invocation throws.
+            // When the method cannot be found or an invocation throws, Unity's Destroy is used.
             if (function != null)
             {
                 try
@@ -88,6 +87,8 @@ namespace VeldaRia.Makinom
                     UnityEngine.Object.Destroy(gameObject);
                 }
             }
+            else
+                UnityEngine.Object.Destroy(gameObject);
         }
 
         public override void Destroy(GameObject gameObject, float time)
@@ -95,8 +96,8 @@ namespace VeldaRia.Makinom
             if (function2 == null)
                 Init();
 
-            // Same rule as the single-argument overload: an unresolved method means no destruction
-            // at all.
+            // Same rule as the single-argument overload: an unresolved method falls back to Unity's
+            // delayed Destroy.
             if (function2 != null)
             {
                 try
@@ -109,6 +110,8 @@ namespace VeldaRia.Makinom
                     UnityEngine.Object.Destroy(gameObject, time);
                 }
             }
+            else
+                UnityEngine.Object.Destroy(gameObject, time);
         }
     }
 
@@ -476,7 +479,7 @@ namespace VeldaRia.Makinom
             if (function == null)
                 Init();
 
-            // With no resolved method the call returns without loading anything.
+            // With no resolved method the call falls back to SceneManager.
             if (function != null)
             {
                 try
@@ -493,6 +496,8 @@ namespace VeldaRia.Makinom
                     return;
                 }
             }
+            else
+                UnityEngine.SceneManagement.SceneManager.LoadScene(sceneName, mode);
         }
 
         public override void LoadSceneAsync(string sceneName, UnityEngine.SceneManagement.LoadSceneMode mode)
@@ -500,7 +505,7 @@ namespace VeldaRia.Makinom
             if (asyncFunction == null)
                 Init();
 
-            // With no resolved async method nothing is loaded.
+            // With no resolved async method the call falls back to SceneManager.
             if (asyncFunction != null)
             {
                 try
@@ -517,6 +522,8 @@ namespace VeldaRia.Makinom
                     return;
                 }
             }
+            else
+                UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(sceneName, mode);
         }
     }
 
