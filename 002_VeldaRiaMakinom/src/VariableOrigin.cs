@@ -74,6 +74,10 @@ namespace VeldaRia.Makinom
 			{
 				fromObject = new T();
 			}
+			else if (VariableOrigin.ObjectID == this.origin)
+			{
+				objectID = new StringValue<T>("");
+			}
 		}
 
 		public override void SetData(DataObject data)
