@@ -157,7 +157,7 @@ namespace VeldaRia.Makinom
 				else if (ListVariableOrigin.ObjectID == origin
 					|| ListVariableOrigin.ObjectIDList == origin)
 				{
-					return objectID == pOther.objectID;
+					return objectID.Equals(pOther.objectID);
 				}
 				else
 					return true;
