@@ -423,7 +423,7 @@ namespace VeldaRia.Makinom.Components
 				if (isClickable != value)
 				{
 					isClickable = value;
-					UnityEngine.CanvasGroup[] canvasGroups = GetComponentsInChildren<UnityEngine.CanvasGroup>();
+					UnityEngine.CanvasGroup[] canvasGroups = GetComponentsInChildren<UnityEngine.CanvasGroup>(true);
 					if (canvasGroups != null)
 					{
 						for (int i = 0; i < canvasGroups.Length; i++)
