@@ -67,7 +67,6 @@ namespace VeldaRia.Makinom.Components
                 if (content != null && Maki.UI.UICursorContent == content)    //Make sure the own tooltip is used
                 {
                     Maki.UI.UICursorContent = null;
-                    eventData.Use();
                 }
             }
         }
