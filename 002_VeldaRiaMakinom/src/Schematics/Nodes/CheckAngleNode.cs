@@ -80,6 +80,10 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 			{
 				for (int iTo = 0; iTo < to.Count; iTo++)
 				{
+					if (from [iFrom] == null || to [iTo] == null)
+					{
+						continue;
+					}
 					float angle = 0.0f;
 					
 					if (direction)
