@@ -105,6 +105,8 @@ namespace VeldaRia.Makinom.UI
             bounds.x = x;
             bounds.y = y;
             isFadingBounds = false;
+            interpolationPosition = null;
+            interpolationSize = null;
 
             BoundsChanged();
         }
@@ -135,6 +137,8 @@ namespace VeldaRia.Makinom.UI
             bounds.width = width;
             bounds.height = height;
             isFadingBounds = false;
+            interpolationPosition = null;
+            interpolationSize = null;
 
             BoundsChanged();
         }
