@@ -78,7 +78,7 @@ namespace VeldaRia.Makinom.UI
                     }
                 }
                 //reverse content if needed
-                if (settings.invertHorizontal)
+                if (settings.invertVertical)
                 {
                     for (int i = 0; i < alignedContent.Count; ++i)
                     {
@@ -86,7 +86,7 @@ namespace VeldaRia.Makinom.UI
                     }
                 }
                 //reverse content if needed
-                if (settings.invertVertical)
+                if (settings.invertHorizontal)
                 {
                     alignedContent.Reverse();
                 }
