@@ -15,6 +15,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 		[EditorSeparator]
 		[EditorTitleLabel("Target Object")]
 		[EditorCondition("aroundObject", true)]
+		[EditorEndCondition]
 		[EditorAutoInit]
 		public SchematicObjectSelection usedObject2;
 
@@ -37,7 +38,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 
 		[EditorSeparator]
 		[EditorTitleLabel("Target Position")]
-		[EditorElseCondition]
+		[EditorCondition("aroundObject", false)]
 		[EditorEndCondition]
 		public Vector3Value<SchematicObjectSelection> targetPosition = new Vector3Value<SchematicObjectSelection>();
 
