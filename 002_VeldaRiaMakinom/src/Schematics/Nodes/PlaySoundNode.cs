@@ -16,6 +16,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
         // The object settings
         [EditorHelp("Sound Type", "Select the sound type that will be played.")]
         [EditorCondition("useSoundType", true)]
+        [EditorEndCondition]
         [EditorAutoInit]
         public AssetSelection<SoundTypeAsset> soundType;
 
@@ -34,7 +35,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
         public bool useSoundType = false;
 
         [EditorHelp("Audio Clip", "Select the audio clip that will be played.")]
-        [EditorElseCondition]
+        [EditorCondition("useSoundType", false)]
         [EditorEndCondition]
         public SchematicAudioClipSelection audioClip = new SchematicAudioClipSelection();
 
