@@ -11,6 +11,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
         [EditorHelp("Rotation", "The value used for the rotation.", "")]
         [EditorSeparator]
         [EditorCondition("is2D", true)]
+        [EditorEndCondition]
         [EditorAutoInit]
         public FloatValue<SchematicObjectSelection> rotation2D;
 
@@ -33,7 +34,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
         // Rotation Variables
         [EditorSeparator]
         [EditorTitleLabel("Rotation")]
-        [EditorElseCondition]
+        [EditorCondition("is2D", false)]
         [EditorEndCondition]
         [EditorAutoInit]
         public Vector3Value<SchematicObjectSelection> rotation = new Vector3Value<SchematicObjectSelection>();
