@@ -16,6 +16,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 	{
 		[EditorHelp("Time (s)", "The time in seconds before the prefab is destroyed.")]
 		[EditorCondition("destroyAfter", true)]
+		[EditorEndCondition]
 		[EditorAutoInit]
 		public FloatValue<SchematicObjectSelection> timeValue;
 
@@ -33,6 +34,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 	    public bool destroyAfter = false;
 
 	    [EditorHelp("Wait", "Wait until the prefab is destroyed before the next node is executed.")]
+		[EditorCondition("destroyAfter", true)]
 		public bool wait = false;
 
 		[EditorHelp("Continue Next Frame", "")]
