@@ -25,16 +25,19 @@ The curve's time will be scaled by the defined time, using the highest curve tim
 
         [EditorHelp("X-Axis Curve", "Define the curve used for the X-axis.", "")]
         [EditorCondition("xMove", true)]
+        [EditorEndCondition]
         [EditorAutoInit]
         public AnimationCurve xCurve;
 
         [EditorHelp("Y-Axis Curve", "Define the curve used for the Y-axis.", "")]
         [EditorCondition("yMove", true)]
+        [EditorEndCondition]
         [EditorAutoInit]
         public AnimationCurve yCurve;
 
         [EditorHelp("Z-Axis Curve", "Define the curve used for the Z-axis.", "")]
         [EditorCondition("zMove", true)]
+        [EditorEndCondition]
         [EditorAutoInit]
         public AnimationCurve zCurve;
 
@@ -83,6 +86,7 @@ If disabled, the highest cuve time will be used as move time.", "")]
 Use 1 to use the curve's original value.", "")]
         [EditorEndFoldout]
         [EditorSeparator]
+        [EditorCondition("xMove", true)]
         [EditorEndCondition]
         public FloatValue<SchematicObjectSelection> xMultiply = new FloatValue<SchematicObjectSelection>(1.0f);
 
@@ -94,6 +98,7 @@ Use 1 to use the curve's original value.", "")]
 Use 1 to use the curve's original value.", "")]
         [EditorEndFoldout]
         [EditorSeparator]
+        [EditorCondition("yMove", true)]
         [EditorEndCondition]
         public FloatValue<SchematicObjectSelection> yMultiply = new FloatValue<SchematicObjectSelection>(1.0f);
 
@@ -105,6 +110,7 @@ Use 1 to use the curve's original value.", "")]
 Use 1 to use the curve's original value.", "")]
         [EditorEndFoldout]
         [EditorSeparator]
+        [EditorCondition("zMove", true)]
         [EditorEndCondition]
         public FloatValue<SchematicObjectSelection> zMultiply = new FloatValue<SchematicObjectSelection>(1.0f);
 
