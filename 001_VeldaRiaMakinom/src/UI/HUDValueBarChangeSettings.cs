@@ -11,7 +11,7 @@ namespace VeldaRia.Makinom.UI
     public class HUDValueBarChangeSettings : BaseData
     {
         // Fade Interpolation
-        [EditorCondition("fadeChange", true), EditorAutoInit]
+        [EditorCondition("fadeChange", true), EditorEndCondition, EditorAutoInit]
         public Interpolation fadeInterpolation;
 
         // Change Fill Amount
@@ -25,6 +25,7 @@ namespace VeldaRia.Makinom.UI
 
         // Fade Time (s)
         [EditorHelp("Fade Time (s)", "The time in seconds used to fade to the new value."), EditorLimit(0)]
+        [EditorCondition("fadeChange", true)]
         [EditorEndCondition]
         public float fadeTime = 3;
 
