@@ -31,6 +31,7 @@ namespace VeldaRia.Makinom.Components
             // fades
 
             [EditorCondition("fadeChange", true)]
+            [EditorEndCondition]
             [EditorAutoInit]
             public Interpolation fadeInterpolation = null;
 
@@ -40,6 +41,7 @@ namespace VeldaRia.Makinom.Components
 
             [EditorHelp("Fade Time (s)", "The time in seconds used to fade to the new value.")]
             [EditorLimit(0)]
+            [EditorCondition("fadeChange", true)]
             [EditorEndCondition]
             public float fadeTime = 3f;
         }
