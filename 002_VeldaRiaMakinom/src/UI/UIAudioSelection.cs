@@ -11,6 +11,7 @@ namespace VeldaRia.Makinom.UI
         [EditorHelp("Audio Clip", "Select the audio clip that will be played.")]
         [EditorIndent]
         [EditorCondition("type", UIBoxAudioType.Custom)]
+        [EditorEndCondition]
         [EditorAutoInit]
         public AssetSource<AudioClip> audioClip;
 
@@ -20,13 +21,13 @@ namespace VeldaRia.Makinom.UI
         [EditorHelp("Sound Channel", "Define the sound channel that will used.\nThe default channel is 0.")]
         [EditorIndent]
         [EditorLimit(0f)]
-        [EditorCondition("audioClip.HasAsset", true)]
+        [EditorCondition(new string[] { "type", "audioClip.HasAsset" }, new object[] { UIBoxAudioType.Custom, true })]
         public int channel = 0;
 
         [EditorHelp("Volume", "The volume used to play the audio clip (between 0 and 1).")]
         [EditorIndent]
         [EditorLimit(0, 1, isSlider = true)]
-        [EditorEndCondition(2)]
+        [EditorEndCondition]
         public float volume = 1f;
 
         public UIAudioSelection() { }
