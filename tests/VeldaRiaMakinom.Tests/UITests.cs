@@ -169,6 +169,21 @@ namespace VeldaRiaMakinom.Tests
 			Assert.Equal("", OpenBoxes());
 		}
 
+		/// <summary>A wait text code whose value is no number stays in the text; the game goes on.</summary>
+		[Fact]
+		public void DialogueWithAWaitCodeThatIsNoNumberShowsItsText()
+		{
+			MakinomProjectAsset project = TestGame.Start(TestGame.Project("", BoxAsset("box", "Box"),
+				Schematic("talk", Dialogue(-1, "Hello &lt;wait=x&gt;there", ""))));
+			BoxPrefab(project, "Box");
+
+			Machine("talk");
+			System.Threading.Tasks.Task frames = System.Threading.Tasks.Task.Run(() => EngineLoop.RunFrames(3));
+
+			Assert.True(frames.Wait(5000), "the text scan did not end");
+			Assert.Equal("Hello <wait=x>there", OpenBoxes());
+		}
+
 		[Fact]
 		public void NotificationsOfOneKeyShowInTurnWhileTheSchematicGoesOn()
 		{
