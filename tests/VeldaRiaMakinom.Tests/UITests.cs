@@ -184,6 +184,25 @@ namespace VeldaRiaMakinom.Tests
 			Assert.Equal("Hello <wait=x>there", OpenBoxes());
 		}
 
+		/// <summary>Refreshing the open box of a dialogue that did not wait does not go on a second time.</summary>
+		[Fact]
+		public void RefreshOfADialogueThatDidNotWaitDoesNotRunTheNextNodeAgain()
+		{
+			MakinomProjectAsset project = TestGame.Start(TestGame.Project("", BoxAsset("box", "Box"),
+				Schematic("talk", Dialogue(1, "Hello", "<bool name=\"waitClose\">false</bool>"),
+					Log("after").Replace("<int name=\"next\">-1</int>", "<int name=\"next\">2</int>"),
+					Node("WaitNode", -1, "<data name=\"time\"><data name=\"settings\"><float name=\"value\">5</float></data></data>"))));
+			BoxPrefab(project, "Box");
+
+			Machine("talk");
+			EngineLoop.RunFrames(3);
+			Maki.UI.RequestRefresh();
+			EngineLoop.RunFrames(3);
+
+			Assert.Equal("Hello", OpenBoxes());
+			Assert.Single(TestGame.Log, "after");
+		}
+
 		[Fact]
 		public void NotificationsOfOneKeyShowInTurnWhileTheSchematicGoesOn()
 		{
