@@ -133,6 +133,29 @@ namespace VeldaRiaMakinom.Tests
 		}
 
 		/// <summary>
+		/// A Stop Machine node reaching the door machine's run in the tick it finished leaves the
+		/// finished run alone: the Auto global machine starts its schematic again and prints again.
+		/// </summary>
+		[Fact]
+		public void StopMachineAfterTheRunFinishedLetsTheMachineRunAgain()
+		{
+			StopMachineNode stop = new StopMachineNode();
+			stop.all = true;
+			Graph.Ref(stop.schematicAsset, "door");
+			TestGame.Start(TestGame.Project("",
+				Graph.Schematic("door", Graph.Wait(1, 1), Graph.Print("door open", -1)),
+				Graph.Schematic("close", Graph.Wait(1, 1), Graph.Next(stop, -1)),
+				Graph.GlobalMachine("door machine", "door", "Auto", "<float name=\"timeout\">0</float>"),
+				Graph.GlobalMachine("close machine", "close", "Auto", "<float name=\"timeout\">0</float>")));
+
+			EngineLoop.RunFrames(65);
+			Assert.Single(Graph.Printed("door open"));
+
+			EngineLoop.RunFrames(65);
+			Assert.Equal(2, Graph.Printed("door open").Count);
+		}
+
+		/// <summary>
 		/// Base nodes: the layer gate passes on, Chance takes the range holding its 0-100 roll
 		/// (else 'Failed'), Check Value compares the value and branches.
 		/// </summary>
