@@ -110,6 +110,23 @@ namespace VeldaRiaMakinom.Tests
 			}
 		}
 
+		[Fact]
+		public void FollowPathWaitingOnAnEmptyPathGoesOnToTheNextNode()
+		{
+			FollowPathNode node = new FollowPathNode();
+			node.followType = PathFollowType.Speed;
+			node.value = new FloatValue<SchematicObjectSelection>(1);
+			node.wait = true;
+
+			TestGame.Start(TestGame.Project("", TestGame.SchematicAsset("path", node, Graph.Print("path done", -1))));
+			GameObject walker = new GameObject("Walker");
+			walker.AddComponent<WaypointPathComponent>();
+			TestGame.Machine<AutoMachineComponent>(walker, "path").settings.startSetting.isStart = true;
+			EngineLoop.RunFrames(2);
+
+			Assert.Equal(new[] { "path done" }, Graph.Printed("path done"));
+		}
+
 		[Theory]
 		[InlineData(typeof(TransformMoveComponentType), null)]
 		[InlineData(typeof(AutoMoveComponentType), null)]
