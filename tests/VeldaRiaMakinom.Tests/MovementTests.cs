@@ -38,6 +38,23 @@ namespace VeldaRiaMakinom.Tests
 		}
 
 		[Fact]
+		public void MoveWithALockedAxisKeepsTheObjectOnThatAxis()
+		{
+			MoveNode move = new MoveNode();
+			move.change = new Vector3Value<SchematicObjectSelection>(Vector3.right);
+			move.useDeltaTime = false;
+			move.componentSettings.lockAxis.y = true;
+			TestGame.Start(TestGame.Project("", TestGame.SchematicAsset("move", move)));
+			GameObject box = new GameObject("Box");
+			box.transform.position = new Vector3(0, 5, 0);
+			TestGame.Machine<AutoMachineComponent>(box, "move").settings.startSetting.isStart = true;
+
+			EngineLoop.RunFrame();
+
+			Assert.Equal(new Vector3(1, 5, 0), box.transform.position);
+		}
+
+		[Fact]
 		public void ChangeScaleFadesToTheScaleOverOneSecond()
 		{
 			ChangeScaleNode node = new ChangeScaleNode();
