@@ -12,6 +12,20 @@ namespace VeldaRiaMakinom.Tests
 	/// </summary>
 	public class SaveGameTests
 	{
+		/// <summary>Compresses the save data as Base64, which is no longer readable as XML.</summary>
+		private class Base64Compression : ICompressionHandler
+		{
+			public string CompressString(string text)
+			{
+				return System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(text));
+			}
+
+			public string DecompressString(string text)
+			{
+				return System.Text.Encoding.UTF8.GetString(System.Convert.FromBase64String(text));
+			}
+		}
+
 		// job 64: save game, autosave, retry; the player comes back where it was saved
 		[Theory]
 		[InlineData(0, "savegame0")]
@@ -61,6 +75,30 @@ namespace VeldaRiaMakinom.Tests
 			{
 				File.Delete(path);
 			}
+		}
+
+		/// <summary>
+		/// With a compression set, the slot file holds the compressed data and loading the slot
+		/// decompresses it, restoring the saved variable.
+		/// </summary>
+		[Fact]
+		public void CompressedSlotIsRestoredByLoadingIt()
+		{
+			TestGame.Start(TestGame.Project(""));
+			SceneManager.RegisterScene(SceneManager.GetActiveScene().name);
+			string path = Path.Combine(Application.persistentDataPath, "savegame0");
+			File.Delete(path);
+			Maki.SaveGame.SetCompression(new Base64Compression());
+			Maki.Game.Variables.Set("gold", 5);
+
+			Maki.SaveGame.Save(0);
+			Maki.Game.Variables.Set("gold", 1);
+			Assert.DoesNotContain("gold", File.ReadAllText(path));
+			Maki.SaveGame.Load(0);
+			EngineLoop.RunFrames(3);
+
+			Assert.Equal(5, Maki.Game.Variables.GetInt("gold"));
+			File.Delete(path);
 		}
 	}
 }
