@@ -336,5 +336,26 @@ namespace VeldaRiaMakinom.Tests
 			Assert.InRange(Maki.Game.Variables.GetFloat("t"), -1.01f / 60, 0f);
 			Assert.False(Maki.Game.Variables.IsTimerRunning("t"));
 		}
+
+		/// <summary>A countdown timer with a relative end counts down from its start by the end time.</summary>
+		[Fact]
+		public void CountdownTimerWithRelativeEndStopsBelowItsStart()
+		{
+			StartTimerNode timer = new StartTimerNode();
+			timer.variable.key = new StringValue<SchematicObjectSelection>("t");
+			timer.setStartTime = true;
+			timer.startTime = new FloatValue<SchematicObjectSelection>(10);
+			timer.endType = TimerEndType.Relative;
+			timer.endTime = new FloatValue<SchematicObjectSelection>(3);
+
+			Run(new string[0], null, timer);
+			EngineLoop.RunFrames(60);
+			Assert.Equal(9f, Maki.Game.Variables.GetFloat("t"), 1);
+			Assert.True(Maki.Game.Variables.IsTimerRunning("t"));
+			EngineLoop.RunFrames(150);
+
+			Assert.InRange(Maki.Game.Variables.GetFloat("t"), 7f - 1.01f / 60, 7f);
+			Assert.False(Maki.Game.Variables.IsTimerRunning("t"));
+		}
 	}
 }
