@@ -351,5 +351,41 @@ namespace VeldaRiaMakinom.Tests
 			Assert.Equal(new Vector3(1, 2, 3), spawned.transform.position);
 			Assert.Equal(3, System.Array.FindAll(SceneManager.GetActiveScene().GetRootGameObjects(), o => o.name == "Crate(Clone)").Length);
 		}
+
+		/// <summary>
+		/// Fill Grid Cells takes a pooled prefab from the pool: each cell gets its own instance, and
+		/// it is active.
+		/// </summary>
+		[Fact]
+		public void FillGridCellsTakesActiveInstancesFromThePool()
+		{
+			CreateGridNode create = new CreateGridNode();
+			create.gridKey = new StringValue<SchematicObjectSelection>("board");
+			create.size = new Vector3Value<SchematicObjectSelection>(new Vector3(2, 1, 1));
+			FillGridCellsNode fill = new FillGridCellsNode();
+			fill.gridIndex.gridKey = new StringValue<SchematicObjectSelection>("board");
+			fill.gridIndex.allCells = true;
+			SchematicSettings schematic = Nodes(create, fill);
+			SchematicPrefab prefab = new SchematicPrefab();
+			prefab.prefab[0].prefab = Ref<AssetSource<GameObject>>("name", "Crate");
+			schematic.prefab = new SchematicPrefab[] { prefab };
+			GlobalMachine machine = Load("", schematic, project =>
+				{
+					GameObject crate = new GameObject("Crate");
+					EngineLoop.MakePrefab(crate);
+					project.assets.Add(crate);
+				},
+				TestGame.Asset("VeldaRia.Makinom.PoolAsset", "pool",
+					"<data name=\"prefab\"><string name=\"name\">Crate</string></data><int name=\"startSize\">3</int>"));
+
+			Call(machine, new GameObject("Table"));
+
+			GameObjectGrid grid = Maki.Game.GetGrid("board");
+			GameObject first = grid.Get(0, 0, 0).GameObject;
+			GameObject second = grid.Get(1, 0, 0).GameObject;
+			Assert.True(first.activeInHierarchy);
+			Assert.True(second.activeInHierarchy);
+			Assert.NotSame(first, second);
+		}
 	}
 }
