@@ -1940,10 +1940,10 @@ namespace VeldaRia.Makinom.Schematics
             currentNodeIndex = next;
             if (sceneChanger != null)
             {
-                GameObject mchinObj = null;
+                GameObject machineObject = null;
                 if (machineObjectActor != null)
                 {
-                    mchinObj = machineObjectActor.GetFirst(this);
+                    machineObject = machineObjectActor.GetFirst(this);
                     this.markDestroyMachineObject = markDestroyMachineObject;
                     if (keepMachineObjectAlive)
                     {
@@ -1952,7 +1952,7 @@ namespace VeldaRia.Makinom.Schematics
                 }
                 // The machine object is respawned only when it is also kept alive.
                 sceneChanger.SetStarter(this, keepMachineObjectAlive && spawnMachineObject);
-                sceneChanger.StartInteraction(mchinObj);
+                sceneChanger.StartInteraction(machineObject);
             }
             else
             {
