@@ -115,8 +115,8 @@ namespace VeldaRia.Makinom.Components
 
                     if (settings.rotateFadePosition)
                     {
-                        float anlgeFrom = angleCorrection;
-                        float anlgeTo = perOffset * uiBox.SelectedIndex;
+                        float angleFrom = angleCorrection;
+                        float angleTo = perOffset * uiBox.SelectedIndex;
                         // When moving between the first and last input, the start angle is shifted
                         // by a full turn so the fade takes the short way across the wrap point
                         // instead of spinning back around the whole circle.
@@ -126,7 +126,7 @@ namespace VeldaRia.Makinom.Components
                         // The fade starts from the current correction and runs to the negated
                         // target angle, or the positive one when inverted, matching the sign used
                         // in the instant case below.
-                        fadeAngle = settings.rotateInterpolation.CreateFloat(angleCorrection, settings.invert ? anlgeTo : -anlgeTo, settings.rotateTime);
+                        fadeAngle = settings.rotateInterpolation.CreateFloat(angleCorrection, settings.invert ? angleTo : -angleTo, settings.rotateTime);
                     }
                     else
                     {
