@@ -1469,34 +1469,34 @@ namespace VeldaRia.Makinom.Schematics
                 }
                 else if (SchematicObjectType.SelectedData == this.type)
                 {
-                    List<SelectedDataHandler> handls = this.selectedData.GetHandlers(schematic);
+                    List<SelectedDataHandler> selectedDataHandlers = this.selectedData.GetHandlers(schematic);
 
-                    if (handls.Count > 0)
+                    if (selectedDataHandlers.Count > 0)
                     {
                         if (this.selectedOnlyGameObjects)
                         {
                             objects = Maki.Pooling.GameObjectLists.Get();
                         }
                         string key = this.selectedData.key.GetValue(schematic);
-                        for (int i = 0; i < handls.Count; i++)
+                        for (int i = 0; i < selectedDataHandlers.Count; i++)
                         {
-                            if (handls[i] != null)
+                            if (selectedDataHandlers[i] != null)
                             {
                                 if (this.selectedOnlyGameObjects)
                                 {
-                                    handls[i].GetOnlyGameObjects(key, ref objects);
+                                    selectedDataHandlers[i].GetOnlyGameObjects(key, ref objects);
                                 }
                                 else
                                 {
                                     // The handlers add their own variable handlers to the caller's
                                     // list. This path does not check for duplicates.
-                                    handls[i].GetVariableHandlers(key, ref handlers, scope);
+                                    selectedDataHandlers[i].GetVariableHandlers(key, ref handlers, scope);
                                 }
                             }
                         }
                     }
 
-                    Maki.Pooling.SelectedDataHandlerLists.Add(handls);
+                    Maki.Pooling.SelectedDataHandlerLists.Add(selectedDataHandlers);
                 }
                 else if (SchematicObjectType.SelectedObject == this.type)
                 {
