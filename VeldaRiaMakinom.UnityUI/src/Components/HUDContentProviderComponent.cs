@@ -175,9 +175,9 @@ namespace VeldaRia.Makinom.Components
             IHUD hud = RootHUD;
             if (hud is HUDComponent)
             {
-                HUDComponent hudCompont = (HUDComponent)hud;
+                HUDComponent hudComponent = (HUDComponent)hud;
                 // Returns false only when the root HUD is hidden and is this game object.
-                return hudCompont.State != UIBoxState.Closed || hudCompont.gameObject != gameObject;
+                return hudComponent.State != UIBoxState.Closed || hudComponent.gameObject != gameObject;
             }
             return true;
         }
