@@ -122,13 +122,13 @@ namespace VeldaRia.Makinom
                 {
                     // The position is one past the separator, so 0 means no separator and a value
                     // equal to the length means an empty format.
-                    var seperatorPosition = variableString.IndexOf(TextCode.FormatSeparator, 0, StringComparison.Ordinal) + 1;
+                    var separatorPosition = variableString.IndexOf(TextCode.FormatSeparator, 0, StringComparison.Ordinal) + 1;
                     // A code without a separator, or with nothing after it, stops this loop and
                     // leaves that code and any later ones of this kind unreplaced.
-                    if (seperatorPosition > 0 && seperatorPosition < variableString.Length)
+                    if (separatorPosition > 0 && separatorPosition < variableString.Length)
                     {
-                        var jsonName = variableString.Substring(0, seperatorPosition - 1);
-                        var formatString = variableString.Substring(seperatorPosition);
+                        var jsonName = variableString.Substring(0, separatorPosition - 1);
+                        var formatString = variableString.Substring(separatorPosition);
                         var number = handler.GetInt(jsonName);
                         // Example: a custom int code holding name, separator and "D3" with value 7
                         // becomes "007".
@@ -161,11 +161,11 @@ namespace VeldaRia.Makinom
                 variableString = NextSpecialString(ref text, TextCode.VariableCustomFloat, 0);
                 while (variableString != "")
                 {
-                    var seperatorPosition = variableString.IndexOf(TextCode.FormatSeparator, 0, StringComparison.Ordinal) + 1;
-                    if (seperatorPosition > 0 && seperatorPosition < variableString.Length)
+                    var separatorPosition = variableString.IndexOf(TextCode.FormatSeparator, 0, StringComparison.Ordinal) + 1;
+                    if (separatorPosition > 0 && separatorPosition < variableString.Length)
                     {
-                        var jsonName = variableString.Substring(0, seperatorPosition - 1);
-                        var formatString = variableString.Substring(seperatorPosition);
+                        var jsonName = variableString.Substring(0, separatorPosition - 1);
+                        var formatString = variableString.Substring(separatorPosition);
                         var number = handler.GetFloat(jsonName);
                         text = text.Replace(TextCode.VariableCustomFloat + jsonName + TextCode.FormatSeparator + formatString + TextCode.CloseTag, number.ToString(formatString));
                         variableString = NextSpecialString(ref text, TextCode.VariableCustomFloat, 0);
@@ -488,14 +488,14 @@ namespace VeldaRia.Makinom
         {
             // The begin position plus one assumes a one-character begin marker; the end is the
             // last occurrence of end.
-            var intialPos = text.IndexOf(begin, StringComparison.Ordinal) + 1;
-            var endPos = text.LastIndexOf(end, StringComparison.Ordinal) - intialPos;
+            var initialPos = text.IndexOf(begin, StringComparison.Ordinal) + 1;
+            var length = text.LastIndexOf(end, StringComparison.Ordinal) - initialPos;
 
             // An end marker missing or before the start gives an empty string.
-            if (endPos < 0)
+            if (length < 0)
                 return "";
 
-            return text.Substring(intialPos, endPos);
+            return text.Substring(initialPos, length);
         }
 
         public static string ReplaceFirst(string text, string search, string replace)
