@@ -35,12 +35,12 @@ namespace VeldaRia.Makinom.Schematics.Nodes
                             // Passing true also includes inactive children, and the result
                             // contains the selected object itself, so the root gets the new layer
                             // too.
-                            Transform[] tmpChildern = list[i].GetComponentsInChildren<Transform>(true);
-                            for (int n = 0; n < tmpChildern.Length; n++)
+                            Transform[] tmpChildren = list[i].GetComponentsInChildren<Transform>(true);
+                            for (int n = 0; n < tmpChildren.Length; n++)
                             {
-                                if (tmpChildern[n] != null)
+                                if (tmpChildren[n] != null)
                                 {
-                                    tmpChildern[n].gameObject.layer = tmpLayer;
+                                    tmpChildren[n].gameObject.layer = tmpLayer;
                                 }
                             }
                         }
