@@ -189,27 +189,27 @@ namespace VeldaRia.Makinom.UI
 		/// </summary>
 		public static GameObject CreateTextureImage( Texture texture, Material material, Rect bounds, GameObject parent )
 		{
-			RectTransform recyle = UnityUISystem.Handler.Pool.GetRawImage();
+			RectTransform recycled = UnityUISystem.Handler.Pool.GetRawImage();
 	
-			if( recyle != null )
+			if( recycled != null )
 			{
 				// With a null parent, a recycled image stays under the inactive pool object. It
 				// stays invisible even after SetActive(true) below, because activeInHierarchy
 				// stays false.
 				if( parent != null )
 				{
-					recyle.SetParent( parent.transform, false );
+					recycled.SetParent( parent.transform, false );
 				} 
-				if( !recyle.gameObject.activeInHierarchy ) { recyle.gameObject.SetActive( true ); }
+				if( !recycled.gameObject.activeInHierarchy ) { recycled.gameObject.SetActive( true ); }
 
-				recyle.anchorMin = new Vector2( 0f, 1f );
-				recyle.anchorMax = new Vector2( 0f, 1f );
-				recyle.pivot = new Vector2( 0f, 1f );
-				recyle.localScale = Vector3.one;
+				recycled.anchorMin = new Vector2( 0f, 1f );
+				recycled.anchorMax = new Vector2( 0f, 1f );
+				recycled.pivot = new Vector2( 0f, 1f );
+				recycled.localScale = Vector3.one;
 
-				UpdateTextureImage( recyle, texture, material, bounds );
+				UpdateTextureImage( recycled, texture, material, bounds );
 
-				return recyle.gameObject;
+				return recycled.gameObject;
 			}
 			else
 			{
