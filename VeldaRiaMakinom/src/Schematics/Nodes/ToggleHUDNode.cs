@@ -414,7 +414,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes {
 			/// </summary>
 			public override void Continue()
 			{
-				bool wasAsigned = false;
+				bool wasAssigned = false;
 				if(list[index] != null)
 				{
 					if(settings.fadeType == FadeType.None)
@@ -429,7 +429,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes {
 					{
 						settings.fadeSettings.StartFade(settings.fadeType, list[index], schematic);
 					}
-					wasAsigned = true;
+					wasAssigned = true;
 				}
 				index ++;
 				if(index < list.Count)
@@ -437,7 +437,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes {
 					// The delay applies only after an entry was actually changed. Null entries are
 					// skipped with no wait, so for [a, null, b] and 0.5s between, b starts 0.5s
 					// after a, not 1s.
-					if(wasAsigned && timeBetween > 0)
+					if(wasAssigned && timeBetween > 0)
 					{
 						schematic.StartContinue(timeBetween, this);
 					}
@@ -575,7 +575,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes {
 			/// </summary>
 			public override void Continue()
 			{
-				bool wasAsigned = false;
+				bool wasAssigned = false;
 				if(list[index] != null)
 				{
 					if(settings.fade)
@@ -586,12 +586,12 @@ namespace VeldaRia.Makinom.Schematics.Nodes {
 					{
 						list[index].AnimationOffset = offset;
 					}
-					wasAsigned = true;
+					wasAssigned = true;
 				}
 				index ++;
 				if(index < list.Count)
 				{
-					if(wasAsigned && timeBetween > 0)
+					if(wasAssigned && timeBetween > 0)
 					{
 						schematic.StartContinue(timeBetween, this);
 					}
