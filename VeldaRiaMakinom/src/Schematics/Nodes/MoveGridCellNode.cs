@@ -228,7 +228,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 			/// </summary>
 			private int repeatNumber = 0;
 			private float moveTime = 0f;
-			private float timBetween = 0f;
+			private float timeBetween = 0f;
 
 			#endregion
 
@@ -267,7 +267,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 
 				moveTime = (GridAnimateType.Interpolate == this.settings.animate ? Mathf.Max(0f, this.settings.moveTimeValue.GetValue(schematic)) : 0f);
 
-				timBetween = Mathf.Max(0f, this.settings.timeBetweenValue.GetValue(schematic));
+				timeBetween = Mathf.Max(0f, this.settings.timeBetweenValue.GetValue(schematic));
 			}
 
 
@@ -294,7 +294,7 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 
 					if (settings.waitBetween)
 					{
-						waitTime = timBetween;
+						waitTime = timeBetween;
 					}
 
 					if (settings.changeSelectedData && false == movedObjects.Contains(source.GameObject))
@@ -527,12 +527,12 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 
 			public void MoveEnded()
 			{
-				CheckEnd(settings.waitBetween ? timBetween : 0f);
+				CheckEnd(settings.waitBetween ? timeBetween : 0f);
 			}
 
 			public void SchematicFinished(Schematic schematic)
 			{
-				CheckEnd(settings.waitBetween ? timBetween : 0f);
+				CheckEnd(settings.waitBetween ? timeBetween : 0f);
 			}
 
 
