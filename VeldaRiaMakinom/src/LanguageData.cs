@@ -75,10 +75,10 @@ namespace VeldaRia.Makinom
 						{
 							infos = null; texts = null;
 							DataSerializer.GetLanguageExportTexts<T>(language[ l ].data, "", ref infos, ref texts);
-							int ew = languageAsset.Index + 1;
+							int column = languageAsset.Index + 1;
 							// Override texts are matched to the default's rows by position.
 							for (int t = 0; t < texts.Count && t < ex.texts.Length; t++)
-								ex.texts[ t ][ ew ] = texts[ t ];
+								ex.texts[ t ][ column ] = texts[ t ];
 						}
 					}
 
