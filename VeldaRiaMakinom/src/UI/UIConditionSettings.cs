@@ -333,13 +333,13 @@ namespace VeldaRia.Makinom.UI
             if (template.StoredAsset != null)
             {
                 // Check if all condition are met.
-                var t = userObject.GetObject(call);
+                var user = userObject.GetObject(call);
                 // The user and target are resolved from the HUD's call and then passed as user and
                 // target of a new call that keeps its variables, selected data and input ID.
-                var tt = targetObject.GetObject(call);
+                var target = targetObject.GetObject(call);
                 // A missing template makes the condition fail, unlike an empty
                 // HUDConditionSettings, which passes.
-                return template.StoredAsset.Settings.Check(new DataCall(t, tt, call.Variables, call.SelectedData, call.InputID));
+                return template.StoredAsset.Settings.Check(new DataCall(user, target, call.Variables, call.SelectedData, call.InputID));
             }
             // No condition template to check.
             return false;
