@@ -142,28 +142,28 @@ namespace VeldaRia.Makinom.UI
 				// viewport center, e.g. viewport width 400 and center x 500 gives anchored x -300.
 				if (centerView)
 				{
-					float num = scrollRect.viewport.rect.width / 2f;
-					float num2 = scrollRect.viewport.rect.height / 2f;
+					float halfViewportWidth = scrollRect.viewport.rect.width / 2f;
+					float halfViewportHeight = scrollRect.viewport.rect.height / 2f;
 					if (scrollRect.horizontal)
 					{
-						if (boundsIn.center.x < num - anchoredPosition.x)
+						if (boundsIn.center.x < halfViewportWidth - anchoredPosition.x)
 						{
-							anchoredPosition.x = num - boundsIn.center.x;
+							anchoredPosition.x = halfViewportWidth - boundsIn.center.x;
 						}
-						else if (boundsIn.center.x > num - anchoredPosition.x)
+						else if (boundsIn.center.x > halfViewportWidth - anchoredPosition.x)
 						{
-							anchoredPosition.x = num - boundsIn.center.x;
+							anchoredPosition.x = halfViewportWidth - boundsIn.center.x;
 						}
 					}
 					if (scrollRect.vertical)
 					{
-						if (0f - boundsIn.center.y < anchoredPosition.y + num2)
+						if (0f - boundsIn.center.y < anchoredPosition.y + halfViewportHeight)
 						{
-							anchoredPosition.y = 0f - boundsIn.center.y - num2;
+							anchoredPosition.y = 0f - boundsIn.center.y - halfViewportHeight;
 						}
-						else if (0f - boundsIn.center.y > anchoredPosition.y + num2)
+						else if (0f - boundsIn.center.y > anchoredPosition.y + halfViewportHeight)
 						{
-							anchoredPosition.y = 0f - boundsIn.center.y - num2;
+							anchoredPosition.y = 0f - boundsIn.center.y - halfViewportHeight;
 						}
 					}
 				}
@@ -269,11 +269,11 @@ namespace VeldaRia.Makinom.UI
 			{
 				Bounds boundsIn = target.GetBoundsIn(scrollRect.content);
 				LayoutGroup component = scrollRect.content.GetComponent<LayoutGroup>();
-				float num = scrollRect.viewport.rect.width - scrollRect.content.anchoredPosition.x - (float)((component != null) ? component.padding.right : 0) + 0.1f;
-				float num2 = 0f - scrollRect.content.anchoredPosition.x + (float)((component != null) ? component.padding.left : 0) - 0.1f;
-				float num3 = scrollRect.content.anchoredPosition.y + scrollRect.viewport.rect.height - (float)((component != null) ? component.padding.bottom : 0) + 0.1f;
-				float num4 = scrollRect.content.anchoredPosition.y + (float)((component != null) ? component.padding.top : 0) - 0.1f;
-				if ((!scrollRect.horizontal || (boundsIn.min.x <= num && boundsIn.max.x <= num && boundsIn.min.x >= num2 && boundsIn.max.x >= num2)) && (!scrollRect.vertical || (0f - boundsIn.min.y <= num3 && 0f - boundsIn.max.y <= num3 && 0f - boundsIn.min.y >= num4 && 0f - boundsIn.max.y >= num4)))
+				float rightLimit = scrollRect.viewport.rect.width - scrollRect.content.anchoredPosition.x - (float)((component != null) ? component.padding.right : 0) + 0.1f;
+				float leftLimit = 0f - scrollRect.content.anchoredPosition.x + (float)((component != null) ? component.padding.left : 0) - 0.1f;
+				float bottomLimit = scrollRect.content.anchoredPosition.y + scrollRect.viewport.rect.height - (float)((component != null) ? component.padding.bottom : 0) + 0.1f;
+				float topLimit = scrollRect.content.anchoredPosition.y + (float)((component != null) ? component.padding.top : 0) - 0.1f;
+				if ((!scrollRect.horizontal || (boundsIn.min.x <= rightLimit && boundsIn.max.x <= rightLimit && boundsIn.min.x >= leftLimit && boundsIn.max.x >= leftLimit)) && (!scrollRect.vertical || (0f - boundsIn.min.y <= bottomLimit && 0f - boundsIn.max.y <= bottomLimit && 0f - boundsIn.min.y >= topLimit && 0f - boundsIn.max.y >= topLimit)))
 				{
 					return true;
 				}
