@@ -517,25 +517,25 @@ namespace VeldaRia.Makinom {
         /// Single scopes add at most one component per object, while All scopes add every match.
         /// Null entries are skipped and a null list gives an empty list.
         /// </summary>
-        public static List<T> Get<T>( this List<GameObject> gameObject, ComponentScope scope ) where T : class {
+        public static List<T> Get<T>( this List<GameObject> list, ComponentScope scope ) where T : class {
             List<T> result = new List<T>();
-            if ( gameObject != null ) {
-				for ( int i = 0; i < gameObject.Count; i ++ ) {
-					if ( gameObject[i] != null ) {
+            if ( list != null ) {
+				for ( int i = 0; i < list.Count; i ++ ) {
+					if ( list[i] != null ) {
 						if ( scope == ComponentScope.Single ) {
-							T component = gameObject[i].GetComponent<T>();
+							T component = list[i].GetComponent<T>();
 							if ( component != null ) {
 								result.Add( component );
 							}
 						}
 						else if ( ComponentScope.InChildren == scope ) {
-							T component = gameObject[i].GetComponentInChildren<T>();
+							T component = list[i].GetComponentInChildren<T>();
 							if ( component != null ) {
 								result.Add( component );
 							}
 						}
 						else if ( ComponentScope.InParent == scope ) {
-							T component = gameObject[i].GetComponentInParent<T>();
+							T component = list[i].GetComponentInParent<T>();
 							if ( component != null ) {
 								result.Add( component );
 							}
@@ -544,22 +544,22 @@ namespace VeldaRia.Makinom {
 							// Objects sharing a root each add the same match, so the result can
 							// hold duplicates. For example, two children of one root under
 							// FromRoot add that root's component twice.
-							T component = gameObject[i].transform.root.GetComponentInChildren<T>();
+							T component = list[i].transform.root.GetComponentInChildren<T>();
 							if ( component != null ) {
 								result.Add( component );
 							}
 						}
 						else if ( ComponentScope.All == scope ) {
-							result.AddRange( gameObject[i].GetComponents<T>() );
+							result.AddRange( list[i].GetComponents<T>() );
 						}
 						else if ( ComponentScope.AllInChildren == scope ) {
-							result.AddRange( gameObject[i].GetComponentsInChildren<T>() );
+							result.AddRange( list[i].GetComponentsInChildren<T>() );
 						}
 						else if ( ComponentScope.AllInParent == scope ) {
-							result.AddRange( gameObject[i].GetComponentsInParent<T>() );
+							result.AddRange( list[i].GetComponentsInParent<T>() );
 						}
 						else if ( ComponentScope.AllFromRoot == scope ) {
-							result.AddRange( gameObject[i].transform.root.GetComponentsInChildren<T>() );
+							result.AddRange( list[i].transform.root.GetComponentsInChildren<T>() );
 						}
 					}
 				}
@@ -570,48 +570,48 @@ namespace VeldaRia.Makinom {
         /// <summary>
         /// Returns an empty list, never null, for a null list, an unknown type name or no matches.
         /// </summary>
-        public static List<Component> Get( this List<GameObject> gameObject, ComponentScope scope, string componentName ) {
+        public static List<Component> Get( this List<GameObject> list, ComponentScope scope, string componentName ) {
             List<Component> result = new List<Component>();
-            if ( gameObject != null ) {
+            if ( list != null ) {
                 Type componentType = Maki.ReflectionHandler.GetTypeOrInterface( componentName, typeof( Component ) );
                 if ( componentType != null ) {
-                    for ( int i = 0; i < gameObject.Count; i ++ ) {
-                        if ( gameObject[i] != null ) {
+                    for ( int i = 0; i < list.Count; i ++ ) {
+                        if ( list[i] != null ) {
                             if ( scope == ComponentScope.Single ) {
-                                Component component = gameObject[i].GetComponent( componentType );
+                                Component component = list[i].GetComponent( componentType );
                                 if ( component != null ) {
                                     result.Add( component );
                                 }
                             }
                             else if ( ComponentScope.InChildren == scope ) {
-                                Component component = gameObject[i].GetComponentInChildren( componentType );
+                                Component component = list[i].GetComponentInChildren( componentType );
                                 if ( component != null ) {
                                     result.Add( component );
                                 }
                             }
                             else if ( ComponentScope.InParent == scope ) {
-                                Component component = gameObject[i].GetComponentInParent( componentType );
+                                Component component = list[i].GetComponentInParent( componentType );
                                 if ( component != null ) {
                                     result.Add( component );
                                 }
                             }
                             else if ( ComponentScope.FromRoot == scope ) {
-                                Component component = gameObject[i].transform.root.GetComponentInChildren( componentType );
+                                Component component = list[i].transform.root.GetComponentInChildren( componentType );
                                 if ( component != null ) {
                                     result.Add( component );
                                 }
                             }
                             else if ( ComponentScope.All == scope ) {
-                                result.AddRange( gameObject[i].GetComponents( componentType ) );
+                                result.AddRange( list[i].GetComponents( componentType ) );
                             }
                             else if ( ComponentScope.AllInChildren == scope ) {
-                                result.AddRange( gameObject[i].GetComponentsInChildren( componentType ) );
+                                result.AddRange( list[i].GetComponentsInChildren( componentType ) );
                             }
                             else if ( ComponentScope.AllInParent == scope ) {
-                                result.AddRange( gameObject[i].GetComponentsInParent( componentType ) );
+                                result.AddRange( list[i].GetComponentsInParent( componentType ) );
                             }
                             else if ( ComponentScope.AllFromRoot == scope ) {
-                                result.AddRange( gameObject[i].transform.root.GetComponentsInChildren( componentType ) );
+                                result.AddRange( list[i].transform.root.GetComponentsInChildren( componentType ) );
                             }
                         }
                     }
