@@ -3100,7 +3100,7 @@ namespace VeldaRia.Makinom.Components
 			// point on the correct side.
 			UnityEngine.Vector3 localPoint = UnityEngine.Quaternion.Inverse(currentInput.transform.rotation) * direction;
 			UnityEngine.Vector3 pointOnRectEdge = currentInput.transform.TransformPoint(UIExtensions.GetPointOnRectEdge(currentRectTransform, localPoint));
-			float dot = float.NegativeInfinity;
+			float bestScore = float.NegativeInfinity;
 			int result = -1;
 			UnityEngine.Vector2 maxDist = UnityEngine.Vector2.zero;
 			for (int i = 0; i < inputList.Count; i++)
@@ -3126,9 +3126,9 @@ namespace VeldaRia.Makinom.Components
 					if (distDot > 0)
 					{
 						float score = distDot / dirToOtherPos.sqrMagnitude;
-						if (score > dot)
+						if (score > bestScore)
 						{
-							dot = score;
+							bestScore = score;
 							result = i;
 						}
 					}
@@ -3142,7 +3142,7 @@ namespace VeldaRia.Makinom.Components
 				//Find the furthest input to the other side
 				localPoint = UnityEngine.Quaternion.Inverse(currentInput.transform.rotation) * (UnityEngine.Vector3)((UnityEngine.Vector2)(direction * -1) * (maxDist * 2));
 				pointOnRectEdge = currentInput.transform.TransformPoint(localPoint);
-				dot = float.NegativeInfinity;
+				bestScore = float.NegativeInfinity;
 				for (int i = 0; i < inputList.Count; i++)
 				{
 					if (inputList[i] != null && inputList[i] != currentInput && !inputList[i].IsHidden && (inputList[i].IsActive || BoxSettings.Controls.inputInactiveHandling == MenuControlInactiveInputHandling.NORMAL))
@@ -3154,9 +3154,9 @@ namespace VeldaRia.Makinom.Components
 						if (distDot > 0)
 						{
 							float score = distDot / dirToOtherPos.sqrMagnitude;
-							if (score > dot)
+							if (score > bestScore)
 							{
-								dot = score;
+								bestScore = score;
 								result = i;
 							}
 						}
