@@ -384,25 +384,32 @@ namespace VeldaRia.Makinom.UI {
             // over to the changer. Clearing changer and backCallback afterwards keeps the cleanup
             // from running twice and prevents a stale back call on the next Show.
             if (changer != null && loadingBoxInstance == null && infoBoxInstance == null && boxInstance == null) {
-                Maki.SaveGameSettings.SaveMenuPause(false);
-                Maki.UI.FocusBlocked = false;
-
-                if (uiBackgrounds != null)
-                    uiBackgrounds.Close(true);
-                if (closeGeneralBackgrounds) {
-                    Maki.UI.SaveMenuBackgrounds.Close(true);
-                    closeGeneralBackgrounds = false;
-                }
-
-                if (finishedCallback != null)
-                    finishedCallback(true);
-
-                Maki.Control.SetSaveBlock(-1);
-
-                changer.StartInteraction(null);
-                changer = null;
-                backCallback = null;
+                LoadFinished();
             }
+        }
+
+        /// <summary>
+        /// The final cleanup after a load, handing over to the pending changer.
+        /// </summary>
+        protected virtual void LoadFinished() {
+            Maki.SaveGameSettings.SaveMenuPause(false);
+            Maki.UI.FocusBlocked = false;
+
+            if (uiBackgrounds != null)
+                uiBackgrounds.Close(true);
+            if (closeGeneralBackgrounds) {
+                Maki.UI.SaveMenuBackgrounds.Close(true);
+                closeGeneralBackgrounds = false;
+            }
+
+            if (finishedCallback != null)
+                finishedCallback(true);
+
+            Maki.Control.SetSaveBlock(-1);
+
+            changer.StartInteraction(null);
+            changer = null;
+            backCallback = null;
         }
 
         public void FocusGained(IUIBox origin) {
@@ -689,23 +696,8 @@ namespace VeldaRia.Makinom.UI {
                             Maki.UI.SaveMenuBackgrounds.Close(false);
                     }
                     else {
-                        Maki.SaveGameSettings.SaveMenuPause(false);
-                        Maki.UI.FocusBlocked = false;
-
-                        if (uiBackgrounds != null)
-                            uiBackgrounds.Close(true);
-                        if (closeGeneralBackgrounds) {
-                            Maki.UI.SaveMenuBackgrounds.Close(true);
-                            closeGeneralBackgrounds = false;
-                        }
-
-                        if (finishedCallback != null)
-                            finishedCallback(true);
-
-                        Maki.Control.SetSaveBlock(-1);
-
-                        changer.StartInteraction(null);
-                        backCallback = null;
+                        this.changer = changer;
+                        LoadFinished();
                     }
                 }
             }
