@@ -3,6 +3,8 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.Components;
+using VeldaRia.Makinom.Schematics;
+using VeldaRia.Makinom.Schematics.Nodes;
 using Xunit;
 
 namespace VeldaRiaMakinom.Tests
@@ -234,6 +236,24 @@ namespace VeldaRiaMakinom.Tests
 			EngineLoop.RunFrame();
 
 			Assert.Equal("Score: 5", text.text);
+		}
+
+		/// <summary>A value outside the slider's old range is kept when the node sets the new range with it.</summary>
+		[Fact]
+		public void UISliderNodeSetsAValueInTheNewRange()
+		{
+			UISliderNode node = new UISliderNode();
+			node.setValue = true;
+			node.value = new FloatValue<SchematicObjectSelection>(15);
+			node.setMaxValue = true;
+			node.maxValue = new FloatValue<SchematicObjectSelection>(20);
+			TestGame.Start(TestGame.Project("", TestGame.SchematicAsset("slider", node)));
+
+			UnityEngine.UI.Slider slider = Machine("slider").AddComponent<UnityEngine.UI.Slider>();
+			EngineLoop.RunFrame();
+
+			Assert.Equal(20, slider.maxValue);
+			Assert.Equal(15, slider.value);
 		}
 
 		[Fact]

@@ -67,9 +67,10 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 					var uiSlider = usedObjects[i].GetComponent<Slider>();
 					if (uiSlider != null)
 					{
-						// The value is applied before the range, so it is clamped against the
-						// slider's old min and max. Changing min or max afterwards clamps it again
-						// to the new range.
+						// The range is applied before the value, so the value is clamped against
+						// the slider's new min and max.
+						if (setMinValue) uiSlider.minValue = minValue.GetValue(schematic);
+						if (setMaxValue) uiSlider.maxValue = maxValue.GetValue(schematic);
 						if (setValue)
 						{
 							// A normalized value maps into the range. For example, 0.5 with min 0
@@ -77,8 +78,6 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 							if (setNormalized) uiSlider.normalizedValue = value.GetValue(schematic);
 							else uiSlider.value = value.GetValue(schematic);
 						}
-						if (setMinValue) uiSlider.minValue = minValue.GetValue(schematic);
-						if (setMaxValue) uiSlider.maxValue = maxValue.GetValue(schematic);
 					}
 				}
 			}
