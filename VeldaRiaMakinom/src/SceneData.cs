@@ -270,6 +270,16 @@ namespace VeldaRia.Makinom
 		{
 			if (data != null)
 			{
+				if (Maki.SaveGameSettings.saveScenePosition)
+				{
+					DataObject scenePositionData = data.GetFile("scenePosition");
+					if (scenePositionData != null)
+					{
+						scenePosition = new SceneTargetInstance();
+						scenePosition.LoadGame(scenePositionData);
+					}
+				}
+
 				// Load the DataObjectSaver data if Maki.SaveGameSettings.saveGameObjectSavers is used
 				if (Maki.SaveGameSettings.saveGameObjectSavers != SceneSaveOption.None)
 				{

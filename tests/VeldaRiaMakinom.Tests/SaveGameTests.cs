@@ -50,6 +50,7 @@ namespace VeldaRiaMakinom.Tests
 				File.Delete(path);
 			}
 			Maki.Game.Variables.Set("gold", 5);
+			Maki.Game.Scene.SetScenePosition("Elsewhere", new SceneTargetInstance("Elsewhere", 3));
 
 			Maki.SaveGame.Save(slot);
 			Maki.Game.Variables.Set("gold", 1);
@@ -65,6 +66,7 @@ namespace VeldaRiaMakinom.Tests
 			EngineLoop.RunFrames(3);
 
 			Assert.Equal(5, Maki.Game.Variables.GetInt("gold"));
+			Assert.Equal(3, Maki.Game.Scene.GetScenePosition("Elsewhere").spawnID);
 			Assert.Equal(savedScene, SceneManager.GetActiveScene().name);
 			Assert.NotNull(Maki.Game.Player.GameObject);
 			Assert.Equal(new Vector3(2, 0, 2), Maki.Game.Player.GameObject.transform.position);
