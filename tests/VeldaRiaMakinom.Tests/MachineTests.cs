@@ -325,10 +325,51 @@ namespace VeldaRiaMakinom.Tests
 			Assert.Equal(0, Maki.MachineHandler.GetStack("q").Count);
 		}
 
+		/// <summary>A stacked run spawns the prefab of its resource override, not the schematic's own.</summary>
+		[Fact]
+		public void StackedMachineSpawnsItsOverridePrefab()
+		{
+			SchematicSettings settings = new SchematicSettings();
+			settings.node = new BaseSchematicNode[] { new SpawnPrefabNode() };
+			settings.prefab = new SchematicPrefab[] { Prefab("Box") };
+			settings.startIndex = 0;
+			AddMachineToStackNode add = Stack("spawn");
+			add.resourceOverrides.prefab = new SchematicPrefab[] { Prefab("Crate") };
+			StartMachineStackNode start = new StartMachineStackNode();
+			start.key = new StringValue<SchematicObjectSelection>("q");
+			TestGame.Start(TestGame.Project("", TestGame.Asset(SchematicAsset, "spawn", Inner(settings)),
+				SchematicFile("run", add, start)), project =>
+				{
+					foreach(string name in new[] { "Box", "Crate" })
+					{
+						GameObject prefab = new GameObject(name);
+						EngineLoop.MakePrefab(prefab);
+						project.assets.Add(prefab);
+					}
+				});
+			GameObject machine = new GameObject("Machine");
+
+			Schematic.Play(Find("run"), null, null, machine, machine);
+
+			Assert.NotNull(GameObject.Find("Crate(Clone)"));
+			Assert.Null(GameObject.Find("Box(Clone)"));
+		}
+
 		#endregion
 
 
 		#region Helpers
+
+		/// <summary>A schematic prefab setting with the project's prefab of the name.</summary>
+		private static SchematicPrefab Prefab(string name)
+		{
+			DataObject data = new DataObject();
+			data.Set("name", name);
+			SchematicPrefab prefab = new SchematicPrefab();
+			prefab.prefab[0].prefab = new AssetSource<GameObject>();
+			prefab.prefab[0].prefab.SetData(data);
+			return prefab;
+		}
 
 		private static int Count()
 		{

@@ -89,14 +89,12 @@ namespace VeldaRia.Makinom.Schematics
                 if (selectedData != null)
                     schematic.SelectedData = selectedData;
                 schematic.InPause = inPause;
+                if (resourceOverrides != null)
+                    resourceOverrides.UseOverrides(schematic);
                 if (isPriority)
                     schematic.PlaySchematic(priority, this, starter, machineObject, startingObject, MachineExecutionType.Blocking == executionType, updateType, inputID);
                 else
                     schematic.PlaySchematic(this, starter, machineObject, startingObject, MachineExecutionType.Blocking == executionType, updateType, inputID);
-
-                // Overrides are applied after PlaySchematic has been called.
-                if (resourceOverrides != null)
-                    resourceOverrides.UseOverrides(schematic);
             }
             else if (ComponentHelper.IsAlive(starter))
                 starter.SchematicFinished(null);
