@@ -33,11 +33,11 @@ namespace VeldaRia.Makinom
                 else if (x.TypeContent != null && y.TypeContent == null)
                 {
                     // Inverted: a null-content y still goes last, so x comes first.
-                    return 1;
+                    return -1;
                 }
                 else if (x.TypeContent == null && y.TypeContent != null)
                 {
-                    return -1;
+                    return 1;
                 }
                 else
                 {
