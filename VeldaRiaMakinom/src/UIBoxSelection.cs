@@ -62,8 +62,6 @@ namespace VeldaRia.Makinom
         IUIBox used = UIBoxSetting.Create(box.StoredAsset);
         if (used != null)
         {
-          // Only the parameterless Create applies the layout screen. Create(parent) leaves the
-          // layout to the box settings.
           used.Layout = layout.GetScreen();
           if (ownSchematics)
           {
@@ -98,6 +96,7 @@ namespace VeldaRia.Makinom
         IUIBox used = box.StoredAsset.Settings.settings.Create(box.StoredAsset.Settings, parent);
         if (used != null)
         {
+          used.Layout = layout.GetScreen();
           if (ownSchematics)
           {
             used.Schematics = schematics;
