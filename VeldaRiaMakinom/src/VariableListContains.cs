@@ -55,7 +55,7 @@ namespace VeldaRia.Makinom
 		[EditorCondition("type", VariableType.Vector3)]
 		[EditorEndCondition]
 		[EditorAutoInit]
-		public FloatValue<T> vector3Value;
+		public Vector3Value<T> vector3Value;
 
 		public VariableListContains()
 		{

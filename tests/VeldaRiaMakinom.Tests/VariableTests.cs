@@ -82,5 +82,26 @@ namespace VeldaRiaMakinom.Tests
 
 			Assert.Equal(valid ? 1 : 2, Maki.Game.Variables.GetInt("result"));
 		}
+
+		/// <summary>Variable List Contains finds a Vector3 list entry by its vector.</summary>
+		[Fact]
+		public void VariableListContainsFindsTheVector3()
+		{
+			VariableListContains<SchematicObjectSelection> contains = new VariableListContains<SchematicObjectSelection>();
+			contains.variable.key = new StringValue<SchematicObjectSelection>("spots");
+			contains.type = VariableType.Vector3;
+			contains.vector3Value = new Vector3Value<SchematicObjectSelection>(new UnityEngine.Vector3(1, 2, 3));
+			VariableListContainsNode node = new VariableListContainsNode();
+			node.variable = new[] { contains };
+			node.next = 1;
+			node.nextFail = 2;
+			TestGame.Start(TestGame.Project("", Graph.Schematic("check", node,
+				Graph.ChangeInt("result", new SetFloatOperator(), 1, -1), Graph.ChangeInt("result", new SetFloatOperator(), 2, -1))));
+			Maki.Game.Variables.Lists.Set("spots", 0, new UnityEngine.Vector3(1, 2, 3));
+
+			Schematic.Play(Maki.Data.FindAsset<MakinomSchematicAsset>("check"), null, null, null, null);
+
+			Assert.Equal(1, Maki.Game.Variables.GetInt("result"));
+		}
 	}
 }
