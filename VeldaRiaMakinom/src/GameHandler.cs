@@ -295,7 +295,8 @@ namespace VeldaRia.Makinom
             get
             {
                 // Falls back to the first of all cameras when none is tagged as main. The UI is
-                // told about the camera whenever a lookup happens, even if it still finds none.
+                // told about the camera when a lookup finds one; the UI reads this getter, so
+                // telling it of none would look again without end.
                 if (mainCamera == null)
                 {
                     mainCamera = UnityEngine.Camera.main;
@@ -304,7 +305,10 @@ namespace VeldaRia.Makinom
                         mainCamera = UnityEngine.Camera.allCameras[0];
                     }
 
-                    Maki.UI.CameraUpdated();
+                    if (mainCamera != null)
+                    {
+                        Maki.UI.CameraUpdated();
+                    }
                 }
 
                 return mainCamera;

@@ -256,6 +256,23 @@ namespace VeldaRiaMakinom.Tests
 			Assert.Equal(15, slider.value);
 		}
 
+		/// <summary>A screen space camera UI loads a scene without a camera and takes the camera of a later scene.</summary>
+		[Fact]
+		public void ScreenSpaceCameraUITakesTheCameraOfTheLoadedScene()
+		{
+			TestGame.Start(TestGame.Project(""));
+			VeldaRia.Makinom.UI.UnityUISystem.Handler.System.useScreenSpaceCamera = true;
+			UnityEngine.SceneManagement.SceneManager.RegisterScene("Empty");
+			UnityEngine.SceneManagement.SceneManager.RegisterScene("Filmed", scene => new GameObject("Camera").AddComponent<Camera>());
+
+			UnityEngine.SceneManagement.SceneManager.LoadScene("Empty");
+			EngineLoop.RunFrame();
+			UnityEngine.SceneManagement.SceneManager.LoadScene("Filmed");
+			EngineLoop.RunFrame();
+
+			Assert.NotNull(Maki.Handler.transform.Find("UI/Default").GetComponent<Canvas>().worldCamera);
+		}
+
 		[Fact]
 		public void FadeScreenNodeFadesTheScreenFaderImageToBlackOverItsTime()
 		{
